@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Pedestrian_loder : MonoBehaviour
+{
+    public Animator anim;
+    public Look_at scr_Look_at;
+    /// <summary>
+    /// The Animator is off while visible and on while invisible, and Look_at the reverse; the two
+    /// states always flip together.
+    /// </summary>
+    void OnBecameVisible()
+    {
+        if(anim)
+        {
+            anim.enabled = false;
+        }
+        if(scr_Look_at)
+        {
+            scr_Look_at.enabled = true;
+        }
+    }
+    void OnBecameInvisible()
+    {
+        if (anim)
+        {
+            anim.enabled = true;
+        }
+        if (scr_Look_at)
+        {
+            scr_Look_at.enabled = false;
+        }
+    }
+}

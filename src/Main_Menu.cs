@@ -19,13 +19,6 @@ public class Main_Menu : MonoBehaviour {
 
 	void Start()
 	{
-		// The language has to be loaded before any module initializes its text.
-		localization_modules[0].Load_language();
-		for (int i = 0; i < localization_modules.Length; i++)
-		{
-			localization_modules[i].Initialization();
-		}
-
 		// "First_start" reads 0 only before these defaults are written, so they are written once
 		// per install.
 		if (PlayerPrefs.GetInt("First_start") == 0)
@@ -48,6 +41,14 @@ public class Main_Menu : MonoBehaviour {
 			// Set before later menu actions, which check it to allow the interstitial.
 			PlayerPrefs.SetInt("First_start", 1);
 			PlayerPrefs.SetInt("buy_car_" + 12, 1);
+		}
+
+		// The language has to be loaded before any module initializes its text.
+		// It is loaded after the first launch has stored the system's language.
+		localization_modules[0].Load_language();
+		for (int i = 0; i < localization_modules.Length; i++)
+		{
+			localization_modules[i].Initialization();
 		}
 
 		StartCoroutine(ChecAds());

@@ -1,0 +1,270 @@
+// Stand-in for the Unity engine's physics: no dynamics. Colliders are shapes in world
+// space (a BoxCollider is its centre and size under its transform); Raycast and BoxCast
+// test the enabled colliders of the scene, honouring layer masks. Rigidbody holds data.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float d) { return origin + direction * d; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point, normal;
+        public float distance;
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial material, sharedMaterial;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        /// <summary>Distance along the ray to this shape, or -1.</summary>
+        internal virtual float Hit(Ray r, float max, out Vector3 normal) { normal = Vector3.up; return -1; }
+        public Vector3 ClosestPoint(Vector3 p) { return bounds.center; }
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = default(RaycastHit);
+            float d = Hit(ray, maxDistance, out var n);
+            if (d < 0) return false;
+            hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = n };
+            return true;
+        }
+    }
+    public class PhysicMaterial : Object { }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero, size = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, Abs(transform.lossyScale))); } }
+        static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+        internal override float Hit(Ray r, float max, out Vector3 normal)
+        {
+            // the ray in the box's own frame, against an axis-aligned box
+            var inv = Quaternion.Inverse(transform.rotation);
+            var o = inv * (r.origin - transform.TransformPoint(center));
+            var d = inv * r.direction;
+            var e = Vector3.Scale(size, Abs(transform.lossyScale)) * 0.5f;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; int axis = 0; float sign = 1;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < -e[i] || o[i] > e[i]) { normal = Vector3.up; return -1; } continue; }
+                float t1 = (-e[i] - o[i]) / d[i], t2 = (e[i] - o[i]) / d[i];
+                float s = -1;
+                if (t1 > t2) { var t = t1; t1 = t2; t2 = t; s = 1; }
+                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                tmax = Math.Min(tmax, t2);
+            }
+            var n = Vector3.zero; n[axis] = sign;
+            normal = transform.rotation * n;
+            if (tmax < tmin || tmax < 0) return -1;
+            float hit = Math.Max(tmin, 0);
+            return hit <= max ? hit : -1;
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f;
+        float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2); } }
+        internal override float Hit(Ray r, float max, out Vector3 normal)
+        {
+            var c = transform.TransformPoint(center); float rad = WorldRadius;
+            var oc = r.origin - c; float b = Vector3.Dot(oc, r.direction), cc = oc.sqrMagnitude - rad * rad;
+            float disc = b * b - cc; normal = Vector3.up;
+            if (disc < 0) return -1;
+            float t = -b - Mathf.Sqrt(disc); if (t < 0) t = cc <= 0 ? 0 : -b + Mathf.Sqrt(disc);
+            if (t < 0 || t > max) return -1;
+            normal = (r.GetPoint(t) - c).normalized;
+            return t;
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f, height = 2;
+        public int direction = 1;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2, height, radius * 2)); } }
+        internal override float Hit(Ray r, float max, out Vector3 normal)
+        {
+            var b = new GameObjectBox(bounds);
+            return b.Hit(r, max, out normal);
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool convex;
+        public override Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        internal override float Hit(Ray r, float max, out Vector3 normal) { return new GameObjectBox(bounds).Hit(r, max, out normal); }
+    }
+
+    public class WheelCollider : Collider
+    {
+        public float radius = 0.5f, motorTorque, brakeTorque, steerAngle, rpm, suspensionDistance = 0.3f;
+        public bool isGrounded;
+    }
+
+    struct GameObjectBox
+    {
+        readonly Bounds b;
+        public GameObjectBox(Bounds b) { this.b = b; }
+        public float Hit(Ray r, float max, out Vector3 normal)
+        {
+            normal = Vector3.up;
+            float tmin = 0, tmax = max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(r.direction[i]) < 1e-8f) { if (r.origin[i] < b.min[i] || r.origin[i] > b.max[i]) return -1; continue; }
+                float t1 = (b.min[i] - r.origin[i]) / r.direction[i], t2 = (b.max[i] - r.origin[i]) / r.direction[i];
+                if (t1 > t2) { var t = t1; t1 = t2; t2 = t; }
+                tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) return -1;
+            }
+            return tmin;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, sleepThreshold;
+        public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+        public CollisionDetectionMode collisionDetectionMode;
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public void AddForce(Vector3 f) { }
+        public void AddForce(Vector3 f, ForceMode m) { if (m == ForceMode.VelocityChange) velocity += f; else if (m == ForceMode.Impulse) velocity += f / mass; }
+        public void AddForce(float x, float y, float z) { }
+        public void AddRelativeForce(Vector3 f) { }
+        public void AddTorque(Vector3 t) { }
+        public void AddForceAtPosition(Vector3 f, Vector3 p) { }
+        public void AddExplosionForce(float force, Vector3 pos, float radius) { }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion q) { transform.rotation = q; }
+        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+        public bool IsSleeping() { return velocity == Vector3.zero; }
+        public Vector3 GetPointVelocity(Vector3 p) { return velocity; }
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts = new ContactPoint[0];
+    }
+    public struct ContactPoint { public Vector3 point, normal; }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+        public const int AllLayers = ~0;
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        public static bool queriesHitTriggers = true;
+
+        static IEnumerable<Collider> Colliders(int mask, QueryTriggerInteraction q)
+        {
+            foreach (var go in Engine.Objects.ToArray())
+            {
+                if (!go.activeInHierarchy || (mask & (1 << go.layer)) == 0) continue;
+                foreach (var c in go.components)
+                    if (c is Collider col && col.enabled && !col.destroyed && (!col.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers)))
+                        yield return col;
+            }
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in Colliders(layerMask, q))
+                if (c.Raycast(ray, out var h, maxDistance)) hits.Add(h);
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var all = RaycastAll(ray, maxDistance, layerMask, q);
+            hit = all.FirstOrDefault();
+            return all.Length > 0;
+        }
+        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray, out _, maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask, q);
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
+        }
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) { return Linecast(start, end, out _, layerMask); }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = DefaultRaycastLayers)
+        {
+            return Raycast(start, end - start, out hit, (end - start).magnitude, layerMask);
+        }
+
+        /// <summary>A box swept along a direction: rays from the box's centre and corners.</summary>
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hit, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            hit = default(RaycastHit); bool any = false;
+            foreach (var sx in new[] { 0, -1, 1 }) foreach (var sy in new[] { 0, -1, 1 }) foreach (var sz in new[] { 0, -1, 1 })
+            {
+                var o = center + orientation * new Vector3(halfExtents.x * sx, halfExtents.y * sy, halfExtents.z * sz);
+                if (Raycast(new Ray(o, direction), out var h, maxDistance, layerMask, q) && (!any || h.distance < hit.distance)) { hit = h; any = true; }
+            }
+            return any;
+        }
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return BoxCast(center, halfExtents, direction, out _, orientation, maxDistance, layerMask);
+        }
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hit)
+        {
+            return BoxCast(center, halfExtents, direction, out hit, Quaternion.identity);
+        }
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return BoxCast(origin, Vector3.one * radius, direction, out hit, Quaternion.identity, maxDistance, layerMask);
+        }
+        public static Collider[] OverlapSphere(Vector3 p, float radius, int layerMask = AllLayers)
+        {
+            return Colliders(layerMask, QueryTriggerInteraction.UseGlobal).Where(c => (c.bounds.center - p).magnitude <= radius + c.bounds.extents.magnitude).ToArray();
+        }
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = AllLayers)
+        {
+            var box = new Bounds(center, halfExtents * 2);
+            return Colliders(layerMask, QueryTriggerInteraction.UseGlobal).Where(c => { var b = c.bounds; return b.min.x <= box.max.x && b.max.x >= box.min.x && b.min.y <= box.max.y && b.max.y >= box.min.y && b.min.z <= box.max.z && b.max.z >= box.min.z; }).ToArray();
+        }
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
+        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine's WWW and WWWForm: real HTTP (GET, and POST with the form's
+// fields), yieldable in a coroutine; the coroutine goes on once the reply has come.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+    }
+
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        readonly Task<(byte[] body, string error)> request;
+        public string url { get; private set; }
+
+        public WWW(string url) : this(url, (WWWForm)null) { }
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            request = Send(url, form);
+        }
+
+        static async Task<(byte[], string)> Send(string url, WWWForm form)
+        {
+            try
+            {
+                var reply = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                var body = await reply.Content.ReadAsByteArrayAsync();
+                return (body, reply.IsSuccessStatusCode ? null : (int)reply.StatusCode + " " + reply.ReasonPhrase);
+            }
+            catch (Exception ex) { return (new byte[0], ex.GetBaseException().Message); }
+        }
+
+        public bool isDone { get { return request.IsCompleted; } }
+        public override bool keepWaiting { get { request.Wait(); return false; } }
+        public string error { get { return request.Result.error; } }
+        public byte[] bytes { get { return request.Result.body; } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(request.Result.body); } }
+        public Texture2D texture
+        {
+            get { var t = new Texture2D(2, 2); t.LoadImage(bytes); t.name = url; return t; }
+        }
+        public float progress { get { return isDone ? 1 : 0; } }
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, stoppingDistance, angularSpeed = 120, acceleration = 8, radius = 0.5f, baseOffset;
+        public bool isStopped, updateRotation = true, updatePosition = true, autoBraking = true;
+        public Vector3 destination { get; set; }
+        public Vector3 velocity;
+        public bool hasPath { get { return pathSet; } }
+        bool pathSet;
+        public float remainingDistance { get { return pathSet ? Vector3.Distance(transform.position, destination) : 0; } }
+        public bool pathPending { get { return false; } }
+        public bool isOnNavMesh { get { return true; } }
+        public bool SetDestination(Vector3 target) { destination = target; pathSet = true; return true; }
+        public void ResetPath() { pathSet = false; }
+        public bool Warp(Vector3 p) { transform.position = p; return true; }
+        public void Stop() { isStopped = true; }
+        public void Resume() { isStopped = false; }
+    }
+    public class NavMeshObstacle : Behaviour { public bool carving; }
+}
+
+namespace UnityEngine.Purchasing { }

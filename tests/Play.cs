@@ -1,0 +1,46 @@
+// Runs the game through the host, as the start command does, with its own prefs file.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Play : IDisposable
+{
+    public readonly StringWriter Log = new StringWriter();
+    public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+    GameHost host;
+
+    public Play Start()
+    {
+        host?.Stop();
+        host = new GameHost(Prefs, Log);
+        host.Start();
+        return this;
+    }
+
+    public Play Do(params string[] commands)
+    {
+        foreach (var c in commands) host.Execute(c);
+        return this;
+    }
+
+    public GameObject Obj(string path)
+    {
+        var go = GameHost.Find(path);
+        Assert.True(go != null, "no object " + path);
+        return go;
+    }
+
+    public T Get<T>(string path) { return Obj(path).GetComponent<T>(); }
+
+    public string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+
+    public void Dispose()
+    {
+        host?.Stop();
+        File.Delete(Prefs);
+    }
+}

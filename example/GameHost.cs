@@ -15,10 +15,11 @@ namespace Host
     {
         readonly TextWriter output;
 
-        public GameHost(string prefsPath, TextWriter output)
+        public GameHost(string prefsPath, TextWriter output, string adsServer)
         {
             this.output = output;
             PlayerPrefs.FilePath = prefsPath;
+            Scenes.AdsServer = adsServer;
             Debug.Out = output;
         }
 

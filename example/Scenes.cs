@@ -9,6 +9,9 @@ namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>The address of the ad server stand-in's myAds folder, set by the host.</summary>
+        public static string AdsServer = "";
+
         public static void Build(string name)
         {
             switch (name)
@@ -109,6 +112,7 @@ namespace Host
             ads.PanelBaner = Inactive("Canvas/Banner/PanelBaner");
             ads.imageBanerAds = Add<Image>("Canvas/Banner/PanelBaner/Image_baner");
             ads.comGame = "com.examplestudio.game";
+            ads.serverAds = AdsServer;
         }
     }
 }

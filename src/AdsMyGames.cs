@@ -15,6 +15,7 @@ public class AdsMyGames : MonoBehaviour {
     int numberAdsServer;
     int numberLine;
     public string comGame;
+    public string serverAds = "http://ads.example/myAds/";
     public int closeAds = 5;
     string urlGames = string.Empty;
 	void Start () {
@@ -54,7 +55,7 @@ public class AdsMyGames : MonoBehaviour {
     { // Проверяем есть ли соединение с интернетом.
         WWWForm _form = new WWWForm();
         _form.AddField("command", "internetConnect");
-        WWW internetConnect = new WWW("http://ads.example/myAds/sendClickAds.php", _form);
+        WWW internetConnect = new WWW(serverAds + "sendClickAds.php", _form);
         yield return internetConnect;
         if (internetConnect.error != null)
         {
@@ -73,7 +74,7 @@ public class AdsMyGames : MonoBehaviour {
         WWWForm _form = new WWWForm();
         _form.AddField("command","checkNewAds");
         _form.AddField("numberLine", numberLine.ToString());
-        WWW newAds = new WWW("http://ads.example/myAds/sendClickAds.php", _form);
+        WWW newAds = new WWW(serverAds + "sendClickAds.php", _form);
         yield return newAds;
         if (newAds.error != null)
         {
@@ -92,7 +93,7 @@ public class AdsMyGames : MonoBehaviour {
             _form = new WWWForm();
             _form.AddField("command", "checkLinkGame");
             _form.AddField("numberLine", numberLine.ToString());
-            newAds = new WWW("http://ads.example/myAds/sendClickAds.php", _form);
+            newAds = new WWW(serverAds + "sendClickAds.php", _form);
             yield return newAds;
             if (newAds.error != null)
             {
@@ -111,7 +112,7 @@ public class AdsMyGames : MonoBehaviour {
 
     IEnumerator GetBanerAds()
     {
-        WWW imageBaner = new WWW("http://ads.example/myAds/AdsBaner_" + numberLine + ".png");
+        WWW imageBaner = new WWW(serverAds + "AdsBaner_" + numberLine + ".png");
         yield return imageBaner;
         if (imageBaner.error != null)
         {
@@ -135,7 +136,7 @@ public class AdsMyGames : MonoBehaviour {
         _form.AddField("fromGame", comGame);
         _form.AddField("numberAdsServer", numberAdsServer);
         _form.AddField("numberLine", numberLine);
-        WWW statistic = new WWW("http://ads.example/myAds/sendClickAds.php",_form);
+        WWW statistic = new WWW(serverAds + "sendClickAds.php",_form);
         yield return statistic;
     }
 	public void ButtonAds()

@@ -11,12 +11,13 @@ public sealed class Play : IDisposable
 {
     public readonly StringWriter Log = new StringWriter();
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+    public readonly AdServer Ads = new AdServer().Start();
     GameHost host;
 
     public Play Start()
     {
         host?.Stop();
-        host = new GameHost(Prefs, Log);
+        host = new GameHost(Prefs, Log, Ads.Address);
         host.Start();
         return this;
     }
@@ -41,6 +42,7 @@ public sealed class Play : IDisposable
     public void Dispose()
     {
         host?.Stop();
+        Ads.Stop();
         File.Delete(Prefs);
     }
 }

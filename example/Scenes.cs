@@ -17,6 +17,7 @@ namespace Host
             switch (name)
             {
                 case "Menu": Menu(); break;
+                case "SmallCityTouch": City(); break;
                 default: MainCamera(); break;
             }
         }

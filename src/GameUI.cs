@@ -954,4 +954,115 @@ public class GameUI : MonoBehaviour {
 		}
     }
 
+    // ========================= Data holders edited in the inspector =========================
+
+    [System.Serializable]
+    public class Panels
+    {
+        public GameObject bigMap, miniMap, playerControl, vehicleControl, tachometer, aim_descriptions, button_get_in_vehicle;
+        public Animator phone_icons;
+        public GameObject phone_loop_load, phone_map, phone_driving_licencies, phone_works, phone_stats, phone_buildings, phone_sms, phone_bank, phone_calls;
+        public Text text_phone_advise;
+    }
+
+    [System.Serializable]
+    public class MapUI
+    {
+        public Camera bigMapView, miniMapView;
+        public GameObject playerIcon;
+        public Transform mapPlane;
+        [HideInInspector] public Transform radar_helper;
+        public List<Radar_Source> radar_source;
+        public float radar_border_dist;
+        public Image mini_map_black;
+        public Button button_show_map;
+    }
+
+    [System.Serializable]
+    public class VehicleUI
+    {
+        public Text speedText, gearText;
+        public Image tachometerNeedle, barShiftGUI;
+    }
+
+    [System.Serializable]
+    public class Work_info_element
+    {
+        [HideInInspector] public string name;
+        public string name_localize_key;
+        public string pprefs_key_job;
+        public Sprite sprite_icon_work;
+        public float experiense_start;
+        public float experiense_multipler;
+        [HideInInspector] public int cur_lvl;
+        public Info_source source;
+        [Tooltip("Demands for the next level, by the current level")]
+        public Lvl_demand[] lvl_demands;
+
+        [System.Serializable]
+        public class Info_source
+        {
+            public GameObject panels_father;
+            public Image image_arrow, image_work_icon, image_cur_lvl;
+            public Text text_work_name, text_work_lvl, text_work_progres, text_not_received;
+            public Behaviour fon_outline;
+        }
+
+        [System.Serializable]
+        public class Lvl_demand
+        {
+            public bool b_char, b_char2, b_licence, b_work_lvl, b_vehicle, b_clothes, b_clothes2;
+            public string pPrefs_key_char, pPrefs_key_char2, lk_name_char, lk_name_char2;
+            public float f_need_char, f_need_char2;
+            public string pPrefs_key_licencies, name_licence;
+            public Sprite sprite_licencies;
+            public string pPrefs_key_work, name_work;
+            public int need_work_lvl;
+            public Sprite sprite_work;
+            public string name_vehicle;
+            public string pPrefs_key_clothes, pPrefs_key_clothes2, descrc_closes, descrc_closes2, name_clothes, name_clothes2;
+        }
+
+        /// <summary>
+        /// Refreshes the job's row from the saved level ("lvl") and experience ("exp", a float):
+        /// the next level needs experiense_start * experiense_multipler ^ level.
+        /// </summary>
+        public void Show()
+        {
+            cur_lvl = PlayerPrefs.GetInt(pprefs_key_job + "lvl");
+            float exp = PlayerPrefs.GetFloat(pprefs_key_job + "exp");
+            float need = experiense_start;
+            for (int i = 0; i < cur_lvl; i++)
+            {
+                need *= experiense_multipler;
+            }
+            bool isReceived = cur_lvl > 0 || exp > 0f;
+            source.text_not_received.gameObject.SetActive(!isReceived);
+            source.text_work_lvl.text = string.Empty + cur_lvl;
+            source.text_work_progres.text = (int)exp + "/" + (int)need;
+            source.image_cur_lvl.fillAmount = exp / need;
+        }
+    }
+
+    [System.Serializable]
+    public class Work_info_source_demands
+    {
+        public Localization_module[] localization_modules;
+        public Text text_promo_needed, text_works, text_time_mobile;
+        public Image image_promo_up;
+        public Sprite[] sprites_promo_up;
+        public Text text_characteristic_needed, text_characteristic_value_needed, text_characteristic2_needed, text_characteristic2_value_needed;
+        public Image image_char_line_needed, image_char2_line_needed;
+        public Text text_licence_needed, text_work_lvl_needed, text_vehicle_needed, text_clothes_needed, text_clothes2_needed;
+        public Image image_licence_needed, image_work_lvl_needed, image_vehicle_needed, image_clothes_needed, image_clothes2_needed;
+    }
+
+    [System.Serializable]
+    public class Stats_info_source
+    {
+        public string pprefs_key;
+        public Image image_progres;
+        public Text text_value;
+    }
+
 }

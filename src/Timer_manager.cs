@@ -29,8 +29,8 @@ public class Timer_manager
 
     public void StartTimer(bool _isStartTimer, float _time_count)
     {
-        // Only a null key falls back to the "Time" text; an empty key is still looked up.
-        if(key_localize_text_timer != null)
+        // A missing or empty key falls back to the "Time" text.
+        if(!string.IsNullOrEmpty(key_localize_text_timer))
         {
             this.st_timer = LanguageManager.Instance.GetTextValue(key_localize_text_timer);
         }

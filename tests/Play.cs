@@ -28,6 +28,11 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    /// <summary>Play in the menu: the city is loaded.</summary>
+    public Play City() { return Do("send \"Main Camera\" Button_enter -1", "wait 0.1"); }
+
+    public T Cam<T>() { return Camera.main.GetComponent<T>(); }
+
     public GameObject Obj(string path)
     {
         var go = GameHost.Find(path);

@@ -135,24 +135,40 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Type> folders = new Dictionary<string, Type>();
+        static GameObject holder;
+
+        /// <summary>An inactive object kept across scenes that holds the prefabs, out of the scene.</summary>
+        public static Transform Holder
+        {
+            get
+            {
+                if (!holder) { holder = new GameObject("Resources"); holder.SetActive(false); holder.keepOnLoad = true; }
+                return holder.transform;
+            }
+        }
 
         /// <summary>The host registers what the game loads under a path.</summary>
         public static void Register(string path, Object asset) { registered[path] = asset; }
+        /// <summary>The host says what kind of asset a folder holds, for loads that name no type.</summary>
+        public static void RegisterFolder(string folder, Type type) { folders[folder.TrimEnd('/') + "/"] = type; }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
-            if (registered.TryGetValue(path, out var a) && (type.IsInstanceOfType(a) || a is GameObject))
+            if (registered.TryGetValue(path, out var a) && a && (type.IsInstanceOfType(a) || a is GameObject))
                 return a is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : a;
-            if (type == typeof(Object)) return null;
+            if (type == typeof(Object))
+                type = folders.Where(f => path.StartsWith(f.Key)).OrderByDescending(f => f.Key.Length).Select(f => f.Value).FirstOrDefault() ?? typeof(GameObject);
             string k = type.FullName + ":" + path;
             if (placeholders.TryGetValue(k, out var p) && p) return p;
             Object made;
-            if (type == typeof(GameObject)) { var go = new GameObject(path.Split('/').Last()); go.SetActive(false); go.keepOnLoad = true; made = go; }
+            string name = path.Split('/').Last();
+            if (type == typeof(GameObject)) { var go = new GameObject(name); go.transform.SetParent(Holder, false); made = go; }
             else if (typeof(Component).IsAssignableFrom(type)) return null;
             else made = (Object)Activator.CreateInstance(type, true);
-            made.name = path.Split('/').Last();
+            made.name = name;
             return placeholders[k] = made;
         }
         public static T[] LoadAll<T>(string path) where T : Object

@@ -281,8 +281,12 @@ namespace UnityEngine
         /// <summary>Seconds each state takes; one unless the host sets a state's length.</summary>
         public readonly Dictionary<string, float> stateLengths = new Dictionary<string, float>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        /// <summary>The state the animator enters when it is enabled, as its controller's default.</summary>
+        public string defaultState = "";
         string state = "";
         float startTime;
+
+        void OnEnable() { state = defaultState; startTime = Time.time; }
 
         public string CurrentState { get { return state; } }
         public void Play(string stateName) { Play(stateName, -1, 0); }

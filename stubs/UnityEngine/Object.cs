@@ -131,13 +131,16 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
+            // The object asked is searched whatever its state; below it, inactive objects are
+            // skipped unless includeInactive.
             var list = new List<T>();
-            Collect(_transform, includeInactive, list);
+            list.AddRange(GetComponents<T>());
+            foreach (var child in _transform.children.ToArray()) Collect(child, includeInactive, list);
             return list.ToArray();
         }
         static void Collect<T>(Transform t, bool inactive, List<T> list)
         {
-            if (!inactive && !t.gameObject.activeInHierarchy) return;
+            if (!inactive && !t.gameObject.activeSelf) return;
             list.AddRange(t.gameObject.GetComponents<T>());
             foreach (var child in t.children.ToArray()) Collect(child, inactive, list);
         }

@@ -74,4 +74,8 @@ namespace UnityEngine.AI
     public class NavMeshObstacle : Behaviour { public bool carving; }
 }
 
-namespace UnityEngine.Purchasing { }
+namespace UnityEngine.Purchasing
+{
+    /// <summary>In-app purchases: the game imports the namespace and uses nothing from it.</summary>
+    public enum PurchaseProcessingResult { Complete, Pending }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the vehicle kit's enter/exit control (GameControl) on the main camera. Getting in
+// is the kit's action behind the player's button: the vehicle becomes the vehicle camera's
+// target, the vehicle camera goes on and the player camera off, and the player rides in the
+// vehicle. GetOutVehicle undoes it beside the vehicle. The kit, compiled with the game, also
+// marked the game's HUD (GameUI.isDriver); here that field is set by name.
+using UnityEngine;
+
+public class GameControl : MonoBehaviour
+{
+    public void GetInVehicle(GameObject vehicle)
+    {
+        var player = GetComponent<PlayerCamera>().target;
+        player.SetParent(vehicle.transform);
+        player.gameObject.SetActive(false);
+        var vehicleCamera = GetComponent<VehicleCamera>();
+        vehicleCamera.target = vehicle.transform;
+        vehicleCamera.enabled = true;
+        GetComponent<PlayerCamera>().enabled = false;
+        SetDriver(true);
+    }
+
+    public void GetOutVehicle()
+    {
+        var playerCamera = GetComponent<PlayerCamera>();
+        var vehicleCamera = GetComponent<VehicleCamera>();
+        var player = playerCamera.target;
+        var vehicle = vehicleCamera.target;
+        if (vehicle && player.parent == vehicle)
+        {
+            player.SetParent(null);
+            player.position = vehicle.position - vehicle.right * 2f;
+            player.rotation = Quaternion.Euler(0f, vehicle.eulerAngles.y, 0f);
+        }
+        player.gameObject.SetActive(true);
+        vehicleCamera.enabled = false;
+        playerCamera.enabled = true;
+        SetDriver(false);
+    }
+
+    void SetDriver(bool isDriver)
+    {
+        var hud = GetComponent("GameUI");
+        var field = hud != null ? hud.GetType().GetField("isDriver") : null;
+        if (field != null) field.SetValue(hud, isDriver);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the vehicle kit's car controller (VehicleControl): the gearbox and engine
+// values the game's dashboard reads. No physics here.
+using UnityEngine;
+
+public class VehicleControl : MonoBehaviour
+{
+    public int currentGear;
+    public bool neutralGear = true;
+    public float vehicleSpeed;
+    public bool automaticGear = true;
+    public float motorRPM;
+    public float powerShift = 100f;
+}

@@ -1,4 +1,5 @@
 // J5: the cross-promotion banner, against the ad server stand-in.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -61,5 +62,46 @@ public class AdsTests
         Assert.Contains("Ошибка: ", play.Log.ToString());
         Assert.False(play.Obj(Panel).activeSelf);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void J6_play_shows_an_interstitial_and_the_watched_video_pays_250()
+    {
+        using var play = new Play().Start();
+        play.Do("wait 1.1").City();
+        Assert.Contains("Ads: interstitial shown", play.Log.ToString());
+
+        play.Do("wait 59.5");
+        Assert.False(play.Obj("Canvas/HUD/ButtonTakeMoney").activeSelf);
+        play.Do("wait 0.5");
+        Assert.True(play.Obj("Canvas/HUD/ButtonTakeMoney").activeSelf);
+        play.Do("send \"Main Camera\" ShowAdsTakeMoney");
+        Assert.Equal(450, PlayerPrefs.GetInt("player_money"));
+        Assert.False(play.Obj("Canvas/HUD/ButtonTakeMoney").activeSelf);
+        play.Do("wait 170");
+        Assert.False(play.Obj("Canvas/HUD/ButtonTakeMoney").activeSelf);
+        play.Do("wait 11");
+        Assert.True(play.Obj("Canvas/HUD/ButtonTakeMoney").activeSelf);
+    }
+
+    [Fact]
+    public void J6_the_fifth_big_map_opening_requests_an_interstitial_and_the_sixth_shows_it()
+    {
+        using var play = new Play().Start().City();
+        play.Do("wait 1.1");
+        for (int i = 0; i < 4; i++) play.Do("send \"Main Camera\" Button_ShowBigMap", "send \"Main Camera\" Button_ShowBigMap");
+        int requested = Count(play, "interstitial requested");
+        play.Do("send \"Main Camera\" Button_ShowBigMap", "send \"Main Camera\" Button_ShowBigMap");
+        Assert.Equal(requested + 1, Count(play, "interstitial requested"));
+        Assert.Equal(5, PlayerPrefs.GetInt("load_number_click"));
+        int shown = Count(play, "interstitial shown");
+        play.Do("send \"Main Camera\" Button_ShowBigMap");
+        Assert.Equal(shown + 1, Count(play, "interstitial shown"));
+        Assert.Equal(0, PlayerPrefs.GetInt("load_number_click"));
+    }
+
+    static int Count(Play play, string line)
+    {
+        return play.Log.ToString().Split('\n').Count(l => l.Contains(line));
     }
 }

@@ -80,6 +80,11 @@ namespace Host
             var car = Go("Vehicles/Car", typeof(CarComponents), typeof(VehicleControl), typeof(BoxCollider));
             scooter.transform.position = new Vector3(-4, 0, 0);
             car.transform.position = new Vector3(4, 0, 0);
+            scooter.GetComponent<BikeComponents>().get_in_trigger = Go("Vehicles/Scooter/Get_in_trigger").transform;
+            scooter.GetComponent<BikeComponents>().handleTrigger = Go("Vehicles/Scooter/Handle_trigger").transform;
+            car.GetComponent<CarComponents>().getIn_trigger = Go("Vehicles/Car/GetIn_trigger").transform;
+            car.GetComponent<CarComponents>().handleTrigger = Go("Vehicles/Car/Handle_left").transform;
+            car.GetComponent<CarComponents>().handleTrigger_right = Go("Vehicles/Car/Handle_right").transform;
             ui.player_vehicles = new[] { scooter, car };
             Marker(scooter, "Radar_scooter");
             Marker(car, "Radar_car");
@@ -102,13 +107,14 @@ namespace Host
             MapAndRadar(gameUI, ui);
             Phone(gameUI, ui);
             Needs(gameUI);
+            Story(ui);
 
             ui.skidmarks = Add<RCCSkidmarks>("Skidmarks");
             gameUI.scr_RCCDashboardInputs = Add<RCCDashboardInputs>("Canvas/Dashboard");
             gameUI.scr_gta_start = start;
 
             // the pool of carried objects, by their names
-            foreach (var name in new[] { "Cement", "Sand", "Stone", "Wood", "WorkForm", "Garbage", "Canister" })
+            foreach (var name in new[] { "Cement", "Sand", "Stone", "Wood", "WorkForm", "Garbage", "Canister", "Pizza" })
             {
                 var entry = new main_pool();
                 Serialization.InitFields(entry);
@@ -168,7 +174,6 @@ namespace Host
                 Module("Not_enough_money"), Module("New_job"), Module("Reward"),
                 Module("Promotion"), Module("You_bought"), Module("Licence_received"),
             };
-            ui.warps = new[] { Marker(Go("Warps/Hotel_door"), "Radar_door"), Marker(Go("Warps/Home_door"), "Radar_door") };
             ui.sprites_congratulation = new[] { Art("Money") };
             ui.sprite_works = new[] { Art("Pizza"), Art("Garbage"), Art("Builder"), Art("Thief") };
         }

@@ -28,8 +28,15 @@ public sealed class Play : IDisposable
         return this;
     }
 
-    /// <summary>Play in the menu: the city is loaded.</summary>
-    public Play City() { return Do("send \"Main Camera\" Button_enter -1", "wait 0.1"); }
+    /// <summary>
+    /// Play in the menu: the city is loaded. Unless a test stored the story's progress, the story
+    /// is over, so no story mission takes the city over.
+    /// </summary>
+    public Play City()
+    {
+        if (!PlayerPrefs.HasKey("Story_mission")) PlayerPrefs.SetInt("Story_mission", Scenes.StoryMissions.Length);
+        return Do("send \"Main Camera\" Button_enter -1", "wait 0.1");
+    }
 
     public T Cam<T>() { return Camera.main.GetComponent<T>(); }
 

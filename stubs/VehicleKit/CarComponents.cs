@@ -1,6 +1,14 @@
-// Stand-in for the vehicle kit's car parts holder (CarComponents): marks a car.
+// Stand-in for the vehicle kit's car parts holder (CarComponents), with the members the game
+// added (isTaxi, fuel_data, path_points): the triggers where the player gets in, and the car's
+// fuel.
 using UnityEngine;
 
 public class CarComponents : MonoBehaviour
 {
+    public Transform getIn_trigger;
+    public Transform handleTrigger;
+    public Transform handleTrigger_right;
+    public Transform[] path_points = new Transform[0];
+    public bool isTaxi;
+    public Fuel_data fuel_data = new Fuel_data();
 }

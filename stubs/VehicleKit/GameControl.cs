@@ -9,6 +9,7 @@ public class GameControl : MonoBehaviour
 {
     public void GetInVehicle(GameObject vehicle)
     {
+        if (!CanGetIn(vehicle)) { Debug.Log("GameControl: " + vehicle.name + " cannot be entered now"); return; }
         var player = GetComponent<PlayerCamera>().target;
         player.SetParent(vehicle.transform);
         player.gameObject.SetActive(false);
@@ -35,6 +36,16 @@ public class GameControl : MonoBehaviour
         vehicleCamera.enabled = false;
         playerCamera.enabled = true;
         SetDriver(false);
+    }
+
+    /// <summary>A vehicle whose get-in trigger is switched off cannot be entered.</summary>
+    static bool CanGetIn(GameObject vehicle)
+    {
+        var car = vehicle.GetComponent<CarComponents>();
+        if (car) return !car.getIn_trigger || car.getIn_trigger.gameObject.activeSelf;
+        var bike = vehicle.GetComponent<BikeComponents>();
+        if (bike) return (!bike.get_in_trigger || bike.get_in_trigger.gameObject.activeSelf) && (!bike.handleTrigger || bike.handleTrigger.gameObject.activeSelf);
+        return true;
     }
 
     void SetDriver(bool isDriver)

@@ -55,7 +55,6 @@ namespace Host
             camGo.AddComponent<GameControl>();
             var start = camGo.AddComponent<gta_start>();
             var pool = camGo.AddComponent<Pool>();
-            var story = camGo.AddComponent<Mission_manager_story>();
             camGo.AddComponent<TSTrafficSpawner>();
             camGo.AddComponent<Options_loader>();
             camGo.AddComponent<GrayscaleEffect>().enabled = false;
@@ -119,6 +118,8 @@ namespace Host
                 pool.pool.Add(entry);
             }
 
+            // after the Objectives_manager, whose Start frees the aim slots that GenerationAims fills
+            var story = camGo.AddComponent<Mission_manager_story>();
             story.name_mission_prefab = StoryMissions;
         }
 
@@ -459,14 +460,15 @@ namespace Host
                 s.aim_description = Label(slot + "/Panel/Description");
             }
 
-            // the aims by type: 0 career, 1 job, 2 food, 3 gym, 4 study
+            // the aims by type: 0 career, 1 job, 2 food, 3 gym, 4 purchases, as the ids the game writes
+            // to id_complete_aim name them ("0001" a promotion, "0204" the eating contest, "0401" a car)
             string[][] aims =
             {
-                new[] { "Aim_take_job", "Aim_work_more", "Aim_sleep", "Aim_licence" },
+                new[] { "Aim_take_job", "Aim_promotion", "Aim_sleep", "Aim_licence" },
                 new[] { "Aim_any_job", "Aim_job_pizza", "Aim_job_garbage", "Aim_job_builder", "Aim_job_thief" },
                 new[] { "Aim_food_0", "Aim_food_1", "Aim_food_2", "Aim_food_3", "Aim_food_4", "Aim_food_5" },
                 new[] { "Aim_gym_0", "Aim_gym_1", "Aim_gym_2", "Aim_gym_3" },
-                new[] { "Aim_study_0", "Aim_study_1", "Aim_study_2", "Aim_study_3", "Aim_study_4" },
+                new[] { "Aim_buy_clothes", "Aim_buy_car", "Aim_buy_scooter", "Aim_buy_building", "Aim_buy_furniture" },
             };
             o.aim_types = Serialization.NewArray<Aims_type>(aims.Length);
             for (int t = 0; t < aims.Length; t++)

@@ -68,9 +68,8 @@ public class Mission_Message {
                     LanguageManager.Instance.GetTextValue(key_localize_message_text [id]);
 				}
 			}
-			// Reuses the key array for test_message_text, so that array must be no longer than the
-			// key array.
-			for (int id = 0; id < test_message_text.Length; id++) {
+			// Reuses the key array for test_message_text, as far as both arrays go.
+			for (int id = 0; id < test_message_text.Length && id < key_localize_message_text.Length; id++) {
 				if (key_localize_message_text [id] != string.Empty) {
 					test_message_text [id] =  LanguageManager.Instance.GetTextValue(key_localize_message_text [id]);
 				}
@@ -113,16 +112,16 @@ public class Mission_Message {
 	}
 
 
-	public void SendMessage_text (bool isFinish, MonoBehaviour t_MonoBehaviour, int t_money, bool isTalk) {
+	public void SendMessage_text (bool isFinish, MonoBehaviour t_MonoBehaviour, int t_money = 0, bool isTalk = false) {
 		if (!isInitialized) {
 			Initialize ();
             skip_taker = t_MonoBehaviour.gameObject;
         }
 
 		if (!isFinish) {
-			// With cur_id_text at -1, the first call shows index 0. The index can go one past the
-			// last entry, and then the text is left unchanged.
-			if (cur_id_text < test_message_text.Length || cur_id_text < message_sources.Length) {
+			// With cur_id_text at -1, the first call shows index 0. The index stops at the last line
+			// of the array in use, and later calls leave the text unchanged.
+			if (cur_id_text < (message_sources.Length > 0 ? message_sources.Length : test_message_text.Length) - 1) {
 				cur_id_text ++;
 				if (!isTalk) {
 					if (message_sources.Length > 0) {
@@ -148,8 +147,6 @@ public class Mission_Message {
 			}
 
 			if (message_sources.Length > 0 && image_talker != null ) {
-				// Indexes without a bounds check, so once the messages run out this throws when
-				// sources exist.
 				if (message_sources [cur_id_text].sprite_talker != null) {
 					image_talker.sprite = message_sources [cur_id_text].sprite_talker;
 				}
@@ -176,7 +173,7 @@ public class Mission_Message {
 			Initialize ();
 		}
 
-		if (cur_id_text < test_message_text.Length ) {
+		if (cur_id_text < (message_sources.Length > 0 ? message_sources.Length : test_message_text.Length) - 1) {
 			cur_id_text ++;
 			if (message_sources.Length > 0) {
 				text_message.text = "" + message_sources [cur_id_text].test_message_text;
@@ -267,7 +264,7 @@ public class Mission_Message {
 
 		// Messages with isIgnore_timer stay on screen until Hide_Talking is called; the rest close
 		// after 6 real seconds.
-		if (!message_sources [cur_id_text].isIgnore_timer) {
+		if (message_sources.Length == 0 || !message_sources [cur_id_text].isIgnore_timer) {
 			yield return new WaitForSecondsRealtime (6);
 			fon_text_talking.SetActive (false);
 		}

@@ -225,9 +225,7 @@ public class Objectives_manager : MonoBehaviour
     IEnumerator disable_animator_aim(int number_aim)
     {
         yield return new WaitForSeconds(4f);
-        // This uses cur_aim_disable, not number_aim, so the animator reset goes to whichever slot
-        // was last completed.
-        aim_sources[cur_aim_disable].anim_effects.Play("Null");
+        aim_sources[number_aim].anim_effects.Play("Null");
         aim_sources[number_aim].anim_effects.enabled = false;
         aim_sources[number_aim].anim_effects.GetComponent<AudioSource>().enabled = false;
     }
@@ -280,7 +278,7 @@ public class Objectives_manager : MonoBehaviour
                     List<int> id_not_exist_jobs = new List<int>();
                     for (int i = 0; i < scr_GameUI.phone_work_info_elements.Length; i++)
                     {
-                        if ((PlayerPrefs.GetInt(scr_GameUI.phone_work_info_elements[i].pprefs_key_job + "exp") == 0 && PlayerPrefs.GetInt(scr_GameUI.phone_work_info_elements[i].pprefs_key_job + "lvl") == 0))
+                        if ((PlayerPrefs.GetFloat(scr_GameUI.phone_work_info_elements[i].pprefs_key_job + "exp") == 0 && PlayerPrefs.GetInt(scr_GameUI.phone_work_info_elements[i].pprefs_key_job + "lvl") == 0))
                             id_not_exist_jobs.Add(i);
                         else
                             id_exist_jobs.Add(i);

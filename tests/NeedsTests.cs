@@ -7,13 +7,13 @@ public class NeedsTests
 {
     const string Objectives = "Canvas/MiniMap/Objectives";
 
-    static Play City(float hungry, float energy, float mood, int story = 0)
+    /// <summary>The city after the story, so the aims are generated and no mission speaks.</summary>
+    static Play City(float hungry, float energy, float mood)
     {
         var play = new Play().Start();
         PlayerPrefs.SetFloat("amount_hungry", hungry);
         PlayerPrefs.SetFloat("amount_energy", energy);
         PlayerPrefs.SetFloat("amount_mood", mood);
-        PlayerPrefs.SetInt("Story_mission", story);
         return play.City();
     }
 
@@ -37,7 +37,7 @@ public class NeedsTests
     [Fact]
     public void J16_aims_fill_the_three_slots_and_the_id_a_job_writes_completes_one_for_mood_and_a_new_one()
     {
-        using var play = City(0.9f, 0.9f, 0.3f, story: 4);
+        using var play = City(0.9f, 0.9f, 0.3f);
         var o = play.Get<Objectives_manager>(Objectives);
         play.Do("wait 90");
         for (int i = 0; i < 3; i++)
@@ -67,6 +67,7 @@ public class NeedsTests
     {
         using var play = City(0.9f, 0.9f, 0.3f);
         var o = play.Get<Objectives_manager>(Objectives);
+        o.StopAllCoroutines(); // no generated aim comes between
         o.Take_aim(2, 4, 0);
         play.Do("wait 4.1");
         o.Take_aim(0, 3, 0);

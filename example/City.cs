@@ -301,6 +301,7 @@ namespace Host
             Works(gameUI, phone + "/Works");
             Stats(gameUI, phone + "/Stats");
             Sms(gameUI, phone);
+            PhoneApps(gameUI, phone);
             gameUI.phone_work_info_source_demands.text_time_mobile = Label(phone + "/Time");
         }
 

@@ -200,6 +200,7 @@ public class App_call : MonoBehaviour {
 		panel_head.SetActive (true);
 		panel_content_calls.SetActive (true);
 		panel_call.SetActive (false);
+		aSource.Stop ();
 		// Stopping the coroutine here prevents the service panel from appearing after hanging up.
 		if (t_Coroutine != null){StopCoroutine(t_Coroutine);}
 	}

@@ -364,11 +364,11 @@ public class GameUI : MonoBehaviour {
         }
         if (id_button == 1)
         {
-            this.Button_phone_works(-2);
             for (int num = 0; num < this.phone_work_info_elements.Length; num++)
             {
                 this.phone_work_info_elements[num].Show();
             }
+            this.Button_phone_works(-2);
             for (int num = 0; num < this.phone_work_info_elements.Length; num++)
             {
                 this.phone_work_info_elements[num].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
@@ -680,7 +680,7 @@ public class GameUI : MonoBehaviour {
                 this.phone_work_info_elements[num].cur_lvl++;
                 PlayerPrefs.SetInt(this.phone_work_info_elements[num].pprefs_key_job + "lvl", this.phone_work_info_elements[num].cur_lvl);
                 PlayerPrefs.SetFloat(this.phone_work_info_elements[num].pprefs_key_job + "exp", num3 - num4);
-                this.scr_UI_element.Congratulation(4, 0, 0);
+                this.scr_UI_element.Congratulation(4, 0, num);
             }
             else
             {

@@ -27,7 +27,7 @@ public class UI_Rating : MonoBehaviour {
         // Only ratings of 4 or more open the store page; any submitted rating is recorded in
         // "isRating".
         if (fill_Rate >= 4)
-            Application.OpenURL("market://details?id=com.TelvoVio.BCL");
+            Application.OpenURL("market://details?id=com.examplestudio.game");
         OnlyFor_Big_City_Life();
     }
 

@@ -120,6 +120,7 @@ namespace Host
             }
 
             story.name_mission_prefab = StoryMissions;
+            Warehouse();
         }
 
         static Transform[] Points(string path, int n, float x)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics: no dynamics. Colliders are shapes in world
 // space (a BoxCollider is its centre and size under its transform); Raycast and BoxCast
-// test the enabled colliders of the scene, honouring layer masks. Rigidbody holds data.
+// test the enabled colliders of the scene, honouring layer masks (BoxCast sweeps the box, and
+// misses what the box overlaps at the start, as in Unity). Rigidbody holds data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +40,8 @@ namespace UnityEngine
         /// <summary>Distance along the ray to this shape, or -1.</summary>
         internal virtual float Hit(Ray r, float max, out Vector3 normal) { normal = Vector3.up; return -1; }
         public Vector3 ClosestPoint(Vector3 p) { return bounds.center; }
+        /// <summary>The shape as a box in world space: centre, rotation, half-size.</summary>
+        internal virtual void Box(out Vector3 c, out Quaternion r, out Vector3 e) { var b = bounds; c = b.center; r = Quaternion.identity; e = b.extents; }
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
         {
             hit = default(RaycastHit);
@@ -54,6 +57,7 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero, size = Vector3.one;
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, Abs(transform.lossyScale))); } }
+        internal override void Box(out Vector3 c, out Quaternion r, out Vector3 e) { c = transform.TransformPoint(center); r = transform.rotation; e = Vector3.Scale(size, Abs(transform.lossyScale)) * 0.5f; }
         static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
         internal override float Hit(Ray r, float max, out Vector3 normal)
         {
@@ -232,16 +236,43 @@ namespace UnityEngine
             return Raycast(start, end - start, out hit, (end - start).magnitude, layerMask);
         }
 
-        /// <summary>A box swept along a direction: rays from the box's centre and corners.</summary>
+        /// <summary>A box swept along a direction against each collider's box (other shapes by their
+        /// bounds), on the separating axes; as in Unity, a collider the box overlaps at the start is not hit.</summary>
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hit, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             hit = default(RaycastHit); bool any = false;
-            foreach (var sx in new[] { 0, -1, 1 }) foreach (var sy in new[] { 0, -1, 1 }) foreach (var sz in new[] { 0, -1, 1 })
+            direction = direction.normalized;
+            foreach (var c in Colliders(layerMask, q))
             {
-                var o = center + orientation * new Vector3(halfExtents.x * sx, halfExtents.y * sy, halfExtents.z * sz);
-                if (Raycast(new Ray(o, direction), out var h, maxDistance, layerMask, q) && (!any || h.distance < hit.distance)) { hit = h; any = true; }
+                float d = Sweep(center, orientation, halfExtents, direction, c, out var n);
+                if (d < 0 || d > maxDistance || (any && d >= hit.distance)) continue;
+                c.Box(out var cb, out var rb, out var eb);
+                var p = Quaternion.Inverse(rb) * (center + direction * d - cb);
+                for (int i = 0; i < 3; i++) p[i] = Mathf.Clamp(p[i], -eb[i], eb[i]);
+                hit = new RaycastHit { collider = c, distance = d, normal = n, point = cb + rb * p }; any = true;
             }
             return any;
+        }
+        /// <summary>How far box a moves along dir before it touches the collider's box; -1 if never or at once.</summary>
+        static float Sweep(Vector3 ca, Quaternion ra, Vector3 ea, Vector3 dir, Collider c, out Vector3 normal)
+        {
+            c.Box(out var cb, out var rb, out var eb);
+            Vector3[] a = { ra * Vector3.right, ra * Vector3.up, ra * Vector3.forward }, b = { rb * Vector3.right, rb * Vector3.up, rb * Vector3.forward };
+            var axes = a.Concat(b).Concat(a.SelectMany(u => b.Select(v => Vector3.Cross(u, v))));
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity; normal = -dir;
+            foreach (var l in axes)
+            {
+                if (l.sqrMagnitude < 1e-8f) continue;
+                var L = l.normalized;
+                float r = 0; for (int i = 0; i < 3; i++) r += Math.Abs(ea[i] * Vector3.Dot(a[i], L)) + Math.Abs(eb[i] * Vector3.Dot(b[i], L));
+                float s = Vector3.Dot(cb - ca, L), v = Vector3.Dot(dir, L);
+                if (Math.Abs(v) < 1e-8f) { if (Math.Abs(s) > r) return -1; continue; }
+                float t1 = (s - r) / v, t2 = (s + r) / v;
+                if (t1 > t2) { var t = t1; t1 = t2; t2 = t; }
+                if (t1 > enter) { enter = t1; normal = v > 0 ? -L : L; }
+                exit = Math.Min(exit, t2);
+            }
+            return enter > 0 && enter <= exit ? enter : -1;
         }
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {

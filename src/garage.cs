@@ -227,8 +227,10 @@ public class garage : MonoBehaviour
         }
         else if (car.GetComponent<BikeComponents>()) {
             Destroy(scr_UI_element.player_vehicles[0]);
-            scr_UI_element.player_vehicles[1].transform.position = point_spawn_cars2.transform.position;
-            scr_UI_element.player_vehicles[1].transform.rotation = point_spawn_cars2.transform.rotation;
+            if (scr_UI_element.player_vehicles[1]) {
+                scr_UI_element.player_vehicles[1].transform.position = point_spawn_cars2.transform.position;
+                scr_UI_element.player_vehicles[1].transform.rotation = point_spawn_cars2.transform.rotation;
+            }
             scr_UI_element.player_vehicles[0] = car;
         }
         t_cor_close_col = StartCoroutine("close_col");

@@ -1,8 +1,9 @@
 // Stand-in for the vehicle kit's enter/exit control (GameControl) on the main camera. Getting in
 // is the kit's action behind the player's button: the vehicle becomes the vehicle camera's
 // target, the vehicle camera goes on and the player camera off, and the player rides in the
-// vehicle. GetOutVehicle undoes it beside the vehicle. The kit, compiled with the game, also
-// marked the game's HUD (GameUI.isDriver); here that field is set by name.
+// vehicle, unless the player's DriveVehicle has been told it cannot drive. GetOutVehicle undoes
+// it beside the vehicle. The kit, compiled with the game, also marked the game's HUD
+// (GameUI.isDriver); here that field is set by name.
 using UnityEngine;
 
 public class GameControl : MonoBehaviour
@@ -10,6 +11,8 @@ public class GameControl : MonoBehaviour
     public void GetInVehicle(GameObject vehicle)
     {
         var player = GetComponent<PlayerCamera>().target;
+        var driver = player.GetComponent<DriveVehicle>();
+        if (driver && !driver.canDrive) return;
         player.SetParent(vehicle.transform);
         player.gameObject.SetActive(false);
         var vehicleCamera = GetComponent<VehicleCamera>();

@@ -75,14 +75,8 @@ namespace Host
             start.start_points_car = Points("Start/Car", 3, 4);
             start.start_points_scooter = Points("Start/Scooter", 3, -4);
 
-            // the player's vehicles: 0 the scooter, 1 the car
-            var scooter = Go("Vehicles/Scooter", typeof(BikeComponents), typeof(BikeControl), typeof(BoxCollider));
-            var car = Go("Vehicles/Car", typeof(CarComponents), typeof(VehicleControl), typeof(BoxCollider));
-            scooter.transform.position = new Vector3(-4, 0, 0);
-            car.transform.position = new Vector3(4, 0, 0);
-            ui.player_vehicles = new[] { scooter, car };
-            Marker(scooter, "Radar_scooter");
-            Marker(car, "Radar_car");
+            // the player's vehicles, 0 the bike and 1 the car: the garage spawns them (Shops.cs)
+            ui.player_vehicles = new GameObject[2];
 
             // light, sky and materials
             ui.dir_Light = Add<Light>("Directional Light");
@@ -120,6 +114,7 @@ namespace Host
             }
 
             story.name_mission_prefab = StoryMissions;
+            Shops(ui, gameUI);
         }
 
         static Transform[] Points(string path, int n, float x)

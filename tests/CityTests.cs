@@ -107,25 +107,27 @@ public class CityTests
     [Fact]
     public void J9_radar_targets_hide_unhide_and_removing_one_renumbers_the_rest()
     {
-        using var play = new Play().Start().City();
+        using var play = new Play().Start();
+        PlayerPrefs.SetInt("buy_car", 1);
+        play.City();
         var list = play.Cam<GameUI>().mapUI.radar_source;
-        var scooter = play.Get<Radar_target>("Vehicles/Scooter");
-        var car = play.Get<Radar_target>("Vehicles/Car");
+        var scooter = play.Get<Radar_target>("Scooter(Clone)");
+        var car = play.Get<Radar_target>("Hatchback(Clone)");
         Assert.Contains(scooter.radar_source, list);
-        Assert.Equal("Radar_Target___Car", car.radar_source.radar_icon.name);
+        Assert.Equal("Radar_Target___Hatchback(Clone)", car.radar_source.radar_icon.name);
 
         scooter.Disable_non_deactive();
         Assert.False(scooter.radar_source.radar_icon.gameObject.activeSelf);
         scooter.Enable();
         Assert.True(scooter.radar_source.radar_icon.gameObject.activeSelf);
 
-        int carId = car.radar_source.id_radar;
-        var icon = scooter.radar_source.radar_icon.gameObject;
-        scooter.Add_Remove_Target(false);
+        int scooterId = scooter.radar_source.id_radar;
+        var icon = car.radar_source.radar_icon.gameObject;
+        car.Add_Remove_Target(false);
         play.Do("wait 0.1");
-        Assert.DoesNotContain(scooter.radar_source, list);
-        Assert.Equal(carId - 1, car.radar_source.id_radar);
-        Assert.Same(car.radar_source, list[car.radar_source.id_radar]);
+        Assert.DoesNotContain(car.radar_source, list);
+        Assert.Equal(scooterId - 1, scooter.radar_source.id_radar);
+        Assert.Same(scooter.radar_source, list[scooter.radar_source.id_radar]);
         Assert.True(icon == null);
     }
 
@@ -150,7 +152,7 @@ public class CityTests
         var panels = play.Cam<GameUI>().panels;
         Assert.True(panels.playerControl.activeSelf);
         Assert.False(panels.vehicleControl.activeSelf);
-        play.Do("send \"Main Camera\" GetInVehicle @Vehicles/Car");
+        play.Do("send \"Main Camera\" GetInVehicle @Scooter(Clone)");
         Assert.True(panels.vehicleControl.activeSelf);
         Assert.False(panels.playerControl.activeSelf);
         play.Do("send \"Main Camera\" GetOutVehicle");

@@ -74,19 +74,8 @@ namespace Host
             start.start_points_car = Points("Start/Car", 3, 4);
             start.start_points_scooter = Points("Start/Scooter", 3, -4);
 
-            // the player's vehicles: 0 the scooter, 1 the car
-            var scooter = Go("Vehicles/Scooter", typeof(BikeComponents), typeof(BikeControl), typeof(BoxCollider));
-            var car = Go("Vehicles/Car", typeof(CarComponents), typeof(VehicleControl), typeof(BoxCollider));
-            scooter.transform.position = new Vector3(-4, 0, 0);
-            car.transform.position = new Vector3(4, 0, 0);
-            scooter.GetComponent<BikeComponents>().get_in_trigger = Go("Vehicles/Scooter/Get_in_trigger").transform;
-            scooter.GetComponent<BikeComponents>().handleTrigger = Go("Vehicles/Scooter/Handle_trigger").transform;
-            car.GetComponent<CarComponents>().getIn_trigger = Go("Vehicles/Car/GetIn_trigger").transform;
-            car.GetComponent<CarComponents>().handleTrigger = Go("Vehicles/Car/Handle_left").transform;
-            car.GetComponent<CarComponents>().handleTrigger_right = Go("Vehicles/Car/Handle_right").transform;
-            ui.player_vehicles = new[] { scooter, car };
-            Marker(scooter, "Radar_scooter");
-            Marker(car, "Radar_car");
+            // the player's vehicles, 0 the bike and 1 the car: the garage spawns them (Shops.cs)
+            ui.player_vehicles = new GameObject[2];
 
             // light, sky and materials
             ui.dir_Light = Add<Light>("Directional Light");
@@ -128,6 +117,7 @@ namespace Host
             var story = camGo.AddComponent<Mission_manager_story>();
             story.name_mission_prefab = StoryMissions;
             Warehouse();
+            Shops(ui, gameUI);
         }
 
         static Transform[] Points(string path, int n, float x)

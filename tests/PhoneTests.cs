@@ -210,7 +210,10 @@ public class PhoneTests
     [Fact]
     public void J15_a_service_for_the_car_is_refused_on_foot_with_the_advice_and_taken_in_the_car()
     {
-        using var play = new Play().Start().City();
+        using var play = new Play().Start();
+        PlayerPrefs.SetInt("buy_car_0", 1);
+        PlayerPrefs.SetInt("buy_car", 1);
+        play.City();
         Open(play, "Calls");
         play.Do("send " + Calls + "/Content/Gas_station SendMessage_Int 0");
         Assert.False(play.Obj(Calls + "/Call").activeSelf);
@@ -218,7 +221,7 @@ public class PhoneTests
         Assert.Equal("Get in your car to call this service", advice.text);
         Assert.Equal(0f, advice.crossFadeAlpha);
 
-        play.Do("send \"Main Camera\" GetInVehicle @Vehicles/Car", "send " + Calls + "/Content/Gas_station SendMessage_Int 0");
+        play.Do("send \"Main Camera\" GetInVehicle @Hatchback(Clone)", "send " + Calls + "/Content/Gas_station SendMessage_Int 0");
         Assert.True(play.Obj(Calls + "/Call").activeSelf);
         Assert.Equal("Gas station", play.Text(Calls + "/Call/Name"));
     }

@@ -11,6 +11,8 @@ public class StoryTests
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 0);
+        PlayerPrefs.SetInt("buy_car_0", 1);
+        PlayerPrefs.SetInt("buy_car", 1);
         play.City();
         Assert.Equal(11f, UI_element.time_world_h); // set to 10:59, and the minute has passed
         Assert.True(UI_element.time_world_m < 1);
@@ -38,7 +40,7 @@ public class StoryTests
         Assert.True(Room() == null);
         Assert.Equal("Get on a vehicle", play.Text("Canvas/HUD/Message/Text"));
 
-        play.Do("send \"Main Camera\" GetInVehicle @Vehicles/Car", "wait 0.1");
+        play.Do("send \"Main Camera\" GetInVehicle @Hatchback(Clone)", "wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("Story_mission"));
         play.Do("wait 1.1");
         Assert.True(GameObject.Find("Mission_1(Clone)") != null);

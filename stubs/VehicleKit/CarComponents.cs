@@ -1,6 +1,6 @@
 // Stand-in for the vehicle kit's car parts holder (CarComponents), with the members the game
-// added (isTaxi, fuel_data, path_points): the triggers where the player gets in, and the car's
-// fuel.
+// added (isTaxi, fuel_data, path_points, material_car): the triggers where the player gets in,
+// the car's paint (lit by the day and night) and its fuel.
 using UnityEngine;
 
 public class CarComponents : MonoBehaviour
@@ -10,5 +10,6 @@ public class CarComponents : MonoBehaviour
     public Transform handleTrigger_right;
     public Transform[] path_points = new Transform[0];
     public bool isTaxi;
+    public Material material_car;
     public Fuel_data fuel_data = new Fuel_data();
 }

@@ -11,10 +11,6 @@ public class Tut_Aims : MonoBehaviour
     Objectives_manager scr_Objectives_manager; // Objectives_manager script
     GameUI scr_GameUI; // GameUI script
 
-    /// <summary>
-    /// Steps(0) is never called in this class, so the button and aim setup in that block never runs
-    /// here. Update's step 0 branch works because the field starts at 0 by default.
-    /// </summary>
     int cur_step; // Current step mission
 
     public Transform tutorial_hand; // UI Hand on canvas
@@ -55,6 +51,9 @@ public class Tut_Aims : MonoBehaviour
         tutorial_circle.localScale = new Vector3(1, 1, 1);
         // Set postition
         tutorial_circle.transform.position = scr_Objectives_manager.aim_sources[1].image_aims.transform.position;
+
+        // Go to step:0
+        Steps(0);
     }
 
     // Update is called once per frame

@@ -53,6 +53,7 @@ namespace Host
                     case "toggle": { var t = Need(words[1])?.GetComponent<Toggle>(); if (t) t.isOn = words[2] == "true"; else output.WriteLine("no toggle " + words[1]); break; }
                     case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
                     case "mouse": Input.Mouse(F(words[1]), F(words[2]), words.Count > 3 ? words[3] : "down"); break;
+                    case "scroll": Input.SetAxis("Mouse ScrollWheel", F(words[1])); break;
                     case "move": { var go = Need(words[1]); if (go) go.transform.position = new Vector3(F(words[2]), F(words[3]), F(words[4])); break; }
                     case "show": if (words.Count > 1) { var go = Need(words[1]); if (go) Show(go); } else foreach (var r in Roots()) Tree(r.transform, 0); return true;
                     case "prefs": foreach (var p in PlayerPrefs.All()) output.WriteLine(p.Key + " = " + Format(p.Value)); return true;

@@ -88,6 +88,7 @@ public class AngarCamera : MonoBehaviour
         Vector3 position = rotationY * negDistance + platform.transform.position;
 
         transform.rotation = rotationY;
+        transform.position = position;
         platform.transform.rotation = rotation;
         if (y != y_const)
         {

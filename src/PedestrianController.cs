@@ -31,6 +31,10 @@ public class PedestrianController : MonoBehaviour
         animator = GetComponent<Animator>();
         body = GetComponent<Rigidbody>();
         my_transform = transform;
+        // setup events
+        TSTrafficAI trafficAI = GetComponent<TSTrafficAI>();
+        trafficAI.OnUpdateAI += OnAIUpdate;
+        trafficAI.UpdateCarSpeed += UpdateSpeed;
         // Start fails if no object named "RESPAWN" exists in the scene; dead pedestrians are moved
         // to this transform.
         resp = GameObject.Find("RESPAWN").transform;

@@ -5,14 +5,14 @@ public class Pedestrian_loder : MonoBehaviour
     public Animator anim;
     public Look_at scr_Look_at;
     /// <summary>
-    /// The Animator is off while visible and on while invisible, and Look_at the reverse; the two
-    /// states always flip together.
+    /// The Animator and Look_at are on while visible and off while invisible; the two states always
+    /// flip together.
     /// </summary>
     void OnBecameVisible()
     {
         if(anim)
         {
-            anim.enabled = false;
+            anim.enabled = true;
         }
         if(scr_Look_at)
         {
@@ -23,7 +23,7 @@ public class Pedestrian_loder : MonoBehaviour
     {
         if (anim)
         {
-            anim.enabled = true;
+            anim.enabled = false;
         }
         if (scr_Look_at)
         {

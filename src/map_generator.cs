@@ -147,8 +147,7 @@ public class map_generator : MonoBehaviour
                     if (load_go.Count>0)
                     {
                         // isDelete set here means the cell left range after this entry was queued;
-                        // the flag is cleared and the entry stays at the head, so it is
-                        // instantiated on the next tick.
+                        // the flag is cleared and the entry is dropped unloaded.
                         if (!map_source[load_go[0].id_cell].source[load_go[0].id_source].target_transform[load_go[0].id_transform].isDelete)
                         {
                             map_source[load_go[0].id_cell].source[load_go[0].id_source].target_transform[load_go[0].id_transform].go =
@@ -165,15 +164,20 @@ public class map_generator : MonoBehaviour
                         else
                         {
                             map_source[load_go[0].id_cell].source[load_go[0].id_source].target_transform[load_go[0].id_transform].isDelete =false;
+                            load_go.RemoveAt(0);
                         }
                     }
                     if (unload_go.Count>0)
                     {
                         // Unloading only parks the object at unused_position; Instantiate_obj
-                        // treats any pooled object at that exact position as free for reuse.
-                        map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].go.transform.position = unused_position;
-                        map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].isDelete = false;
-                        map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].isLoaded = false;
+                        // treats any pooled object at that exact position as free for reuse. An
+                        // object whose cell came back into range (isDelete cleared) stays.
+                        if (map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].isDelete)
+                        {
+                            map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].go.transform.position = unused_position;
+                            map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].isDelete = false;
+                            map_source[unload_go[0].id_cell].source[unload_go[0].id_source].target_transform[unload_go[0].id_transform].isLoaded = false;
+                        }
                         unload_go.RemoveAt(0);
                     }
                     t_time = Time.time + intermediate_time;

@@ -210,6 +210,12 @@ namespace UnityEngine
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
+    /// <summary>Editor drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+    }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {

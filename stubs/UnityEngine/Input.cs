@@ -18,17 +18,19 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static int mouseState = -1; // 0 down, 1 hold, 2 up
-        static Vector3 mouse;
+        static Vector3 mouse, mouseDelta;
 
         /// <summary>Holds a key for the next frame.</summary>
         public static void Press(KeyCode key) { keys.Add(key); }
         /// <summary>Sets an axis (Horizontal, Vertical, ...) for the next frame.</summary>
         public static void SetAxis(string name, float value) { axes[name] = value; }
-        /// <summary>A touch or click at a screen point for the next frame: down, hold or up.</summary>
+        /// <summary>A touch or click at a screen point for the next frame: down, hold (a drag, moved
+        /// by its deltaPosition since the last touch) or up.</summary>
         public static void Mouse(float x, float y, string phase)
         {
-            mouse = new Vector3(x, y, 0);
             mouseState = phase == "down" ? 0 : phase == "up" ? 2 : 1;
+            mouseDelta = mouseState == 1 ? new Vector3(x, y, 0) - mouse : Vector3.zero;
+            mouse = new Vector3(x, y, 0);
         }
         internal static void EndFrame() { keys.Clear(); axes.Clear(); mouseState = -1; }
         internal static void Reset() { EndFrame(); }
@@ -55,7 +57,7 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int i)
         {
-            return new Touch { position = mouse, phase = mouseState == 0 ? TouchPhase.Began : mouseState == 2 ? TouchPhase.Ended : TouchPhase.Moved, tapCount = 1 };
+            return new Touch { position = mouse, deltaPosition = mouseDelta, phase = mouseState == 0 ? TouchPhase.Began : mouseState == 2 ? TouchPhase.Ended : TouchPhase.Moved, tapCount = 1 };
         }
         public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics: no dynamics. Colliders are shapes in world
 // space (a BoxCollider is its centre and size under its transform); Raycast and BoxCast
 // test the enabled colliders of the scene, honouring layer masks (BoxCast sweeps the box, and
-// misses what the box overlaps at the start, as in Unity). Rigidbody holds data.
+// misses what the box overlaps at the start, as in Unity). Rigidbody and HingeJoint hold data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -174,6 +174,18 @@ namespace UnityEngine
         public bool IsSleeping() { return velocity == Vector3.zero; }
         public Vector3 GetPointVelocity(Vector3 p) { return velocity; }
     }
+
+    /// <summary>A hinge between this body and connectedBody: its settings as data; nothing swings.</summary>
+    public class HingeJoint : Component
+    {
+        public Rigidbody connectedBody;
+        public Vector3 anchor, axis;
+        public bool useSpring, useLimits, enableCollision;
+        public JointSpring spring;
+        public JointLimits limits;
+    }
+    public struct JointSpring { public float damper; }
+    public struct JointLimits { public float min, max; }
 
     public class Collision
     {

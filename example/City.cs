@@ -118,6 +118,7 @@ namespace Host
             story.name_mission_prefab = StoryMissions;
             Warehouse();
             Shops(ui, gameUI);
+            Rooms();
         }
 
         static Transform[] Points(string path, int n, float x)

@@ -7,7 +7,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>The city's doors in UI_element.warps, by the index the missions use.</summary>
-        public static readonly string[] Doors = { "Pizzeria", "Hotel", "Dealer", "Driving_school" };
+        public static readonly string[] Doors = { "Pizzeria", "Hotel", "Dealer", "Driving_school", "Home", "Dress_shop" };
 
         static void Story(UI_element ui)
         {

@@ -176,6 +176,7 @@ public class Sleep_home : MonoBehaviour {
 		{
 			button_edit.SetActive(true);
 			panel_sleep.SetActive(false);
+			scr_PlayerCamera.enabled = true;
 			UnityEngine.Camera.main.GetComponent<GameUI>().isHide_Controls = false;
 		}
 	}

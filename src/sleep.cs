@@ -53,9 +53,9 @@ public class sleep : MonoBehaviour
             panel_sleep.transform.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         }
 
+        scr_warp_room = transform.parent.GetComponentInChildren<Warp_Room>();
         if (!player_house)
         {
-            scr_warp_room = transform.parent.GetComponentInChildren<Warp_Room>();
             camera_manager.cameras[0].isBlack_in_Start = true;
             camera_manager.cameras[0].isBlack_in_Finish = true;
             camera_manager.cameras[0].speed_camera = 0.2f;
@@ -211,6 +211,7 @@ public class sleep : MonoBehaviour
             if (id_time_sleep == 0)
             {
                 timer_sleep = price_7am;
+                UI_element_scr.speed_time = 0.01f;
 
                 // Check missions
                 UI_element_scr.GetComponent<GameUI>().scr_Objectives_manager.Add_energy(0.071428575f * price_7am);
@@ -219,6 +220,7 @@ public class sleep : MonoBehaviour
             if (id_time_sleep == 1)
             {
                 timer_sleep = price_7pm;
+                UI_element_scr.speed_time = 0.01f;
 
                 // Check missions
                 UI_element_scr.GetComponent<GameUI>().scr_Objectives_manager.Add_energy(0.071428575f * price_7pm);
@@ -227,6 +229,7 @@ public class sleep : MonoBehaviour
             if (id_time_sleep == 2)
             {
                 timer_sleep = 7;
+                UI_element_scr.speed_time = 0.017f;
 
                 // Check missions
                 UI_element_scr.GetComponent<GameUI>().scr_Objectives_manager.Add_energy(0.5f);

@@ -119,6 +119,7 @@ namespace Host
             Warehouse();
             Shops(ui, gameUI);
             World(player.transform);
+            Rooms();
         }
 
         static Transform[] Points(string path, int n, float x)

@@ -127,6 +127,7 @@ namespace Host
             // after the Objectives_manager, whose Start frees the aim slots that GenerationAims fills
             var story = camGo.AddComponent<Mission_manager_story>();
             story.name_mission_prefab = StoryMissions;
+            PizzaDelivery(ui, pool);
             Warehouse();
         }
 

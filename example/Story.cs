@@ -24,7 +24,11 @@ namespace Host
             {
                 var pizzeria = Add<Pizzeria>(room);
                 pizzeria.pizza_point = Go(room + "/Pizza_point").transform;
-                pizzeria.pointers = new[] { Go(room + "/Pointer_counter"), Inactive(room + "/Pointer_exit"), Inactive(room + "/Pointer_pizza") };
+                pizzeria.pizza_point.localPosition = new Vector3(0, 1, 3);
+                // 1 the job's pointer (Take_message "Start_mission"), 2 the way out
+                pizzeria.pointers = new[] { Go(room + "/Pointer_counter"), Go(room + "/Pointer_job"), Go(room + "/WarpPoint") };
+                pizzeria.name_mission_prefab = "Pizza_delivery";
+                Lines(pizzeria.message_manager, "Pizzeria", 1);
             });
             Taxi();
             StoryMission0();

@@ -98,9 +98,9 @@ public class Pizza : MonoBehaviour
 
     void Update()
     {
-        // The timer is polled each frame, so an expired timer keeps starting Fail_delivery until
-        // Destroy runs at the end of that coroutine.
-        if (!timer_manager.Update_timer())
+        // The timer is polled while it runs, so Fail_delivery starts once, on the frame it runs
+        // out.
+        if (timer_manager.isStartTimer && !timer_manager.Update_timer())
         {
             StartCoroutine(Fail_delivery());
         }
@@ -133,9 +133,9 @@ public class Pizza : MonoBehaviour
                         scr_GameControl.GetOutVehicle();
                     }
                     scooter_stop = false;
-                    // cur_step is still 4 here, so this always moves on to step 5 once the scooter
-                    // has stopped.
-                    if (cur_step == 4 | cur_step == 3)
+                    // An arrival moves on to step 5 once the scooter has stopped; the fail path
+                    // only brakes, leaving its markers removed.
+                    if (isExit_when_stop && (cur_step == 4 | cur_step == 3))
                     {
                         Steps(5);
                     }
@@ -190,6 +190,10 @@ public class Pizza : MonoBehaviour
             {
                 warp_pizzeria_out.SetActive(false);
             }
+            if (!arrow_one)
+            {
+                arrow_one = pool.Instantiate_obj("Arrow").GetComponent<Look_at>();
+            }
             // A loaded scooter means the pickup is already done, so the job skips straight to
             // mounting.
             if (scooter_stock.Count > 0)
@@ -200,10 +204,6 @@ public class Pizza : MonoBehaviour
             }
             else
             {
-                if (!arrow_one)
-                {
-                    arrow_one = pool.Instantiate_obj("Arrow").GetComponent<Look_at>();
-                }
                 // A pooled pizza that was deactivated is treated as gone.
                 if (temp_pizza && !temp_pizza.activeSelf)
                 {
@@ -467,6 +467,7 @@ public class Pizza : MonoBehaviour
         scooter_stock.tag = "Stock";
         scooter_stock.gameObject.SetActive(true);
         scr_UI_element.isMission = false;
+        scr_UI_element.Enable_Warps(true);
         image_progres.transform.parent.parent.SetParent(transform);
         if (temp_pizza)
         {

@@ -1,8 +1,11 @@
 // Stand-in for the vehicle kit's enter/exit control (GameControl) on the main camera. Getting in
 // is the kit's action behind the player's button: the vehicle becomes the vehicle camera's
 // target, the vehicle camera goes on and the player camera off, and the player rides in the
-// vehicle. GetOutVehicle undoes it beside the vehicle. The kit, compiled with the game, also
-// marked the game's HUD (GameUI.isDriver); here that field is set by name.
+// vehicle. GetOutVehicle undoes it, and the player steps off beside the vehicle at the end of
+// that frame: the game takes a parented player for a rider and reads it in the same frame as the
+// get-out (Pizza's arrival at the client). The kit, compiled with the game, also marked the
+// game's HUD (GameUI.isDriver); here that field is set by name.
+using System.Collections;
 using UnityEngine;
 
 public class GameControl : MonoBehaviour
@@ -26,16 +29,20 @@ public class GameControl : MonoBehaviour
         var vehicleCamera = GetComponent<VehicleCamera>();
         var player = playerCamera.target;
         var vehicle = vehicleCamera.target;
-        if (vehicle && player.parent == vehicle)
-        {
-            player.SetParent(null);
-            player.position = vehicle.position - vehicle.right * 2f;
-            player.rotation = Quaternion.Euler(0f, vehicle.eulerAngles.y, 0f);
-        }
+        if (vehicle && player.parent == vehicle) StartCoroutine(StepOff(player, vehicle));
         player.gameObject.SetActive(true);
         vehicleCamera.enabled = false;
         playerCamera.enabled = true;
         SetDriver(false);
+    }
+
+    IEnumerator StepOff(Transform player, Transform vehicle)
+    {
+        yield return new WaitForEndOfFrame();
+        if (player.parent != vehicle) yield break;
+        player.SetParent(null);
+        player.position = vehicle.position - vehicle.right * 2f;
+        player.rotation = Quaternion.Euler(0f, vehicle.eulerAngles.y, 0f);
     }
 
     /// <summary>A vehicle whose get-in trigger is switched off cannot be entered.</summary>

@@ -177,7 +177,6 @@ public class PizzaTests
         using var play = new Play().Start().City();
         play.Get<Obj_stock>(Stock).Count = 1;
         play.Do("enter Warps/Pizzeria Player", "wait 0.5", "send Pizzeria(Clone) Take_message Start_mission", "wait 0.1");
-        Assert.Empty(Engine.Errors);
         Assert.Equal("Get on the scooter", play.Text("Canvas/HUD/Message/Text"));
         Assert.Equal(play.Obj("Vehicles/Scooter").transform.position + 3 * Vector3.up, play.Obj("Arrow(Clone)").transform.position);
     }

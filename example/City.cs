@@ -118,6 +118,7 @@ namespace Host
             story.name_mission_prefab = StoryMissions;
             Warehouse();
             Shops(ui, gameUI);
+            PizzaDelivery(ui, pool);
             World(player.transform);
             Rooms();
         }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The pointer arrow: each frame it stands Height_offset above Pos_target and turns to point at it.
-/// Without a target it stays where it is.
+/// A pointer arrow: each frame it hovers Height_offset above Pos_target and points down at it.
+/// With no target it stays where it is.
 /// </summary>
 public class Look_at : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class Look_at : MonoBehaviour
         if (Pos_target)
         {
             transform.position = Pos_target.transform.position + Vector3.up * Height_offset;
-            transform.LookAt(Pos_target.transform);
+            transform.LookAt(Pos_target.transform.position);
         }
     }
 }

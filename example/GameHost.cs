@@ -87,13 +87,13 @@ namespace Host
         public static GameObject Find(string path)
         {
             var parts = path.Split(new[] { '/' }, 2);
-            foreach (var root in AllObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
+            foreach (var root in AllObjects().Where(g => g.transform.parent == null && g.name == parts[0]).OrderBy(g => !g.activeInHierarchy))
             {
                 if (parts.Length == 1) return root;
                 var t = root.transform.Find(parts[1]);
                 if (t != null) return t.gameObject;
             }
-            return path.Contains("/") ? null : AllObjects().FirstOrDefault(g => g.name == path);
+            return path.Contains("/") ? null : AllObjects().Where(g => g.name == path).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
         }
 
         GameObject Need(string path)

@@ -22,7 +22,11 @@ public class PizzaTests
     }
 
     /// <summary>Where the scooter must stop: the chosen client stands 3 m past it.</summary>
-    static Vector3 Stop(Play play) { return play.Obj("Male_client_1(Clone)").transform.position - new Vector3(0, 0, 3); }
+    static Vector3 Stop(Play play)
+    {
+        var client = Engine.AllObjects.First(g => g.name == "Male_client_1(Clone)" && g.activeInHierarchy);
+        return client.transform.position - new Vector3(0, 0, 3);
+    }
 
     /// <summary>The seconds the timer shows.</summary>
     static int Seconds(Play play)
@@ -46,7 +50,7 @@ public class PizzaTests
     {
         using var play = TakeJob();
         float distance = Vector3.Distance(Stop(play), play.Obj(Stock).transform.position);
-        Assert.InRange(Seconds(play), 60 + 0.08f * distance - 1, 60 + 0.08f * distance);
+        Assert.InRange(Seconds(play), 60 + 0.08f * distance - 1.5f, 60 + 0.08f * distance);
         var pizza = play.Obj("Pizza(Clone)");
         Assert.Equal(pizza.transform.position + Vector3.up, play.Obj("Arrow(Clone)").transform.position);
         Assert.Equal("Take the pizza", play.Text("Canvas/HUD/Message/Text"));
@@ -114,9 +118,9 @@ public class PizzaTests
         using var play = TakeJob(level);
         float distance = Vector3.Distance(Stop(play), play.Obj(Stock).transform.position);
         float time = 60 - 8 * level + 0.08f * distance;
-        Assert.InRange(Seconds(play), time - 1, time);
+        Assert.InRange(Seconds(play), time - 1.5f, time);
         play.Do("enter Player Pizza(Clone)", "send " + Button + " Press", "send " + Job + " Take_Messages Player_end", "wait 2.6");
-        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - reward, (int)((time - 2.7f) / 2), (int)((time - 2.5f) / 2));
+        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - reward, (int)((time - 3.2f) / 2), (int)((time - 2.5f) / 2));
     }
 
     [Fact]

@@ -93,7 +93,7 @@ namespace Host
                 var t = root.transform.Find(parts[1]);
                 if (t != null) return t.gameObject;
             }
-            return path.Contains("/") ? null : AllObjects().Where(g => g.name == path).OrderBy(g => !g.activeInHierarchy).FirstOrDefault();
+            return path.Contains("/") ? null : AllObjects().FirstOrDefault(g => g.name == path);
         }
 
         GameObject Need(string path)

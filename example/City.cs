@@ -58,6 +58,7 @@ namespace Host
             camGo.AddComponent<TSTrafficSpawner>();
             camGo.AddComponent<Options_loader>();
             camGo.AddComponent<GrayscaleEffect>().enabled = false;
+            camGo.AddComponent<Characteristic>().pprefs_keys = new[] { "Muscles", "Fat" };
 
             // the player
             var player = Go("Player", typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider));
@@ -121,6 +122,7 @@ namespace Host
             PizzaDelivery(ui, pool);
             World(player.transform);
             Rooms();
+            Contest();
         }
 
         static Transform[] Points(string path, int n, float x)

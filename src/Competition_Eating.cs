@@ -315,9 +315,8 @@ public class Competition_Eating : MonoBehaviour
 				localization_modules[0].text_target[0].CrossFadeAlpha(0f, 3f, true);
 				text_add_scores[id_text_add_score].color = color_add_scores[1];
 				text_add_scores[id_text_add_score].text = "-15";
-				// The floating text shows "-15", but 12 points are taken off. The score is clamped
-				// at zero.
-				scores_player -= 12;
+				// The 15 points the floating text shows are taken off. The score is clamped at zero.
+				scores_player -= 15;
 				if (scores_player < 0) scores_player = 0;
 			}
 			localization_modules[1].text_target[0].text = localization_modules[1].name +  ":\n" + scores_player;

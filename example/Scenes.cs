@@ -14,6 +14,8 @@ namespace Host
 
         public static void Build(string name)
         {
+            // the prefabs of the scene before are gone with it; this scene makes its own
+            foreach (Transform prefab in Resources.Holder) UnityEngine.Object.DestroyImmediate(prefab.gameObject);
             switch (name)
             {
                 case "Menu": Menu(); break;

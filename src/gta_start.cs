@@ -41,7 +41,8 @@ public class gta_start : MonoBehaviour
         if (timer_anim > 0f && Time.deltaTime > 0f)
         {
             timer_anim -= Time.deltaTime;
-            transform.position += Vector3.up * height_anim * Mathf.Clamp01(timer_anim / time_anim);
+            if (GetComponent<PlayerCamera>().enabled || GetComponent<VehicleCamera>().enabled)
+                transform.position += Vector3.up * height_anim * Mathf.Clamp01(timer_anim / time_anim);
         }
     }
 }

@@ -119,6 +119,7 @@ namespace Host
             Warehouse();
             Shops(ui, gameUI);
             PizzaDelivery(ui, pool);
+            GarbageTruck();
             World(player.transform);
             Rooms();
         }

@@ -802,6 +802,7 @@ public class Garbage_car : MonoBehaviour
             Destroy(anim_timer_panel.gameObject);
             Destroy(parking.panel_parking);
             Destroy(anim_Exam_failed.gameObject);
+            Destroy(car.gameObject);
             Destroy(gameObject);
 
         }
@@ -818,7 +819,7 @@ public class Garbage_car : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the normal game state and destroys the mission object and its moved UI panels.
+    /// Restores the normal game state and destroys the mission object, its truck and its moved UI panels.
     /// loader must have been set by Take_Loader before this runs.
     /// </summary>
     private void Finish()
@@ -852,6 +853,7 @@ public class Garbage_car : MonoBehaviour
         Destroy(anim_timer_panel.gameObject);
         Destroy(parking.panel_parking);
         Destroy(anim_Exam_failed.gameObject);
+        Destroy(car.gameObject);
         Destroy(gameObject);
 
     }

@@ -6,7 +6,8 @@ using UnityEngine;
 /// stock (tagged "Stock") that comes within reach, through the player's trigger, shows the pick-up
 /// button. Up_Down takes the carriable, or one item of the stock, into the hands at pick_Up_Point;
 /// with something in the hands it puts it into the stock within reach, or down where the player
-/// stands (Button_Down). isEnable_hand makes both hands reach for IK_Goal_Stealing_LH/RH.
+/// stands (Button_Down). A heavy object (Pull_up_object) is dragged instead: isEnable_hand makes
+/// both hands reach for IK_Goal_Stealing_LH/RH, which it sets.
 /// </summary>
 public class IK_Manager : MonoBehaviour
 {
@@ -128,6 +129,17 @@ public class IK_Manager : MonoBehaviour
         }
         obj = t_obj;
         is_Pick_Up = true;
+        // A heavy object (Pull_up_object) is not lifted: it stays on the ground, hinged to the
+        // player, who holds it with both hands.
+        Pull_up_object t_pull = obj.GetComponent<Pull_up_object>();
+        if (t_pull)
+        {
+            type_pick_up = t_pull.type;
+            isEnable_hand = true;
+            t_pull.transform_object("0");
+            Enable_Button(true);
+            return;
+        }
         type_pick_up = obj.GetComponent<Pick_up_object>().type;
         obj.transform.SetParent(pick_Up_Point);
         obj.transform.localPosition = Vector3.zero;
@@ -153,10 +165,18 @@ public class IK_Manager : MonoBehaviour
         GameObject t_obj = obj;
         obj = null;
         is_Pick_Up = false;
-        t_obj.transform.SetParent(null);
-        if (t_obj.GetComponent<Rigidbody>())
+        if (t_obj.GetComponent<Pull_up_object>())
         {
-            t_obj.GetComponent<Rigidbody>().isKinematic = false;
+            // Never lifted, a heavy object is only let go of, where it stands.
+            isEnable_hand = false;
+        }
+        else
+        {
+            t_obj.transform.SetParent(null);
+            if (t_obj.GetComponent<Rigidbody>())
+            {
+                t_obj.GetComponent<Rigidbody>().isKinematic = false;
+            }
         }
         // A job may have hidden the object first; a hidden one gets no message.
         t_obj.SendMessage("transform_object", "1", SendMessageOptions.DontRequireReceiver);

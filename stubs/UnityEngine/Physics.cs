@@ -208,7 +208,7 @@ namespace UnityEngine
         {
             foreach (var go in Engine.Objects.ToArray())
             {
-                if (!go.activeInHierarchy || (mask & (1 << go.layer)) == 0) continue;
+                if ((mask & (1 << go.layer)) == 0 || !go.activeInHierarchy) continue;
                 foreach (var c in go.components)
                     if (c is Collider col && col.enabled && !col.destroyed && (!col.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers)))
                         yield return col;

@@ -48,11 +48,11 @@ public class GameControl : MonoBehaviour
         player.rotation = Quaternion.Euler(0f, vehicle.eulerAngles.y, 0f);
     }
 
-    /// <summary>A vehicle whose get-in trigger is switched off cannot be entered.</summary>
+    /// <summary>A vehicle whose get-in trigger, or each of whose door handles, is switched off cannot be entered.</summary>
     static bool CanGetIn(GameObject vehicle)
     {
         var car = vehicle.GetComponent<CarComponents>();
-        if (car) return !car.getIn_trigger || car.getIn_trigger.gameObject.activeSelf;
+        if (car) return (!car.getIn_trigger || car.getIn_trigger.gameObject.activeSelf) && (!car.handleTrigger || car.handleTrigger.gameObject.activeSelf || (car.handleTrigger_right && car.handleTrigger_right.gameObject.activeSelf));
         var bike = vehicle.GetComponent<BikeComponents>();
         if (bike) return (!bike.get_in_trigger || bike.get_in_trigger.gameObject.activeSelf) && (!bike.handleTrigger || bike.handleTrigger.gameObject.activeSelf);
         return true;

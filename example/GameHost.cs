@@ -175,6 +175,7 @@ namespace Host
             if (c is Slider s) yield return new KeyValuePair<string, string>("value", Format(s.value));
             if (c is Toggle t) yield return new KeyValuePair<string, string>("isOn", Format(t.isOn));
             if (c is Animator a) yield return new KeyValuePair<string, string>("state", a.CurrentState);
+            if (c is Animation an) yield return new KeyValuePair<string, string>("playing", an.CurrentClip);
             if (c is AudioSource au) yield return new KeyValuePair<string, string>("isPlaying", Format(au.isPlaying));
         }
 

@@ -20,7 +20,7 @@ namespace Host
             DressShopDoor();
         }
 
-        /// <summary>The home: its bed, and the sleep button beside the furniture editor's button.</summary>
+        /// <summary>The home: its bed, the sleep button beside the furniture editor's button, and the editor.</summary>
         static void Home(string room)
         {
             Bed(room + "/Bed", true);
@@ -33,6 +33,7 @@ namespace Host
             var shot = Serialization.NewArray<Mission_Cameras.Mission_Camera>(1)[0];
             shot.transforms = new Transform[2];
             home.camera_manager.cameras = new[] { shot };
+            Furniture(room);
         }
 
         /// <summary>A bed: walking onto it opens the sleep panel; a hotel bed takes money by the hour.</summary>

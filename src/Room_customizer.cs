@@ -45,6 +45,7 @@ public class Room_customizer : MonoBehaviour
     static bool isLerp_cam_to_Room;
     static Vector3 new_pos_cam_room;
     Room_furniture scr_Room_furniture;
+    Room_furniture set_holder_start;
 
     int cur_event;
 
@@ -415,9 +416,10 @@ public class Room_customizer : MonoBehaviour
                                         isEnable_raycast_place = true;
 
                                         // Picking up a hanging item first detaches it from the
-                                        // holder it hangs on.
-                                        if (scr_Room_furniture.set_objects.Count > 0)
-                                            scr_Room_furniture.set_objects[0].Remove_set_obj(scr_Room_furniture);
+                                        // holder it hangs on; Cancel hangs it back there.
+                                        set_holder_start = scr_Room_furniture.set_objects.Count > 0 ? scr_Room_furniture.set_objects[0] : null;
+                                        if (set_holder_start)
+                                            set_holder_start.Remove_set_obj(scr_Room_furniture);
                                     }
                                     else
                                     {
@@ -657,12 +659,14 @@ public class Room_customizer : MonoBehaviour
             {
                 aSource.clip = clips[1];
                 aSource.Play();
-                // Cancelling a moved item restores its start pose. Cancelling a new item destroys
-                // it, and no money is charged.
+                // Cancelling a moved item restores its start pose, on its holder if it hung on one.
+                // Cancelling a new item destroys it, and no money is charged.
                 if (isNewObj == false)
                 {
                     target.position = target_pos_start;
                     target.rotation = target_rot_start;
+                    if (isEnable_raycast_place && set_holder_start)
+                        set_holder_start.Add_set_obj(scr_Room_furniture);
                     scr_Room_furniture.Take_material(null);
                 }
                 else
@@ -903,10 +907,14 @@ public class Room_customizer : MonoBehaviour
         {
             l_room_furniture_little.Remove(t_furniture);
             PlayerPrefs.SetInt("furniture_count_little", l_room_furniture_little.Count);
+            // A hung item is saved in its room's space, as LoadAll reads it, then hung back.
             for (int i = 0; i < l_room_furniture_little.Count; i++)
             {
                 target = l_room_furniture_little[i].transform;
+                Transform holder = target.parent;
+                target.SetParent(rooms[l_room_furniture_little[i].type_room.GetHashCode() - 1].transform);
                 PlayerPrefs.SetString("furn_lit" + i, Convert_pos_to_string(l_room_furniture_little[i].transform.localPosition));
+                target.SetParent(holder);
             }
         }
         else
@@ -1000,13 +1008,13 @@ public class Room_customizer : MonoBehaviour
 
     /// <summary>
     /// x and z are rounded to whole units, and y is dropped. Rotation is stored in quarter turns,
-    /// truncated, so 270 gives 3. The last 7 name characters are cut, which fits the "(Clone)"
+    /// rounded, so 270 gives 3. The last 7 name characters are cut, which fits the "(Clone)"
     /// suffix Unity adds to instantiated objects. " (Instance)" is stripped from the material name.
     /// </summary>
     string Convert_pos_to_string(Vector3 t_conv_pos)
     {
         Vector3 vector = new Vector3(Mathf.Round(t_conv_pos.x), 0, Mathf.Round( t_conv_pos.z));
-        int rot = (int)(target.localRotation.eulerAngles.y / 90);
+        int rot = Mathf.RoundToInt(target.localRotation.eulerAngles.y / 90);
         Room_furniture furniture = target.GetComponent<Room_furniture>();
 
         string result = vector.x.ToString() + "/" + vector.z.ToString() + "/" + rot.ToString() + "/" + target.name.Remove(target.name.Length - 7) + "/" +

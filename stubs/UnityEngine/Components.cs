@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's rendering, audio and animation components. Rendering,
 // audio, lights and materials only hold data (AudioSource.Play sets isPlaying); nothing is
 // drawn or heard. Animator keeps the current state (Play/CrossFade), its normalizedTime
-// growing with time, and the Bool/Float/Integer/Trigger parameters; nothing is animated.
+// growing with time, and the Bool/Float/Integer/Trigger parameters; the legacy Animation
+// keeps the clip it plays; nothing is animated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,21 +56,23 @@ namespace UnityEngine
             var s = WorldToScreenPoint(p);
             return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
+        /// <summary>The ray through a pixel, starting on the near clip plane, as in Unity.</summary>
         public Ray ScreenPointToRay(Vector3 s)
         {
             if (orthographic)
             {
                 var o = transform.position + transform.right * ((s.x - Screen.width / 2f) / (Screen.width / 2f) * orthographicSize * aspect) + transform.up * ((s.y - Screen.height / 2f) / (Screen.height / 2f) * orthographicSize);
-                return new Ray(o, transform.forward);
+                return new Ray(o + transform.forward * nearClipPlane, transform.forward);
             }
             float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
             var d = new Vector3(s.x - Screen.width / 2f, s.y - Screen.height / 2f, f);
-            return new Ray(transform.position, transform.rotation * d.normalized);
+            return new Ray(transform.position + transform.rotation * (d * (nearClipPlane / f)), transform.rotation * d.normalized);
         }
+        /// <summary>The world point at a pixel, s.z units in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 s)
         {
             var r = ScreenPointToRay(s);
-            return r.origin + r.direction * s.z;
+            return r.origin + r.direction * ((s.z - nearClipPlane) / Vector3.Dot(r.direction, transform.forward));
         }
         public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
         public void Render() { }
@@ -347,6 +350,14 @@ namespace UnityEngine
         public void SetLookAtPosition(Vector3 p) { lookAtPosition = p; }
         public Transform GetBoneTransform(HumanBodyBones bone) { return transform.Find(bone.ToString()); }
     }
+    /// <summary>The legacy animation component: Play(name) sets what plays; nothing is animated.</summary>
+    public class Animation : Behaviour
+    {
+        public string CurrentClip { get; private set; } = "";
+        public bool isPlaying { get; private set; }
+        public bool Play(string animation) { CurrentClip = animation; isPlaying = true; return true; }
+    }
+
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
     public enum HumanBodyBones { Hips, LeftUpperLeg, RightUpperLeg, Spine, Chest, Neck, Head, LeftHand, RightHand, LeftShoulder, RightShoulder }
 

@@ -28,6 +28,7 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+        public static float Angle(Vector2 a, Vector2 b) { return Vector3.Angle(a, b); }
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector2 MoveTowards(Vector2 c, Vector2 t, float d) { var v = t - c; float m = v.magnitude; return m <= d || m == 0 ? t : c + v / m * d; }
         public override bool Equals(object o) { return o is Vector2 v && v == this; }

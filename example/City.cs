@@ -121,6 +121,7 @@ namespace Host
             PizzaDelivery(ui, pool);
             World(player.transform);
             Rooms();
+            Thief(ui);
         }
 
         static Transform[] Points(string path, int n, float x)

@@ -916,6 +916,7 @@ public class Tuttorial_steal : MonoBehaviour
 
 
         car_Rigidbody.GetComponent<CarComponents>().handleTrigger_right.gameObject.SetActive(true);
+        message_manager.button_skip.SetActive(true);
 
         Destroy(warp_house.temp);
         Destroy(gameObject);

@@ -222,6 +222,8 @@ namespace UnityEngine
         public Mesh sharedMesh;
         public Transform rootBone;
         public Transform[] bones = new Transform[0];
+        readonly Dictionary<int, float> blendShapes = new Dictionary<int, float>();
+        public void SetBlendShapeWeight(int index, float value) { blendShapes[index] = value; }
     }
     public class SpriteRenderer : Renderer
     {
@@ -302,6 +304,8 @@ namespace UnityEngine
             state = stateName;
             startTime = Time.time - normalizedTime * Length(stateName);
         }
+        /// <summary>Restarts the current state at that normalized time.</summary>
+        public void ForceStateNormalizedTime(float normalizedTime) { Play(state, -1, normalizedTime); }
         public void CrossFade(string stateName, float duration) { Play(stateName); }
         public void CrossFade(string stateName, float duration, int layer) { Play(stateName); }
         public void CrossFade(string stateName, float duration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }

@@ -49,6 +49,8 @@ namespace UnityEngine
         public static bool anyKeyDown { get { return anyKey; } }
 
         public static Vector3 mousePosition { get { return mouse; } }
+        /// <summary>The wheel's turn this frame, from the "Mouse ScrollWheel" axis.</summary>
+        public static Vector2 mouseScrollDelta { get { return new Vector2(0, GetAxis("Mouse ScrollWheel")); } }
         public static bool GetMouseButton(int b) { return b == 0 && (mouseState == 0 || mouseState == 1); }
         public static bool GetMouseButtonDown(int b) { return b == 0 && mouseState == 0; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && mouseState == 2; }

@@ -19,7 +19,9 @@ namespace Host
         static void Thief(UI_element ui)
         {
             Add<Head_track>("Player");
-            Go("Player").GetComponent<DriveVehicle>().aSources_car = new[] { Add<AudioSource>("Player/Car_door_open"), Add<AudioSource>("Player/Car_door_close") };
+            var doors = new[] { Add<AudioSource>("Player/Car_door_open"), Add<AudioSource>("Player/Car_door_close") };
+            foreach (var door in doors) door.clip = new AudioClip { name = door.name };
+            Go("Player").GetComponent<DriveVehicle>().aSources_car = doors;
             foreach (var name in Vehicles) if (Go("Resources/" + name).GetComponent<CarComponents>()) CarParts("Resources/" + name);
             // the dealer's car waits outside his door
             Point("Warps/Dealer/Vehicle_pos", 5, 0, -6);

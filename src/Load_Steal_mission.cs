@@ -128,6 +128,7 @@ public class Load_Steal_mission : MonoBehaviour
         yield return new WaitForSeconds(6);
         message_manager.SendMessage_text(false, this, 0, true);
         yield return new WaitForSeconds(7);
+        camera_manager.Stop_Lerp_Camera(0);
         message_manager.button_skip.SetActive(true);
     }
 

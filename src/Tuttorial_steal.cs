@@ -730,6 +730,7 @@ public class Tuttorial_steal : MonoBehaviour
 
         if (cur_step == 20)
         {
+            camera_manager.Stop_Lerp_Camera(2);
             if (red_arrow.gameObject.activeSelf)
             {
                 red_arrow.gameObject.SetActive(false);

@@ -89,6 +89,7 @@ public class ThiefTests
         Assert.Equal(15f, PlayerPrefs.GetFloat("Thiefexp"));
         Assert.Equal("0000", PlayerPrefs.GetString("id_complete_aim"));
         Assert.Equal("New job !", play.Text("Canvas/Congratulation/Description"));
+        Assert.True(play.Cam<PlayerCamera>().enabled);
         play.Do("send \"Main Camera\" Button_ok_cong");
 
         // the tutorial: the dealer goes out, the player follows him to the car
@@ -122,6 +123,7 @@ public class ThiefTests
         var stock = play.Get<Obj_stock>(Trunk);
         Until(play, () => stock.Count == 1, 10);
         play.Do("enter Player " + Trunk, Button, "exit Player " + Trunk, "wait 3");
+        Assert.True(play.Cam<PlayerCamera>().enabled);
         for (int i = 1; i < 5; i++)
         {
             play.Do("move Player -130 0 -4", "enter " + Tutorial + "/House_door Player", "wait 0.5");

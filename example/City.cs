@@ -121,7 +121,7 @@ namespace Host
             PizzaDelivery(ui, pool);
             World(player.transform);
             Rooms();
-            Thief(ui);
+            Thief();
         }
 
         static Transform[] Points(string path, int n, float x)

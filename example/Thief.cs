@@ -16,7 +16,7 @@ namespace Host
         /// <summary>The houses' doors in the city, by their id_warp.</summary>
         public static readonly Vector3[] Houses = { new Vector3(-130, 0, 0), new Vector3(-130, 0, 30) };
 
-        static void Thief(UI_element ui)
+        static void Thief()
         {
             Add<Head_track>("Player");
             var doors = new[] { Add<AudioSource>("Player/Car_door_open"), Add<AudioSource>("Player/Car_door_close") };

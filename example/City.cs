@@ -124,6 +124,7 @@ namespace Host
             World(player.transform);
             Rooms();
             Contest();
+            Thief();
         }
 
         static Transform[] Points(string path, int n, float x)

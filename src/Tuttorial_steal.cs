@@ -730,6 +730,7 @@ public class Tuttorial_steal : MonoBehaviour
 
         if (cur_step == 20)
         {
+            camera_manager.Stop_Lerp_Camera(2);
             if (red_arrow.gameObject.activeSelf)
             {
                 red_arrow.gameObject.SetActive(false);
@@ -916,6 +917,7 @@ public class Tuttorial_steal : MonoBehaviour
 
 
         car_Rigidbody.GetComponent<CarComponents>().handleTrigger_right.gameObject.SetActive(true);
+        message_manager.button_skip.SetActive(true);
 
         Destroy(warp_house.temp);
         Destroy(gameObject);

@@ -85,14 +85,7 @@ namespace Host
             Inactive(root + "/Timer");
             job.localization_module = new[] { Module("Garbage_earned") };
 
-            // the parking panel: how many rays hit, then the 3 s hold
-            var parking = Inspector<Parking>(job, "parking");
-            parking.layerMask = 1 << ParkingLayer;
-            parking.panel_parking = Add<RectTransform>(root + "/Panel_parking").gameObject;
-            parking.anim = Anim(root + "/Panel_parking", "Null");
-            parking.image_parking = Img(root + "/Panel_parking/Parking/Fill");
-            parking.image_parking_hold = Img(root + "/Panel_parking/Hold/Fill");
-            parking.text_hold = Label(root + "/Panel_parking/Text");
+            ParkingPanel(Inspector<Parking>(job, "parking"), root + "/Panel_parking");
 
             // the failed panel: its buttons are Button_click 1 (again) and 0 (end)
             Add<RectTransform>(root + "/Failed");
@@ -136,6 +129,18 @@ namespace Host
             place.size = size;
             place.gameObject.layer = ParkingLayer;
             return place.gameObject;
+        }
+
+        /// <summary>A parking check's rays (on the parking layer) and its panel: how many rays hit,
+        /// then the 3 s hold.</summary>
+        static void ParkingPanel(Parking parking, string panel)
+        {
+            parking.layerMask = 1 << ParkingLayer;
+            parking.panel_parking = Add<RectTransform>(panel).gameObject;
+            parking.anim = Anim(panel, "Null");
+            parking.image_parking = Img(panel + "/Parking/Fill");
+            parking.image_parking_hold = Img(panel + "/Hold/Fill");
+            parking.text_hold = Label(panel + "/Text");
         }
 
         /// <summary>A container on wheels: the player takes it by the side he stands at (the

@@ -19,7 +19,7 @@ namespace Host
                 ui.warps[i] = Marker(door, "Radar_door");
             }
             Go("Canvas/PlayerControl/Joystick (Movement)");
-            Room("Driving_school", room => Inactive(room + "/pointer_exam_on"));
+            Room("Driving_school", DrivingSchool);
             Room("Pizzeria", room =>
             {
                 var pizzeria = Add<Pizzeria>(room);

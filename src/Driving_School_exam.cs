@@ -152,7 +152,7 @@ public class Driving_School_exam : MonoBehaviour
             // entry it is null and a new vehicle is spawned.
             if (exam_vehicle) // если был заспавнен автомобиль то его сбрасываем на стартовую точку, иначе заспавниваем
             {
-                exam_vehicle.position = point_vehicle.position;
+                exam_vehicle.position = point_vehicle.position+requirements[cur_exam].spawn_offset;
                 exam_vehicle.rotation = point_vehicle.rotation;
             }
             else

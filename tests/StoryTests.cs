@@ -31,8 +31,8 @@ public class StoryTests
         play.Do("enter Warps/Driving_school Player", "wait 0.5");
         Assert.NotNull(Room());
         Assert.Equal("Look around the driving school", play.Text("Canvas/HUD/Message/Text"));
-        Room().transform.Find("pointer_exam_on").gameObject.SetActive(true); // the school's own pointer
-        play.Do("wait 0.1");
+        play.Do("move Player 45 1000 -31", "wait 0.1"); // 2.5 m on from the school's entry pointer, which lights up
+        Assert.True(Room().transform.Find("pointer_exam_on").gameObject.activeSelf);
         Assert.Equal("Come out of the driving school", play.Text("Canvas/HUD/Message/Text"));
         var exit = Room().transform.Find("WarpPoint").gameObject;
         exit.SetActive(true);

@@ -11,8 +11,6 @@ public class StoryTests
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 0);
-        PlayerPrefs.SetInt("buy_car_0", 1);
-        PlayerPrefs.SetInt("buy_car", 1);
         play.City();
         Assert.Equal(11f, UI_element.time_world_h); // set to 10:59, and the minute has passed
         Assert.True(UI_element.time_world_m < 1);
@@ -34,13 +32,13 @@ public class StoryTests
         play.Do("move Player 45 1000 -31", "wait 0.1"); // 2.5 m on from the school's entry pointer, which lights up
         Assert.True(Room().transform.Find("pointer_exam_on").gameObject.activeSelf);
         Assert.Equal("Come out of the driving school", play.Text("Canvas/HUD/Message/Text"));
-        var exit = Room().transform.Find("WarpPoint").gameObject;
-        exit.SetActive(true);
-        play.Do("exit Driving_school(Clone)/WarpPoint Player", "enter Driving_school(Clone)/WarpPoint Player", "wait 0.5");
-        Assert.True(Room() == null);
+        // out of the school through the scooter exam it sells: the exam place takes the room's place
+        play.Do("send Driving_school(Clone) Take_Message lecences", "send Driving_school(Clone) Change_licence 0",
+            "send Driving_school(Clone) Button_event 1", "wait 0.5", "enter Driving_school(Clone)/Exam_door Player", "wait 0.5");
+        Assert.True(GameObject.Find("Driving_school(Clone)") == null);
         Assert.Equal("Get on a vehicle", play.Text("Canvas/HUD/Message/Text"));
 
-        play.Do("send \"Main Camera\" GetInVehicle @Hatchback(Clone)", "wait 0.1");
+        play.Do("send \"Main Camera\" GetInVehicle @Exam_scooter(Clone)", "wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("Story_mission"));
         play.Do("wait 1.1");
         Assert.True(GameObject.Find("Mission_1(Clone)") != null);

@@ -37,6 +37,7 @@ namespace Host
             mission.red_arrow = Inactive(Add<Look_at>("Resources/Steal_mission/Red_arrow"));
             mission.red_arrow.Height_offset = 2;
             Lines(mission.message_manager, "Steal_mission", 6);
+            Police();
         }
 
         /// <summary>A car's seats and door handles, the points round it (0-3 the corners from the

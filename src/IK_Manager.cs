@@ -7,7 +7,8 @@ using UnityEngine;
 /// button. Up_Down takes the carriable, or one item of the stock, into the hands at pick_Up_Point;
 /// with something in the hands it puts it into the stock within reach, or down where the player
 /// stands (Button_Down). A heavy object (Pull_up_object) is dragged instead: isEnable_hand makes
-/// both hands reach for IK_Goal_Stealing_LH/RH, which it sets.
+/// both hands reach for IK_Goal_Stealing_LH/RH, which it sets. An officer's arrest puts the hands
+/// up (Take_message_police, Take_message_police_target).
 /// </summary>
 public class IK_Manager : MonoBehaviour
 {
@@ -182,6 +183,32 @@ public class IK_Manager : MonoBehaviour
         t_obj.SendMessage("transform_object", "1", SendMessageOptions.DontRequireReceiver);
         anim.SetInteger("Pickup_hands", 0);
         Enable_Button(In_reach("Pick_up") || In_reach("Stock"));
+    }
+
+    /// <summary>
+    /// An officer arrests the player on foot (Police_Movement_AI): what is in the hands is let go,
+    /// the hands go up (the animator's Police_anim, in the officer's Police_state), the player
+    /// is held still and loses the controls, and the Wasted screen comes, which gives them back
+    /// at the release.
+    /// </summary>
+    public void Take_message_police(int id_state)
+    {
+        Button_Down();
+        anim.SetFloat("Police_anim", 1);
+        anim.SetInteger("Police_state", id_state);
+        GetComponent<ThirdPersonUserControl>().isCanInput = false;
+        GetComponent<ThirdPersonCharacter>().isApplyRootMotion = true;
+        GetComponent<Rigidbody>().isKinematic = true;
+        Camera.main.GetComponent<GameUI>().isHide_Controls = true;
+        Camera.main.GetComponent<UI_element>().panel_wasted.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// The arrested player faces the officer.
+    /// </summary>
+    public void Take_message_police_target(Transform police)
+    {
+        LookAt_Rotation.Rotation(transform, police, 0f);
     }
 
     void OnAnimatorIK(int layerIndex)

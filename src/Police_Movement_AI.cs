@@ -56,8 +56,9 @@ public class Police_Movement_AI : MonoBehaviour
             isMove = false;
             if(isRandom_patrol)
             {
-                transform.position = patrol_point[Random.Range(0, patrol_point.Length)].position;
-                transform.rotation = patrol_point[Random.Range(0, patrol_point.Length)].rotation;
+                Transform temp_point = patrol_point[Random.Range(0, patrol_point.Length)];
+                transform.position = temp_point.position;
+                transform.rotation = temp_point.rotation;
             }
             else
             {
@@ -335,8 +336,8 @@ public class Police_Movement_AI : MonoBehaviour
     }
 
     /// <summary>
-    /// Path callback from the door search: walks the points from the first with a 0.35 squared
-    /// stopping distance and arrests at the last.
+    /// Path callback from the door search: walks the points in order from the first, also for a
+    /// random patroller, with a 0.35 squared stopping distance and arrests at the last.
     /// </summary>
     void TakePath(Transform[] _path, bool isRight_side)
     {
@@ -345,6 +346,7 @@ public class Police_Movement_AI : MonoBehaviour
         id_patrol = 0;
         isMove = false;
         isPatrol = true;
+        isRandom_patrol = false;
         isPatrol_last_stop = true;
     }
 
@@ -420,9 +422,9 @@ public class Police_Movement_AI : MonoBehaviour
 						var temp_scr = scr_VehicleCamera.target.GetComponent<CarComponents>();
 						target_move_temp.GetComponent<DriveVehicle>().enabled = false;
 						scr_VehicleCamera.enabled = false;
-						temp_scr.GetComponent<Rigidbody>().isKinematic = true;
 						if (temp_scr)
 						{
+							temp_scr.GetComponent<Rigidbody>().isKinematic = true;
                              Camera.main.transform.position = temp_scr.camera_get_in_left.position;
                              Camera.main.transform.rotation = temp_scr.camera_get_in_left.rotation;
                         }

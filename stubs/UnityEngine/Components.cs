@@ -288,6 +288,8 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
         public bool applyRootMotion;
+        /// <summary>The root's motion in the last frame: nothing is animated, so none.</summary>
+        public Vector3 deltaPosition { get { return Vector3.zero; } }
         public AnimatorCullingMode cullingMode;
         /// <summary>Seconds each state takes; one unless the host sets a state's length.</summary>
         public readonly Dictionary<string, float> stateLengths = new Dictionary<string, float>();

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics: no dynamics. Colliders are shapes in world
 // space (a BoxCollider is its centre and size under its transform); Raycast and BoxCast
 // test the enabled colliders of the scene, honouring layer masks (BoxCast sweeps the box, and
-// misses what the box overlaps at the start, as in Unity). Rigidbody and HingeJoint hold data.
+// misses what the box overlaps at the start, as Raycast misses what the ray starts in, as in
+// Unity). Rigidbody and HingeJoint hold data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,8 +219,9 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             var hits = new List<RaycastHit>();
+            // as in Unity, a collider the ray starts in is not hit
             foreach (var c in Colliders(layerMask, q))
-                if (c.Raycast(ray, out var h, maxDistance)) hits.Add(h);
+                if (c.Raycast(ray, out var h, maxDistance) && h.distance > 0) hits.Add(h);
             return hits.OrderBy(h => h.distance).ToArray();
         }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

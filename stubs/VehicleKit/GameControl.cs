@@ -5,7 +5,9 @@
 // it, and the player steps off beside the vehicle at the end of
 // that frame: the game takes a parented player for a rider and reads it in the same frame as the
 // get-out (Pizza's arrival at the client). The kit, compiled with the game, also marked the
-// game's HUD (GameUI.isDriver); here that field is set by name.
+// game's HUD (GameUI.isDriver); here that field is set by name. The player's camera coming back
+// on while the player still rides (the game put him on foot itself, as an arrest's release does)
+// takes him off the vehicle where the game stood him.
 using System.Collections;
 using UnityEngine;
 
@@ -46,6 +48,17 @@ public class GameControl : MonoBehaviour
         player.SetParent(null);
         player.position = vehicle.position - vehicle.right * 2f;
         player.rotation = Quaternion.Euler(0f, vehicle.eulerAngles.y, 0f);
+    }
+
+    /// <summary>Called by the player's camera when it comes on.</summary>
+    internal void Player_camera_on()
+    {
+        var player = GetComponent<PlayerCamera>().target;
+        var vehicle = GetComponent<VehicleCamera>() ? GetComponent<VehicleCamera>().target : null;
+        if (!player || !vehicle || player.parent != vehicle || player.gameObject.activeSelf) return;
+        player.SetParent(null);
+        player.gameObject.SetActive(true);
+        SetDriver(false);
     }
 
     /// <summary>A vehicle whose get-in trigger, or each of whose door handles, is switched off cannot be entered.</summary>

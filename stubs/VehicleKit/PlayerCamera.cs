@@ -1,6 +1,6 @@
 // Stand-in for the vehicle kit's on-foot follow camera (PlayerCamera), with the members the
 // game added (Look_camera, Look_camera_forward). It keeps the camera behind its target each
-// frame.
+// frame; coming on, it has the kit's GameControl see whether the player still rides.
 using UnityEngine;
 
 public class PlayerCamera : MonoBehaviour
@@ -8,6 +8,12 @@ public class PlayerCamera : MonoBehaviour
     public Transform target;
     public float distance = 4f, height = 2f;
     float yaw, pitch = 15f;
+
+    void OnEnable()
+    {
+        var control = GetComponent<GameControl>();
+        if (control) control.Player_camera_on();
+    }
 
     void LateUpdate()
     {

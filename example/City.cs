@@ -125,6 +125,7 @@ namespace Host
             Rooms();
             Contest();
             Thief();
+            Builder(pool, gameUI);
         }
 
         static Transform[] Points(string path, int n, float x)

@@ -45,8 +45,7 @@ public class Build_Home : MonoBehaviour {
     }
 
     /// <summary>
-    /// Moves every element in stage 3 to stage 4. The local array is updated here because Action
-    /// only saves to PlayerPrefs.
+    /// Moves every element in stage 3 to stage 4.
     /// </summary>
     public void Complete_element()
     {
@@ -69,6 +68,7 @@ public class Build_Home : MonoBehaviour {
                 // Saves under the index where the element sits in scr_Build_Element. An element
                 // that is not in the array is not saved.
                 PlayerPrefs.SetInt("build_element" + i + number_building, _be.state);
+                state_element[i] = _be.state;
                 break;
             }
         }

@@ -174,9 +174,9 @@ public class Build_info : MonoBehaviour
     {
         if (id_name == "Start_mission")
         {
-            // If the last element is already in stage 4, the house is treated as finished and
-            // message 0 is shown instead of starting a mission.
-            if (scr_Build_Home.state_element[scr_Build_Home.state_element.Length - 1] == 4)
+            // If the last element is already in stage 4 or 5, the house is treated as finished
+            // and message 0 is shown instead of starting a mission.
+            if (scr_Build_Home.state_element[scr_Build_Home.state_element.Length - 1] >= 4)
             {
                 message_manager.cur_id_text = 0;
                 message_manager.SendMessage_text(false, this);

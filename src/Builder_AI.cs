@@ -24,8 +24,8 @@ public class Builder_AI : MonoBehaviour
 
     /// <summary>
     /// id_name layout: the first two characters give the AI index, the third from last gives the
-    /// position index, and the last gives the action. For example, "01x51" means AI 1, point 5,
-    /// action 1. A failed parse leaves the value at 0.
+    /// position index, and the last gives the action; the one between is a separator. For
+    /// example, "015_1" means AI 1, point 5, action 1. A failed parse leaves the value at 0.
     /// </summary>
     public void Take_Message(string id_name)
     {

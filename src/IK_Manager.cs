@@ -5,9 +5,10 @@ using UnityEngine;
 /// The player's hands in the jobs. While a mission is on, a carriable (tagged "Pick_up") or a
 /// stock (tagged "Stock") that comes within reach, through the player's trigger, shows the pick-up
 /// button. Up_Down takes the carriable, or one item of the stock, into the hands at pick_Up_Point;
-/// with something in the hands it puts it into the stock within reach, or down where the player
-/// stands (Button_Down). A heavy object (Pull_up_object) is dragged instead: isEnable_hand makes
-/// both hands reach for IK_Goal_Stealing_LH/RH, which it sets.
+/// with something in the hands it puts it into the stock within reach, else onto the place within
+/// reach (tagged "Plant_Place"; Plant_place takes only its own type), or down where the player
+/// stands (Button_Down). A heavy object (Pull_up_object) is dragged instead, and only let go of:
+/// isEnable_hand makes both hands reach for IK_Goal_Stealing_LH/RH, which it sets.
 /// </summary>
 public class IK_Manager : MonoBehaviour
 {
@@ -44,13 +45,13 @@ public class IK_Manager : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Pick_up" || other.tag == "Stock")
+        if (other.tag == "Pick_up" || other.tag == "Stock" || other.tag == "Plant_Place")
         {
             if (!in_reach.Contains(other.gameObject))
             {
                 in_reach.Add(other.gameObject);
             }
-            if (mission)
+            if (mission && (is_Pick_Up || other.tag != "Plant_Place"))
             {
                 Enable_Button(true);
             }
@@ -101,9 +102,17 @@ public class IK_Manager : MonoBehaviour
         {
             GameObject t_carried = obj;
             Button_Down();
+            if (t_carried.GetComponent<Pull_up_object>())
+            {
+                return;
+            }
             if (t_obj)
             {
                 t_obj.GetComponent<Obj_stock>().Add_Obj(t_carried);
+            }
+            else if (In_reach("Plant_Place"))
+            {
+                In_reach("Plant_Place").GetComponent<Plant_place>().Plant(t_carried);
             }
             return;
         }

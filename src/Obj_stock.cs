@@ -100,8 +100,8 @@ public class Obj_stock : MonoBehaviour {
 					}
 				}
 			}
-			// ConstructionBox counts without a slot limit; maxCount only affects the label.
-			if (type == Type_pick_Obj.ConstructionBox) {
+			// ConstructionBox counts on beyond its slots; maxCount only affects the label.
+			else if (type == Type_pick_Obj.ConstructionBox) {
 				Count += 1;
 				if (text_count) {
 					Text_count ();
@@ -171,12 +171,12 @@ public class Obj_stock : MonoBehaviour {
 			if (text_count) {
 				Text_count ();
 			}
-			// Water stocks are never decremented here.
+			// Water stocks are never decremented here. Past its slots, a stock hides none.
 			if (Count <= Stock_obj.Length) {
 				if (type == Type_pick_Obj.WorkForm | type == Type_pick_Obj.Garbage) {
 					transform.parent.parent.SendMessage ("Remove", transform.parent.gameObject);
 				} else {
-					if (Stock_obj.Length > 0) {
+					if (Count < Stock_obj.Length) {
 						Stock_obj [Count].gameObject.SetActive (false);
 					}
 				}

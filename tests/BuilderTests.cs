@@ -2,6 +2,7 @@
 // its place and fuelled powers the mixer, wood lays a section's workforms, the mixer's bucket
 // pours its concrete; the next mission clears the set sections. J30: the phone's buildings panel.
 using System.Linq;
+using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -160,6 +161,23 @@ public class BuilderTests
         StartMission(play);
         Assert.True(play.Cam<UI_element>().isMission);
         Assert.Equal(1, Stage(0));
+    }
+
+    [Fact]
+    public void J20_hands_only_let_go_of_a_dragged_object_even_by_a_stock()
+    {
+        using var play = new Play().Start();
+        PlayerPrefs.SetInt("Pizza_deliverylvl", 1);
+        PlayerPrefs.SetInt("Garbagerlvl", 20);
+        play.City().Do("enter Depot/Gate Player", "wait 0.5", "send Canvas/HUD/Talking/Button_skip Press", "wait 0.1");
+        const string job = "Garbage_job(Clone)", stock = "Scooter(Clone)/Box/Stock";
+        int bin = Enumerable.Range(0, Scenes.GarbageBins.Length).First(k => play.Obj(job + "/Points/point_" + k + "/Parking").activeSelf);
+        var at = Scenes.GarbageBins[bin];
+        play.Do("send \"Main Camera\" GetInVehicle @Garbage_car(Clone)", "wait 0.1", "move Garbage_car(Clone) " + at.x + " 0 " + at.z, "send " + job + " Take_Message " + bin, "wait 3.2");
+        play.Do("enter Player " + job + "/Points/point_" + bin + "/Garbage_container", "send " + Button + " Press", "enter Player " + stock, "send " + Button + " Press");
+        Assert.False(play.Get<IK_Manager>("Player").is_Pick_Up);
+        Assert.Equal(0, play.Get<Obj_stock>(stock).Count);
+        Assert.DoesNotContain("Exception", play.Log.ToString());
     }
 
     [Fact]

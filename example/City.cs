@@ -126,6 +126,7 @@ namespace Host
             Contest();
             Thief();
             GasStation();
+            Builder(pool, gameUI);
         }
 
         static Transform[] Points(string path, int n, float x)

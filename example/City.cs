@@ -170,6 +170,11 @@ namespace Host
             Inactive("Canvas/HUD/Talking");
             ui.anim_image_warp = Anim("Canvas/HUD/Warp_image");
             ui.scr_arrow = Add<LookAtTargetController>("Arrow");
+            var track = Add<Target_track>("Canvas/HUD/Target_track");
+            track.indicator_target = Go("Canvas/HUD/Target_track/Indicator").transform;
+            track.image_target = Img("Canvas/HUD/Target_track/Indicator/Image");
+            track.text_distance = Label("Canvas/HUD/Target_track/Indicator/Distance");
+            track.offset_y = 40;
             ui.localization_modules = new[]
             {
                 Module("Not_enough_money"), Module("New_job"), Module("Reward"),

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. The host calls Engine.Step() once a frame;
 // Engine runs the lifecycle messages (Awake, OnEnable, Start, FixedUpdate, Update,
-// LateUpdate, OnDisable, OnDestroy), coroutines, Invoke, deferred Destroy and scene loads.
+// OnAnimatorIK beside an enabled Animator, LateUpdate, OnDisable, OnDestroy), coroutines, Invoke,
+// deferred Destroy and scene loads.
 // Exceptions thrown by game code are logged and the frame goes on, as in Unity.
 using System;
 using System.Collections;
@@ -184,6 +185,13 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) if (b.started && Live(b)) Call(b, "Update");
             foreach (var b in behaviours.ToArray()) if (!b.destroyed) b.RunInvokes();
             foreach (var b in behaviours.ToArray()) if (!b.destroyed) b.RunCoroutines(false);
+            // the animation pass: the IK callback of the scripts beside an enabled Animator
+            foreach (var b in behaviours.ToArray())
+                if (b.started && Live(b) && Methods(b.GetType(), "OnAnimatorIK").Length > 0)
+                {
+                    var animator = b.GetComponent<Animator>();
+                    if (animator != null && animator.enabled) Call(b, "OnAnimatorIK", 0, true);
+                }
             foreach (var b in behaviours.ToArray()) if (b.started && Live(b)) Call(b, "LateUpdate");
             foreach (var b in behaviours.ToArray()) if (!b.destroyed) b.RunCoroutines(true);
             FlushDestroy();

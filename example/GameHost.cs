@@ -27,7 +27,6 @@ namespace Host
         public void Start()
         {
             Engine.Reset();
-            Engine.SceneNames = new[] { "Menu", "SmallCityTouch" };
             Engine.SceneBuilder = Scenes.Build;
             Engine.LoadScene("Menu");
             Engine.Step();

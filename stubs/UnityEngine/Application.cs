@@ -25,9 +25,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float t) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
     }
 
     public enum SystemLanguage
@@ -51,16 +48,8 @@ namespace UnityEngine
             }
         }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath { get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)); } }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
     }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class PlayerPrefs
     {
@@ -185,27 +174,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string n) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
 
     public static class SceneManager
     {
         /// <summary>The scene is changed at the end of the frame, as in Unity.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(int index) { Engine.RequestScene(Engine.SceneNames[index]); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene, buildIndex = Array.IndexOf(Engine.SceneNames, Engine.ActiveScene) }; }
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game code, in order, since the last Reset.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         public static string ActiveScene { get; private set; } = "";
-        /// <summary>The scenes of the build, in build order (set by the host).</summary>
-        public static string[] SceneNames = new string[0];
 
         /// <summary>Destroys every object and clears the loop, as a fresh player start.</summary>
         public static void Reset()

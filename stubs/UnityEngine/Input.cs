@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
         public int tapCount;
@@ -37,16 +36,9 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKey(string name) { return System.Enum.TryParse(name, true, out KeyCode k) && keys.Contains(k); }
         public static bool GetKeyDown(string name) { return GetKey(name); }
-        public static bool GetButton(string name) { return axes.ContainsKey(name); }
-        public static bool GetButtonDown(string name) { return axes.ContainsKey(name); }
-        public static bool GetButtonUp(string name) { return false; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) ? v : 0; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool anyKey { get { return keys.Count > 0 || mouseState >= 0; } }
-        public static bool anyKeyDown { get { return anyKey; } }
 
         public static Vector3 mousePosition { get { return mouse; } }
         /// <summary>The wheel's turn this frame, from the "Mouse ScrollWheel" axis.</summary>
@@ -55,14 +47,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) { return b == 0 && mouseState == 0; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && mouseState == 2; }
         public static int touchCount { get { return mouseState >= 0 ? 1 : 0; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int i)
         {
             return new Touch { position = mouse, deltaPosition = mouseDelta, phase = mouseState == 0 ? TouchPhase.Began : mouseState == 2 ? TouchPhase.Ended : TouchPhase.Moved, tapCount = 1 };
         }
         public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
     }
 
     public enum KeyCode

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -28,18 +27,6 @@ namespace UnityEngine
         readonly float until;
         public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -59,8 +46,6 @@ namespace UnityEngine
         readonly List<Coroutine> coroutines = new List<Coroutine>();
         readonly List<Invocation> invokes = new List<Invocation>();
         class Invocation { public string name; public float time, rate; }
-
-        public bool useGUILayout { get; set; }
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -133,8 +118,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { invokes.Add(new Invocation { name = methodName, time = Time.time + time, rate = -1 }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Invocation { name = methodName, time = Time.time + time, rate = repeatRate }); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.name == methodName); }
         public bool IsInvoking() { return invokes.Count > 0; }
         public bool IsInvoking(string methodName) { return invokes.Any(i => i.name == methodName); }
 
@@ -154,28 +137,19 @@ namespace UnityEngine
     {
         static float scale = 1;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
-        public static int frameCount { get; private set; }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 
         internal static void Advance(float frame)
         {
-            unscaledDeltaTime = frame;
             deltaTime = frame * scale;
             time += deltaTime;
-            unscaledTime += frame;
             realtimeSinceStartup += frame;
-            frameCount++;
         }
         internal static void Reset()
         {
-            scale = 1; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0;
+            scale = 1; deltaTime = time = 0;
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return _name ?? ""; } set { _name = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return o is null || o.destroyed; }
@@ -32,11 +31,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj is Component c ? c.gameObject : obj as GameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-        }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, null, null, parent); }
@@ -45,7 +39,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation, null); }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
@@ -59,7 +52,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object
@@ -70,7 +62,6 @@ namespace UnityEngine
         Transform _transform;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -93,7 +84,6 @@ namespace UnityEngine
             get { return activeSelfValue && !destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
         public void SetActive(bool value) { Engine.SetActive(this, value); }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -182,16 +172,8 @@ namespace UnityEngine
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer));
-            go.AddComponent(type == PrimitiveType.Sphere ? typeof(SphereCollider) : typeof(BoxCollider));
-            return go;
-        }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public partial class Component : Object
     {
@@ -201,7 +183,6 @@ namespace UnityEngine
         public Transform transform { get { return _gameObject.transform; } }
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
-        public bool CompareTag(string t) { return _gameObject.tag == t; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }

@@ -26,21 +26,17 @@ namespace UnityEngine
     }
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
     [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         /// <summary>Distance along the ray to this shape, or -1.</summary>
         internal virtual float Hit(Ray r, float max, out Vector3 normal) { normal = Vector3.up; return -1; }
-        public Vector3 ClosestPoint(Vector3 p) { return bounds.center; }
         /// <summary>The shape as a box in world space: centre, rotation, half-size.</summary>
         internal virtual void Box(out Vector3 c, out Quaternion r, out Vector3 e) { var b = bounds; c = b.center; r = Quaternion.identity; e = b.extents; }
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
@@ -52,7 +48,6 @@ namespace UnityEngine
             return true;
         }
     }
-    public class PhysicMaterial : Object { }
 
     public class BoxCollider : Collider
     {
@@ -117,18 +112,10 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-        public bool convex;
-        public override Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-        internal override float Hit(Ray r, float max, out Vector3 normal) { return new GameObjectBox(bounds).Hit(r, max, out normal); }
-    }
 
     public class WheelCollider : Collider
     {
-        public float radius = 0.5f, motorTorque, brakeTorque, steerAngle, rpm, suspensionDistance = 0.3f;
-        public bool isGrounded;
+        public float radius = 0.5f, motorTorque, brakeTorque, steerAngle, rpm;
     }
 
     struct GameObjectBox
@@ -153,27 +140,14 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity, centerOfMass;
-        public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, sleepThreshold;
-        public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
+        public Vector3 velocity, centerOfMass;
+        public float mass = 1, drag, angularDrag = 0.05f;
+        public bool isKinematic, useGravity = true;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void AddForce(Vector3 f) { }
-        public void AddForce(Vector3 f, ForceMode m) { if (m == ForceMode.VelocityChange) velocity += f; else if (m == ForceMode.Impulse) velocity += f / mass; }
-        public void AddForce(float x, float y, float z) { }
         public void AddRelativeForce(Vector3 f) { }
-        public void AddTorque(Vector3 t) { }
-        public void AddForceAtPosition(Vector3 f, Vector3 p) { }
-        public void AddExplosionForce(float force, Vector3 pos, float radius) { }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
-        public bool IsSleeping() { return velocity == Vector3.zero; }
-        public Vector3 GetPointVelocity(Vector3 p) { return velocity; }
     }
 
     /// <summary>A hinge between this body and connectedBody: its settings as data; nothing swings.</summary>
@@ -193,16 +167,11 @@ namespace UnityEngine
         public Collider collider;
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector3 relativeVelocity;
-        public ContactPoint[] contacts = new ContactPoint[0];
     }
-    public struct ContactPoint { public Vector3 point, normal; }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
 
         static IEnumerable<Collider> Colliders(int mask, QueryTriggerInteraction q)
@@ -224,10 +193,6 @@ namespace UnityEngine
                 if (c.Raycast(ray, out var h, maxDistance) && h.distance > 0) hits.Add(h);
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
@@ -243,11 +208,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-        }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) { return Linecast(start, end, out _, layerMask); }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(start, end - start, out hit, (end - start).magnitude, layerMask);
         }
 
         /// <summary>A box swept along a direction against each collider's box (other shapes by their
@@ -296,20 +256,5 @@ namespace UnityEngine
         {
             return BoxCast(center, halfExtents, direction, out hit, Quaternion.identity);
         }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return BoxCast(origin, Vector3.one * radius, direction, out hit, Quaternion.identity, maxDistance, layerMask);
-        }
-        public static Collider[] OverlapSphere(Vector3 p, float radius, int layerMask = AllLayers)
-        {
-            return Colliders(layerMask, QueryTriggerInteraction.UseGlobal).Where(c => (c.bounds.center - p).magnitude <= radius + c.bounds.extents.magnitude).ToArray();
-        }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default(Quaternion), int layerMask = AllLayers)
-        {
-            var box = new Bounds(center, halfExtents * 2);
-            return Colliders(layerMask, QueryTriggerInteraction.UseGlobal).Where(c => { var b = c.bounds; return b.min.x <= box.max.x && b.max.x >= box.min.x && b.min.y <= box.max.y && b.max.y >= box.min.y && b.min.z <= box.max.z && b.max.z >= box.min.z; }).ToArray();
-        }
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
     }
 }

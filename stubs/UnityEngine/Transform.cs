@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 localPosition = Vector3.zero;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
-        public bool hasChanged { get; set; }
 
         internal virtual void CopyFrom(Transform o)
         {
@@ -54,10 +53,6 @@ namespace UnityEngine
             parentValue.children.Remove(this);
             parentValue.children.Insert(Mathf.Clamp(i, 0, parentValue.children.Count), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         public Transform Find(string path)
         {
@@ -71,7 +66,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 position
         {
@@ -102,7 +96,6 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
@@ -143,19 +136,10 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta;
         public Vector2 anchoredPosition;
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin, offsetMax;
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-        public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); } set { anchoredPosition = value; } }
         internal override void CopyFrom(Transform o)
         {
             base.CopyFrom(o);
             if (o is RectTransform r) { sizeDelta = r.sizeDelta; anchoredPosition = r.anchoredPosition; }
         }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
             catch (Exception ex) { return (new byte[0], ex.GetBaseException().Message); }
         }
 
-        public bool isDone { get { return request.IsCompleted; } }
         public override bool keepWaiting { get { request.Wait(); return false; } }
         public string error { get { return request.Result.error; } }
         public byte[] bytes { get { return request.Result.body; } }
@@ -47,31 +46,14 @@ namespace UnityEngine
         {
             get { var t = new Texture2D(2, 2); t.LoadImage(bytes); t.name = url; return t; }
         }
-        public float progress { get { return isDone ? 1 : 0; } }
         public void Dispose() { }
     }
 }
 
 namespace UnityEngine.AI
 {
-    public class NavMeshAgent : Behaviour
-    {
-        public float speed = 3.5f, stoppingDistance, angularSpeed = 120, acceleration = 8, radius = 0.5f, baseOffset;
-        public bool isStopped, updateRotation = true, updatePosition = true, autoBraking = true;
-        public Vector3 destination { get; set; }
-        public Vector3 velocity;
-        public bool hasPath { get { return pathSet; } }
-        bool pathSet;
-        public float remainingDistance { get { return pathSet ? Vector3.Distance(transform.position, destination) : 0; } }
-        public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
-        public bool SetDestination(Vector3 target) { destination = target; pathSet = true; return true; }
-        public void ResetPath() { pathSet = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
-    }
-    public class NavMeshObstacle : Behaviour { public bool carving; }
+    /// <summary>Navigation: the game imports the namespace and uses nothing from it.</summary>
+    public class NavMeshAgent : Behaviour { }
 }
 
 namespace UnityEngine.Purchasing

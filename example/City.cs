@@ -155,6 +155,9 @@ namespace Host
             ui.text_player_money = Label("Canvas/HUD/Money/Text");
             ui.text_player_money_add = Label("Canvas/HUD/Money/Add");
             ui.anim_player_money_add = Anim("Canvas/HUD/Money/Add", "add_money_hide");
+            // The popup's controller: "add" ends in "add_money_hide" while isExit is set (so by default).
+            ui.anim_player_money_add.endTransitions["add"] = ("add_money_hide", "isExit");
+            ui.anim_player_money_add.SetBool("isExit", true);
             ui.audioSorce_money = Add<AudioSource>("Canvas/HUD/Money");
             ui.audio_clip_money = new[] { new AudioClip { name = "Money_add" }, new AudioClip { name = "Money_remove" }, new AudioClip { name = "No_money" } };
             ui.text_time_world = Label("Canvas/HUD/Time/Text");
@@ -197,6 +200,7 @@ namespace Host
             d.text_cong_des = Label(root + "/Description");
             d.text_money = Label(root + "/Money");
             ui.button_congratulation_ok = Add<Button>(root + "/Button_ok");
+            ui.button_congratulation_ok.onClick.AddListener(ui.Button_ok_cong);
             d.text_cong_ok = Label(root + "/Button_ok/Text");
             d.image_cong_money = Inactive(Img(root + "/Image_money"));
             d.image_cong_work = Inactive(Img(root + "/Image_work"));
@@ -396,6 +400,7 @@ namespace Host
                     d[1].b_vehicle = true; d[1].name_vehicle = "car";
                     break;
                 case "Thief":
+                    d[0].b_vehicle = true; d[0].name_vehicle = "car";
                     d[1].b_char2 = true; d[1].pPrefs_key_char2 = "Fat"; d[1].lk_name_char2 = "Stat_fat"; d[1].f_need_char2 = 10;
                     break;
             }
@@ -445,7 +450,7 @@ namespace Host
             o.isRemoving_needs = true;
             o.panel_congratulation = Go("Canvas/Congratulation");
             var n = o.needs;
-            n.speed_hungry = n.speed_energy = n.speed_mood = 1;
+            n.speed_hungry = n.speed_energy = n.speed_mood = 5;
             n.image_hungry = Img(root + "/Needs/Hungry");
             n.image_hungry_glow = Img(root + "/Needs/Hungry/Glow");
             n.anim_image_hungry_glow = Anim(root + "/Needs/Hungry/Glow");

@@ -52,11 +52,11 @@ public class CityTests
         Assert.Equal("100$", play.Text("Canvas/Congratulation/Money"));
         Assert.False(play.Obj("Canvas/Congratulation/Image_work").activeSelf);
 
-        play.Do("send \"Main Camera\" Button_ok_cong");
+        play.Do("send Canvas/Congratulation/Button_ok Press");
         Assert.True(popup.activeSelf);
         Assert.True(play.Obj("Canvas/Congratulation/Image_work").activeSelf);
         Assert.Equal("Garbager", play.Get<Image>("Canvas/Congratulation/Image_work").sprite.name);
-        play.Do("send \"Main Camera\" Button_ok_cong");
+        play.Do("send Canvas/Congratulation/Button_ok Press");
         Assert.False(popup.activeSelf);
 
         play.Do("send \"Main Camera\" Button_Rotate_Driving_Licence");

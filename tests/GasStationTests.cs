@@ -13,16 +13,17 @@ public class GasStationTests
     const string Parking = "Canvas/HUD/Money/Gas_parking";
     const string Mobile = "Canvas/BigMap/Phone/Calls/Call/Gas_station";
 
-    /// <summary>The city with the car, its tank (40 l) 0.3 full, and that much money; the player
-    /// drives the car.</summary>
-    static Play Drive(int money)
+    /// <summary>The city with the car, its tank (40 l) that full, and that much money; the player
+    /// gets into the car standing that far north of the station's place. Driven, the car burns
+    /// 10 l a km: 8 m take 0.002 of the tank.</summary>
+    static Play Drive(int money, float fuel = 0.3f, float z = -8)
     {
         var play = new Play().Start();
         PlayerPrefs.SetInt("buy_car_0", 1);
         PlayerPrefs.SetInt("buy_car", 1);
-        PlayerPrefs.SetFloat("fuel_Hatchback", 0.3f);
+        PlayerPrefs.SetFloat("fuel_Hatchback", fuel);
         PlayerPrefs.SetInt("player_money", money);
-        return play.City().Do("send \"Main Camera\" GetInVehicle @" + Car);
+        return play.City().Do(Move(Car, z), "send \"Main Camera\" GetInVehicle @" + Car);
     }
 
     /// <summary>The vehicle at the pointer, whose zone tells the station.</summary>
@@ -74,13 +75,25 @@ public class GasStationTests
 
         play.Do(Buy(Panel, "Full"));
         Assert.Equal(158, PlayerPrefs.GetInt("player_money"));
-        Assert.Equal(1f, PlayerPrefs.GetFloat("fuel_Hatchback"));
-        Assert.Equal(1f, RCCDashboardInputs.fuel_current);
+        Assert.Equal(0.998f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
+        Assert.Equal(0.998f, RCCDashboardInputs.fuel_current, 4);
         Assert.Equal("Location_black_long", play.Get<Animator>("Canvas/HUD/Warp_image").CurrentState);
         Assert.False(play.Obj("Gas_station/Panel_fuel").activeSelf);
         Assert.True(car.canControl);
         Assert.False(gameUI.isHide_Controls);
         Assert.True(play.Obj("Gas_station/Pointer_0").activeSelf);
+    }
+
+    [Fact]
+    public void J25_a_bought_car_driven_400_m_burns_a_tenth_of_its_tank_and_the_station_offers_what_it_misses()
+    {
+        using var play = Drive(200, 1f, -408);
+        DriveIn(play, Car);
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
+        Assert.Equal(0.9f, RCCDashboardInputs.fuel_current, 4);
+        Park(play);
+        Assert.Equal("Full tank: 4 l", play.Text(Panel + "/Content/Full/Text"));
+        Assert.Equal("6", play.Text(Panel + "/Content/Full/Cost"));
     }
 
     [Fact]
@@ -91,19 +104,19 @@ public class GasStationTests
         Park(play);
         play.Do(Buy(Panel, "Half"));
         Assert.Equal(179, PlayerPrefs.GetInt("player_money"));
-        Assert.Equal(0.65f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
+        Assert.Equal(0.648f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
 
         DriveIn(play, Car);
         Park(play);
         Assert.Equal("Full tank: 14 l", play.Text(Panel + "/Content/Full/Text"));
         Assert.Equal("21", play.Text(Panel + "/Content/Full/Cost"));
-        Assert.Equal(14f, play.Get<UnityEngine.UI.Slider>(Panel + "/Content/Slider").maxValue);
+        Assert.Equal(14.24f, play.Get<UnityEngine.UI.Slider>(Panel + "/Content/Slider").maxValue, 2);
         play.Do("slide " + Panel + "/Content/Slider 6");
         Assert.Equal("6", play.Text(Panel + "/Content/Slider/Litres"));
         Assert.Equal("9$", play.Text(Panel + "/Content/Slider/Cost"));
         play.Do(Buy(Panel, "Slider"));
         Assert.Equal(170, PlayerPrefs.GetInt("player_money"));
-        Assert.Equal(0.8f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
+        Assert.Equal(0.794f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
     }
 
     [Fact]
@@ -115,7 +128,7 @@ public class GasStationTests
         play.Do(Buy(Panel, "Full"));
         Assert.Equal("Not enough money", play.Text("Canvas/HUD/Money/Add"));
         Assert.Equal(20, PlayerPrefs.GetInt("player_money"));
-        Assert.Equal(0.3f, PlayerPrefs.GetFloat("fuel_Hatchback"));
+        Assert.Equal(0.298f, PlayerPrefs.GetFloat("fuel_Hatchback"), 4);
         Assert.True(play.Obj(Panel).activeSelf);
 
         play.Do("send " + Panel + "/Button_back Press");

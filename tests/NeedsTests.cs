@@ -25,6 +25,8 @@ public class NeedsTests
         Assert.Equal(0.8f, hungry, 2);
         Assert.Equal(0.6f, play.Get<Image>(Objectives + "/Needs/Energy").fillAmount, 2);
         Assert.Equal(0.5f, play.Get<Image>(Objectives + "/Needs/Mood").fillAmount, 2);
+        var needs = play.Get<Objectives_manager>(Objectives).needs;
+        needs.speed_hungry = needs.speed_energy = needs.speed_mood = 1;
         play.Do("wait 10");
         float drained = play.Get<Image>(Objectives + "/Needs/Hungry").fillAmount;
         Assert.True(drained < hungry - 0.02f, "hunger drains");

@@ -62,7 +62,8 @@ public class PhoneTests
         play.City();
         Open(play, "Works");
         Assert.True(play.Obj(Works + "/Pizza_delivery/Button_Arrow").activeSelf);
-        Assert.False(play.Obj(Works + "/Thief/Button_Arrow").activeSelf);
+        Assert.True(play.Obj(Works + "/Thief/Button_Arrow").activeSelf);
+        Assert.False(play.Obj(Works + "/Garbager/Button_Arrow").activeSelf);
 
         play.Do("send \"Main Camera\" Button_phone_works 2");
         Assert.True(play.Obj(Works + "/Demands_name").activeSelf);

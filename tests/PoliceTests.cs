@@ -110,7 +110,6 @@ public class PoliceTests
         var car = play.Obj("Hatchback(Clone)");
         var at = play.Obj(door).transform.position + new Vector3(10, 0, -10);
         play.Do("send \"Main Camera\" GetInVehicle @Hatchback(Clone)", Move("Hatchback(Clone)", at), Move(officer, at + new Vector3(-2.5f, 0, 0)));
-        play.Obj(officer).transform.rotation = Quaternion.Euler(0, 90, 0);
         play.Do("wait 0.1");
         var police = play.Get<Police_Movement_AI>(officer);
         var driver_door = car.GetComponent<CarComponents>().path_points[4];

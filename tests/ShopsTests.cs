@@ -52,7 +52,7 @@ public class ShopsTests
     }
 
     [Fact]
-    public void J27_a_hat_too_dear_gives_the_red_message_and_back_takes_the_try_on_off()
+    public void J27_a_hat_too_dear_gives_the_red_message_back_takes_the_try_on_off_and_a_shirt_then_shows_its_price()
     {
         using var play = new Play().Start().City();
         var body = play.Get<Player_body>("Player");
@@ -68,8 +68,12 @@ public class ShopsTests
         play.Do("send Dress_shop Button_Switch_panel -1");
         Assert.True(body.temp_cap == null);
         Assert.True(play.Obj(Panel + "/Types").activeSelf);
+
+        // the popup hides at the end of its clip and shows the next purchase
+        play.Do("wait 1", "send Dress_shop Button_Switch_panel 1", "send Dress_shop Button_Switch_clothe 1", "send Dress_shop Button_buy", "wait 0.1");
+        Assert.Equal("-$120", play.Text("Canvas/HUD/Money/Add"));
         play.Do("send Dress_shop Button_Switch_panel -1");
-        Assert.Equal(At(play, "Dress_shop/Pos_player"), play.Obj("Player").transform.position);
+        Assert.Equal(At(play, "Dress_shop/Pos_player_buy"), play.Obj("Player").transform.position);
         Assert.False(play.Obj("Dress_shop/Mirror").activeSelf);
         Assert.True(play.Cam<PlayerCamera>().enabled);
     }

@@ -19,13 +19,13 @@ public class ThiefTests
     const string Button = "send Canvas/PlayerControl/Button_pick_up Press";
     const string Panel = "Canvas/HUD/Money/Steal_panel";
 
-    /// <summary>The city at that hour, the player with his car and the thief's level and
-    /// experience, in the dealer's room.</summary>
-    static Play Dealer(float hour, float exp = 0, int level = 0)
+    /// <summary>The city at that hour, the player with his car (unless told) and the thief's
+    /// level and experience, in the dealer's room.</summary>
+    static Play Dealer(float hour, float exp = 0, int level = 0, int car = 1)
     {
         var play = new Play().Start();
-        PlayerPrefs.SetInt("buy_car_0", 1);
-        PlayerPrefs.SetInt("buy_car", 1);
+        PlayerPrefs.SetInt("buy_car_0", car);
+        PlayerPrefs.SetInt("buy_car", car);
         PlayerPrefs.SetFloat("time_world_h", hour);
         PlayerPrefs.SetFloat("Thiefexp", exp);
         PlayerPrefs.SetInt("Thieflvl", level);
@@ -238,6 +238,17 @@ public class ThiefTests
         Assert.False(play.Cam<UI_element>().isMission);
         play.Do("wait 8.1");
         Assert.Equal("Message_Disable", play.Get<Animator>("Canvas/HUD/Message").CurrentState);
+    }
+
+    [Fact]
+    public void J21_without_a_car_the_dealer_gives_the_demands_message_and_no_mission()
+    {
+        using var play = Dealer(23, 60, 0, 0);
+        play.Do("send " + Room + " Take_message Start_mission", "wait 0.1");
+        Assert.Equal("You do not meet the thief's demands yet", Message(play));
+        Assert.Null(GameHost.Find(Mission));
+        Assert.Null(GameHost.Find(Tutorial));
+        Assert.False(play.Cam<UI_element>().isMission);
     }
 
     [Fact]

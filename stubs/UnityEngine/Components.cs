@@ -196,12 +196,14 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         /// <summary>The state the animator enters when it is enabled, as its controller's default.</summary>
         public string defaultState = "";
+        /// <summary>The controller's transitions at a state's end, taken while a bool parameter is set: state → (next state, parameter).</summary>
+        public readonly Dictionary<string, (string next, string when)> endTransitions = new Dictionary<string, (string, string)>();
         string state = "";
         float startTime;
 
         void OnEnable() { state = defaultState; startTime = Time.time; }
 
-        public string CurrentState { get { return state; } }
+        public string CurrentState { get { Advance(); return state; } }
         public void Play(string stateName) { Play(stateName, -1, 0); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime)
@@ -216,8 +218,18 @@ namespace UnityEngine
         public void CrossFade(string stateName, float duration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
         float Length(string s) { return stateLengths.TryGetValue(s, out var l) ? l : 1f; }
 
+        void Advance()
+        {
+            if (endTransitions.TryGetValue(state, out var t) && GetBool(t.when) && speed > 0 && (Time.time - startTime) * speed >= Length(state))
+            {
+                startTime += Length(state) / speed;
+                state = t.next;
+            }
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
+            Advance();
             float len = Length(state);
             return new AnimatorStateInfo { state = state, length = len, normalizedTime = len <= 0 ? 1 : (Time.time - startTime) * speed / len };
         }

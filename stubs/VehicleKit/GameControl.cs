@@ -1,10 +1,10 @@
 // Stand-in for the vehicle kit's enter/exit control (GameControl) on the main camera. Getting in
 // is the kit's action behind the player's button: the vehicle becomes the vehicle camera's
 // target, the vehicle camera goes on and the player camera off, and the player rides in the
-// vehicle, unless the player's DriveVehicle has been told it cannot drive. GetOutVehicle undoes
-// it, and the player steps off beside the vehicle at the end of
-// that frame: the game takes a parented player for a rider and reads it in the same frame as the
-// get-out (Pizza's arrival at the client). The kit, compiled with the game, also marked the
+// vehicle, on its seat (the car's sitPoint, else the vehicle's own place), unless the player's
+// DriveVehicle has been told it cannot drive. GetOutVehicle undoes it, and the player steps off
+// beside the vehicle at the end of that frame: the game takes a parented player for a rider and
+// reads it in the same frame as the get-out (Pizza's arrival at the client). The kit, compiled with the game, also marked the
 // game's HUD (GameUI.isDriver); here that field is set by name. The player's camera coming back
 // on while the player still rides (the game put him on foot itself, as an arrest's release does)
 // takes him off the vehicle where the game stood him.
@@ -19,7 +19,9 @@ public class GameControl : MonoBehaviour
         var player = GetComponent<PlayerCamera>().target;
         var driver = player.GetComponent<DriveVehicle>();
         if (driver && !driver.canDrive) return;
+        var car = vehicle.GetComponent<CarComponents>();
         player.SetParent(vehicle.transform);
+        player.position = car && car.sitPoint ? car.sitPoint.position : vehicle.transform.position;
         player.gameObject.SetActive(false);
         var vehicleCamera = GetComponent<VehicleCamera>();
         vehicleCamera.target = vehicle.transform;

@@ -94,7 +94,7 @@ public class SchoolTests
         Assert.Null(play.Obj("Player").transform.parent);
         play.Do("wait 3");
         Assert.Equal(3, PlayerPrefs.GetInt("DrLicence1"));
-        play.Do("send \"Main Camera\" Button_ok_cong", "wait 0.5");
+        play.Do("send Canvas/Congratulation/Button_ok Press", "wait 0.5");
         Assert.Equal(play.Obj("Warps/Driving_school").transform.position, play.Obj("Player").transform.position);
         Assert.Null(GameHost.Find(Exam));
         Assert.Null(GameHost.Find("Exam_car(Clone)"));

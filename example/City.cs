@@ -155,7 +155,7 @@ namespace Host
             ui.text_player_money = Label("Canvas/HUD/Money/Text");
             ui.text_player_money_add = Label("Canvas/HUD/Money/Add");
             ui.anim_player_money_add = Anim("Canvas/HUD/Money/Add", "add_money_hide");
-            // The popup's controller: "add" ends in "add_money_hide" while isExit is set (so by default).
+            // The popup's controller: "add" ends in "add_money_hide" while isExit is set (true by default).
             ui.anim_player_money_add.endTransitions["add"] = ("add_money_hide", "isExit");
             ui.anim_player_money_add.SetBool("isExit", true);
             ui.audioSorce_money = Add<AudioSource>("Canvas/HUD/Money");

@@ -13,7 +13,7 @@ public class RCCCarControllerV2 : MonoBehaviour
     public bool engineRunning;
     public float ai_speed = 10f;
     public WheelCollider[] allWheelColliders = new WheelCollider[0];
-    public float fuel_per_km = 10f;
+    const float fuel_per_km = 10f;
     Vector3 last_position;
 
     void Start()

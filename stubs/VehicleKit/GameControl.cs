@@ -4,10 +4,10 @@
 // vehicle, on its seat (the car's sitPoint, else the vehicle's own place), unless the player's
 // DriveVehicle has been told it cannot drive. GetOutVehicle undoes it, and the player steps off
 // beside the vehicle at the end of that frame: the game takes a parented player for a rider and
-// reads it in the same frame as the get-out (Pizza's arrival at the client). The kit, compiled with the game, also marked the
-// game's HUD (GameUI.isDriver); here that field is set by name. The player's camera coming back
-// on while the player still rides (the game put him on foot itself, as an arrest's release does)
-// takes him off the vehicle where the game stood him.
+// reads it in the same frame as the get-out (Pizza's arrival at the client). The kit, compiled
+// with the game, also marked the game's HUD (GameUI.isDriver); here that field is set by name.
+// The player's camera coming back on while the player still rides (the game put him on foot
+// itself, as an arrest's release does) takes him off the vehicle where the game stood him.
 using System.Collections;
 using UnityEngine;
 

@@ -196,7 +196,7 @@ namespace Host
             generator.fuel_line = Img(path + "/UI/Fuel/Line");
             generator.fuel_Empty = Img(path + "/UI/Empty");
             Inactive(path + "/UI");
-            generator.speed = 0.0002f;
+            generator.speed = 0.01f;
             generator.ASource = Add<AudioSource>(path);
             generator.clips = new[] { new AudioClip { name = "Generator_start" }, new AudioClip { name = "Generator_run" }, new AudioClip { name = "Generator_stop" } };
             generator.scr_concrete_mixer = mixer;

@@ -26,7 +26,7 @@ namespace Host
                 {
                     // a post faces the door
                     points[k].localRotation = Quaternion.LookRotation(-points[k].localPosition);
-                    Officer(door + "/Officer_" + k, points, player, ticket);
+                    Officer(door + "/Officer_" + k, points[k], player, ticket);
                 }
             }
             foreach (var name in Vehicles) if (Go("Resources/" + name).GetComponent<CarComponents>()) CarBody("Resources/" + name);
@@ -34,9 +34,11 @@ namespace Host
         }
 
         /// <summary>An officer posted on one of the door's cop points, watching about 20 m round.</summary>
-        static void Officer(string path, Transform[] points, Transform player, Ticket_system target)
+        static void Officer(string path, Transform post, Transform player, Ticket_system target)
         {
             var go = Go(path, typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider));
+            go.transform.localPosition = post.localPosition;
+            go.transform.localRotation = post.localRotation;
             var body = go.GetComponent<CapsuleCollider>();
             body.center = new Vector3(0, 0.9f, 0);
             body.height = 1.8f;
@@ -44,9 +46,6 @@ namespace Host
             var police = go.AddComponent<Police_Movement_AI>();
             police.target_move = player;
             police.target_look = player;
-            police.isPatrol = true;
-            police.isRandom_patrol = true;
-            police.patrol_point = points;
             police.detect_distance = 400;
             police.aSource = go.AddComponent<AudioSource>();
             police.aSource_voice = Add<AudioSource>(path + "/Voice");

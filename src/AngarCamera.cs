@@ -51,13 +51,13 @@ public class AngarCamera : MonoBehaviour
             {
                 float value_speed = Mathf.Abs(touchDeltaPosition.x);
 
-                touchDeltaPosition.x -= Time.deltaTime * 5.0f;
+                touchDeltaPosition.x = Mathf.Max(touchDeltaPosition.x - Time.deltaTime * 5.0f, 0);
             }
             if (touchDeltaPosition.x < 0)
             {
                 float value_speed = Mathf.Abs(touchDeltaPosition.x);
 
-                touchDeltaPosition.x += Time.deltaTime * 5.0f;
+                touchDeltaPosition.x = Mathf.Min(touchDeltaPosition.x + Time.deltaTime * 5.0f, 0);
             }
             touchDeltaPosition.y = 0;
         }

@@ -88,8 +88,13 @@ public class App_SMS : MonoBehaviour {
 		s_sms [id_sms].gameObject.SetActive (false);
 		PlayerPrefs.SetInt (s_sms [id_sms].pprefs_key, 0);
 
+		// The unread indicators stay lit while another message is still new.
+		bool isNew = false;
+		for (int i = 0; i < s_sms.Length; i++) {
+			if (PlayerPrefs.GetInt (s_sms [i].pprefs_key) == 1) isNew = true;
+		}
 		for (int i = 0; i < s_go_new_sms_ident.Length; i++) {
-			s_go_new_sms_ident [i].SetActive (false);
+			s_go_new_sms_ident [i].SetActive (isNew);
 		}
 	}
 

@@ -6,8 +6,8 @@ public class Build_Home : MonoBehaviour {
 
     /// <summary>
     /// Part of every PlayerPrefs key, so each house must have a distinct number. The key joins the
-    /// element index and this number without a separator, so index 1 with house 12 gives the same
-    /// key as index 11 with house 2.
+    /// element index and this number with a separator, so index 1 with house 12 ("1_12") and index
+    /// 11 with house 2 ("11_2") keep apart.
     /// </summary>
     public int number_building;
     public Build_Element[] scr_Build_Element;
@@ -30,15 +30,15 @@ public class Build_Home : MonoBehaviour {
         if (isTEst)
         {
             for (int i = 0; i < test_id_el; i++)
-                PlayerPrefs.SetInt("build_element" + i + number_building, 5);
-            PlayerPrefs.SetInt("build_element" + test_id_el + number_building, test_state);
+                PlayerPrefs.SetInt("build_element" + i + "_" + number_building, 5);
+            PlayerPrefs.SetInt("build_element" + test_id_el + "_" + number_building, test_state);
         }
 
         state_element = new int[scr_Build_Element.Length];
         for (int i = 0; i < scr_Build_Element.Length; i++)
         {
             // A missing key reads as 0, so an element with no save starts hidden.
-            state_element[i] = PlayerPrefs.GetInt("build_element" + i + number_building);
+            state_element[i] = PlayerPrefs.GetInt("build_element" + i + "_" + number_building);
             // Action saves the state again through Save_BuildElement during loading.
             scr_Build_Element[i].Action(state_element[i]);
         }
@@ -67,7 +67,7 @@ public class Build_Home : MonoBehaviour {
             {
                 // Saves under the index where the element sits in scr_Build_Element. An element
                 // that is not in the array is not saved.
-                PlayerPrefs.SetInt("build_element" + i + number_building, _be.state);
+                PlayerPrefs.SetInt("build_element" + i + "_" + number_building, _be.state);
                 state_element[i] = _be.state;
                 break;
             }
@@ -112,7 +112,7 @@ public class Build_Home : MonoBehaviour {
         int[] old_saves = new int[scr_Build_Element.Length];
         for (int i = 0; i < scr_Build_Element.Length; i++)
         {
-            old_saves[i] = PlayerPrefs.GetInt("build_element" + i + number_building);
+            old_saves[i] = PlayerPrefs.GetInt("build_element" + i + "_" + number_building);
             Debug.Log("old_saves[i] = " + old_saves[i]);
         }
 

@@ -157,6 +157,9 @@ public class CarControl : MonoBehaviour
             if (trafficAI != null & upSideAI)
             {
                 trafficAI.enabled = true;
+                // Unhooked first: on the first frame Start has hooked them already.
+                trafficAI.OnUpdateAI -= OnAIUpdate;
+                trafficAI.UpdateCarSpeed -= UpdateCarSpeed;
                 trafficAI.OnUpdateAI += OnAIUpdate;
                 trafficAI.UpdateCarSpeed += UpdateCarSpeed;
                 TSNavigation_scr.enabled = true;

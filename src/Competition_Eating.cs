@@ -131,7 +131,9 @@ public class Competition_Eating : MonoBehaviour
 			if (images_target[i].enabled) images_target[i].enabled = false;
 		}
 		// One eating sound source per target lets overlapping bites play without cutting each
-		// other off. New child objects are created on every start.
+		// other off. New child objects are created on every start, and those of the last start go.
+		if (audio_sources_eat != null) for (int i = 0; i < audio_sources_eat.Length; i++) Destroy(audio_sources_eat[i].gameObject);
+		if (oponent_audioSource != null) for (int i = 0; i < oponent_audioSource.Length; i++) Destroy(oponent_audioSource[i].gameObject);
 		audio_sources_eat = new AudioSource[images_target.Length];
 		for (int i = 0; i < audio_sources_eat.Length; i++)
 		{
@@ -556,6 +558,8 @@ public class Competition_Eating : MonoBehaviour
 			UI_element.time_world_h = 21;
 			UI_element.time_world_m = Random.Range(1, 45);
 		}
+		// From now on the contest is held only in the evening, with no briefing.
+		isFirst_play = false;
 	}
 
 	/// <summary>

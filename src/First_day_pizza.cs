@@ -447,6 +447,7 @@ public class First_day_pizza : MonoBehaviour
         else if (id_pause == 3)
         {
             yield return new WaitForSecondsRealtime(2.2f);
+            if (cur_step != 16) yield break;
 
             tut_hands[5].gameObject.SetActive(true);
             message_manager.cur_id_text = 4;

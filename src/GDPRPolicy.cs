@@ -16,9 +16,10 @@ public class GDPRPolicy : MonoBehaviour
 
     void Start()
     {
-        // Writes 1 to both keys, so every launch starts with the panel closed.
-        PlayerPrefs.SetInt("acceptedGDPR", 1);
-        PlayerPrefs.SetInt("acceptedAds", 1);
+        // Writes 1 to both keys on the first launch, so it starts with the panel closed; a later
+        // launch keeps what the player stored.
+        if (!PlayerPrefs.HasKey("acceptedGDPR")) PlayerPrefs.SetInt("acceptedGDPR", 1);
+        if (!PlayerPrefs.HasKey("acceptedAds")) PlayerPrefs.SetInt("acceptedAds", 1);
     }
 
     void Update()

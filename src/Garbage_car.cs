@@ -811,6 +811,8 @@ public class Garbage_car : MonoBehaviour
     public void Skip_talk()
     {
         message_manager.Hide_Talking();
+        // Once the shift has started (the intro's timer ran out), there is nothing to skip.
+        if (isStartMission) return;
         // coroutine_start_timer is only set in step -3, so this relies on Start having run.
         StopCoroutine(coroutine_start_timer);
         isStartMission = true;

@@ -69,9 +69,8 @@ public class Generator : MonoBehaviour {
 				ASource.Play ();
 				ASource.loop = true;
 			}
-			// Fuel drops by speed on every frame, not by time, so the burn rate depends on frame
-			// rate.
-			fuel -= speed;
+			// Fuel drops by speed each second of game time, whatever the frame rate.
+			fuel -= speed * Time.deltaTime;
 			fuel_line.fillAmount = fuel;
 			if (fuel <= 0f) {
 				Stop_generator ();

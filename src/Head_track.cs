@@ -84,7 +84,7 @@ public class Head_track : MonoBehaviour
             else
             {
 
-                if (look_weight > 0)
+                if (look_weight >= 0)
                 {
                     look_weight = Mathf.Lerp(look_weight, 0, Time.deltaTime * speed_look);
                     if (look_weight < 0.05f)

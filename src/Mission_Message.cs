@@ -268,6 +268,7 @@ public class Mission_Message {
 			yield return new WaitForSecondsRealtime (6);
 			fon_text_talking.SetActive (false);
 		}
+		coroutine_talking = null;
 	}
 	//END CLASS
 }

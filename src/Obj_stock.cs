@@ -146,6 +146,9 @@ public class Obj_stock : MonoBehaviour {
 			
 			if (Count > 0) {
 				Count -= 1;
+				if (text_count) {
+					Text_count ();
+				}
 
 				for (int i = 0; i < collection.Length; i++) {
 					// take_type caps the removal at one item per call.

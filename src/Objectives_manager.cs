@@ -75,11 +75,12 @@ public class Objectives_manager : MonoBehaviour
     {
         if (isRemoving_needs)
             needs.Update();
-        if (!panel_congratulation.activeSelf)
+        if (!panel_congratulation.activeSelf && !isAim_disable)
         {
             // The completed aim id is passed in through PlayerPrefs, so any script can finish an
             // aim by writing the id under this key. It is only read while the congratulation panel
-            // is hidden, which holds the reward back until that panel closes.
+            // is hidden, which holds the reward back until that panel closes, and while no slot
+            // completed before waits for the mood bar to be hidden.
             id_complete_aim = PlayerPrefs.GetString("id_complete_aim");
             for (int i = 0; i < id_aim.Length; i++)
             {

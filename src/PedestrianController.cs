@@ -187,14 +187,17 @@ public class PedestrianController : MonoBehaviour
 
 
     /// <summary>
-    /// Reverses the 99-damage setup after 3.5 s; if the pedestrian died meanwhile, this turns
-    /// gravity and physics back on before the death coroutine respawns it.
+    /// Reverses the 99-damage setup after 3.5 s; if the pedestrian died meanwhile, its body stays
+    /// kinematic until the death coroutine respawns it.
     /// </summary>
     IEnumerator drop_false()
     {
         yield return new WaitForSeconds(3.5f);
-        body.useGravity = true;
-        body.isKinematic = false;
+        if (!dead)
+        {
+            body.useGravity = true;
+            body.isKinematic = false;
+        }
         my_transform.GetComponent<CapsuleCollider>().isTrigger = false;
         drop = false;
     }

@@ -291,6 +291,8 @@ public class Pizza : MonoBehaviour
         }
         if (cur_step == 8)
         {
+            // The pizza is handed over: the timer stops, so it cannot run out meanwhile.
+            timer_manager.isStartTimer = false;
             message_manager.Hide_Message();
             scr_UI_element.SendMessage("Take_message_phone_work", "00015");
             image_progres.transform.parent.parent.GetComponent<Animator>().Play("Message_Disable");
@@ -399,7 +401,8 @@ public class Pizza : MonoBehaviour
             t_reward = add_money + 10 + (t_pz * 6);
         }
 
-        // Half of the remaining time is added, truncated. Example: 23 seconds left adds 11.
+        // Half of the time left at the hand-over is added, truncated. Example: 23 seconds left
+        // adds 11.
         t_reward += (int)(timer_manager.time_count * 0.5f);
         scr_UI_element.Congratulation(3, t_reward, 0);
         PlayerPrefs.SetInt("player_money", (PlayerPrefs.GetInt("player_money") + t_reward));

@@ -52,7 +52,7 @@ public class Plant_place : MonoBehaviour {
     }
 
     public void RefreshMaterial(){
-        mat = GetComponent<MeshRenderer>().material;
+        mat = (type == Type_pick_Obj.WorkForm ? transform.parent : transform).GetComponent<MeshRenderer>().material;
     }
 
 	/// <summary>

@@ -95,9 +95,9 @@ public class Police_Movement_AI : MonoBehaviour
         }
         else
         {
-            // Leaves the door path and chases again when the target is over about 4.1 m away or
-            // the player is no longer in a vehicle.
-            if (dist_to_target_move > 17  | !scr_VehicleCamera.enabled)
+            // Leaves the door path (set up by the request above) and chases again when the target
+            // is over about 4.1 m away or the player is no longer in a vehicle; a patrol goes on.
+            if (isRefresh_vehicle && (dist_to_target_move > 17  | !scr_VehicleCamera.enabled))
             {
                 target_move = target_move_temp;
                 stopping_distance = 1f;

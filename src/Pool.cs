@@ -12,29 +12,27 @@ public class Pool : MonoBehaviour {
 	public List<main_pool> pool;
 
 	void Awake () {
-        initialize();
+        if (!isDontCreate_in_Awake) initialize();
     }
 
     public void initialize() {
-        if (!isDontCreate_in_Awake) {
-            //переберем основной массив и создадим обьекты в зависимости от count_in_pool 
-            for (int i = 0; i < pool.Count; i++) {//если массив не пуст
-                if (pool[i].prefab) {
-                    pool[i].objects = new List<GameObject>();
-                    // A count of 0 still creates one object; Instantiate_obj then always returns
-                    // that single shared object.
-                    if (pool[i].count_in_pool == 0) {//создадим один обьект
+        //переберем основной массив и создадим обьекты в зависимости от count_in_pool 
+        for (int i = 0; i < pool.Count; i++) {//если массив не пуст
+            if (pool[i].prefab) {
+                pool[i].objects = new List<GameObject>();
+                // A count of 0 still creates one object; Instantiate_obj then always returns
+                // that single shared object.
+                if (pool[i].count_in_pool == 0) {//создадим один обьект
+                    pool[i].objects.Add((GameObject)Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
+                    pool[i].objects[0].SetActive(false);
+                } else {//создим по количеству что указано
+                    for (int y = 0; y < pool[i].count_in_pool; y++) {
                         pool[i].objects.Add((GameObject)Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
-                        pool[i].objects[0].SetActive(false);
-                    } else {//создим по количеству что указано
-                        for (int y = 0; y < pool[i].count_in_pool; y++) {
-                            pool[i].objects.Add((GameObject)Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
-                            pool[i].objects[y].SetActive(false);
-                        }
+                        pool[i].objects[y].SetActive(false);
                     }
-                } else {
-                    Debug.LogError("Please enter prefab in " + gameObject.name + "/Pool scr/pool/element_" + i + "/Prefab");
                 }
+            } else {
+                Debug.LogError("Please enter prefab in " + gameObject.name + "/Pool scr/pool/element_" + i + "/Prefab");
             }
         }
     }

@@ -72,8 +72,8 @@ public class Pull_up_object : MonoBehaviour {
 
             CreateHingleJoint(true);
 
-            // Normal turn speeds are saved here and restored on release, so releasing without a
-            // prior grab restores zeros.
+            // Normal turn speeds are saved here and restored on release; a release before any grab
+            // does nothing.
             turn_m_speed_normal = scr_ThirdPersonCharacter.m_MovingTurnSpeed;
             turn_s_speed_normal = scr_ThirdPersonCharacter.m_StationaryTurnSpeed;
             scr_ThirdPersonCharacter.m_MovingTurnSpeed = turn_m_speed_pull;
@@ -86,6 +86,7 @@ public class Pull_up_object : MonoBehaviour {
             isStartTimer = false;
         }
         else {
+            if (!scr_ThirdPersonCharacter) return;
             // After release the object stays physical for 3 s, then freezes as kinematic again.
             isStartTimer = true;
             timer = Time.time + 3f;

@@ -843,8 +843,12 @@ public class Room_customizer : MonoBehaviour
                 scr_Room_Sources = null;
             }
 
+            // A piece still selected is cancelled: a new one goes, a bought one goes back.
             if (target)
-                Destroy(target.gameObject);
+            {
+                Buton_events(4);
+                cur_event = -1;
+            }
             scr_UI_element.anim_image_warp.Play("Locate_Disable");
         }
     }

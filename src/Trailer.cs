@@ -31,11 +31,11 @@ public class Trailer : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Toggles the coupling: a car in range couples, and otherwise any joint is removed and the
-	/// supports are restored.
+	/// Toggles the coupling: a car in range couples unless coupled already, and otherwise any joint
+	/// is removed and the supports are restored.
 	/// </summary>
 	void Connect() {
-		if (isCanConnect) {
+		if (isCanConnect && !t_hingeJoint) {
 			CreateHingleJoint();
 			t_hingeJoint.connectedBody = carRB;
 			isCanConnect = false;

@@ -284,8 +284,9 @@ public class Tut_Aims : MonoBehaviour
         // Load new mission
         scr_UI_element.SendMessage("Load_Mission");
 
-        // Destroy UI, hand
+        // Destroy UI, hand and circle
         Destroy(tutorial_hand.gameObject);
+        Destroy(tutorial_circle.gameObject);
         // Destrou object
         Destroy(gameObject);
     }

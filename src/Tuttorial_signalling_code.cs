@@ -74,7 +74,7 @@ public class Tuttorial_signalling_code : MonoBehaviour {
 				}
 
 			//провал
-			message_manager.cur_id_text = 4 + cur_lvl_tut-2;
+			message_manager.cur_id_text = 4 + Mathf.Min(cur_lvl_tut, 5)-2;
 			message_manager.SendMessage_text (false,this,0,true);
 			message_manager.Hide_Message_fail ();
 			

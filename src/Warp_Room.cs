@@ -55,7 +55,8 @@ public class Warp_Room : MonoBehaviour {
         {
             player = other.gameObject;
             // The animation plays at once and the move follows 0.3 s later, so the screen
-            // transition covers the jump.
+            // transition covers the jump; a walk-in again meanwhile starts the wait anew.
+            StopCoroutine("Warp_in_time");
             StartCoroutine("Warp_in_time", 0.3f);
             a.Play("Locate");
         }

@@ -57,7 +57,8 @@ public class Warp_Room_stealing : MonoBehaviour {
 			{
 				player = other.gameObject;
 				// The 0.3 second delay lets the "Locate" screen animation start before the
-				// position jump.
+				// position jump; a walk-in again meanwhile starts the wait anew.
+				StopCoroutine("Warp_in_time");
 				StartCoroutine("Warp_in_time", 0.3f);
 				a.Play("Locate");
 			}
@@ -78,6 +79,7 @@ public class Warp_Room_stealing : MonoBehaviour {
 				Warp2 = Point2.gameObject.GetComponent<Warp_Room_stealing>();
 				Warp2.isWarp = false;
 				Warp2._resp = true;
+				Warp2.player = player;
 
 				Camera.main.GetComponent<GameUI>().mapUI.mini_map_black.gameObject.SetActive(false);
 			}

@@ -12,7 +12,7 @@ public class map_generator : MonoBehaviour
     public Transform pre_target;
     Transform target;
     int id_cell;
-    int id_cell_old;
+    int id_cell_old = -1;
     int[] new_id_cells =new int[9]; 
     int[] temp_id_cells;
     int[] old_id_cells = new int[9];
@@ -69,7 +69,6 @@ public class map_generator : MonoBehaviour
                     {
                         temp_id_rotation = 0;
                     }
-                    new_id_cells[1] = temp_id_cells[temp_id_rotation];
                     //Создание 9 зон вокруг
                     if (id_cell_old != id_cell)
                     {
@@ -86,6 +85,7 @@ public class map_generator : MonoBehaviour
                         temp_id_cells[+4] = id_cell - (int)cell_count.x;
                         temp_id_cells[+3] = id_cell - (int)cell_count.x + 1;
                     }
+                    new_id_cells[1] = temp_id_cells[temp_id_rotation];
                     //Активация 9 зон и дективация
                     if (old_id_cells[1] != new_id_cells[1])
                     {
@@ -93,7 +93,7 @@ public class map_generator : MonoBehaviour
                         new_id_cells[2] = temp_id_cells[temp_id_rotation+1 != 8 ? temp_id_rotation+1 : 0];
                         new_id_cells[4] = temp_id_cells[temp_id_rotation -2!=-2 ? temp_id_rotation - 2!=-1? temp_id_rotation - 2:7:6];
                         new_id_cells[5] = temp_id_cells[temp_id_rotation + 2 != 9 ? temp_id_rotation + 2 !=8? temp_id_rotation + 2 : 0:1];
-                        new_id_cells[4] = temp_id_cells[8];
+                        new_id_cells[3] = temp_id_cells[8];
                         if (isDebug_mod)
                         {
                             Debug.Log(temp_id_rotation - 2 != -2 ? temp_id_rotation - 2 != -1 ? temp_id_rotation - 2 : 7 : 6);
@@ -321,9 +321,11 @@ public class map_generator : MonoBehaviour
     [ContextMenu("Recreate_source")]
     public void Recreate_source()
     {
-        // Fills the list with cell_count.x * cell_count.y entries so every id from the index
+        // Fills the list with cell_count.x * cell_count.y empty cells so every id from the index
         // formula has a slot.
-        map_source = new List<Temp_map_sell_source>(new Temp_map_sell_source[(int)(cell_count.x*cell_count.y)]);
+        map_source = new List<Temp_map_sell_source>();
+        for (int i = 0; i < (int)(cell_count.x*cell_count.y); i++)
+            map_source.Add(new Temp_map_sell_source());
     }
     [ContextMenu("Generate_sources")]
     public void Generate_sources()

@@ -55,7 +55,7 @@ public class BuilderTests
         foreach (var ingredient in new[] { "Cement", "Sand", "Stone", "Water" }) Carry(play, "Stocks/" + ingredient, "Mixer");
     }
 
-    static int Stage(int section) { return PlayerPrefs.GetInt("build_element" + section + "0"); }
+    static int Stage(int section) { return PlayerPrefs.GetInt("build_element" + section + "_0"); }
 
     static string Message(Play play) { return play.Text("Canvas/HUD/Message/Text"); }
 
@@ -83,6 +83,15 @@ public class BuilderTests
         Assert.Equal("0/2", play.Text(Site + "/Mixer/UI/Panel/Buckets"));
         Carry(play, "Stocks/Canisters", Planted_generator);
         Assert.False(need_energy.activeSelf);
+        // it burns by game time: half a tank in 50 s, nothing while the big map pauses the game
+        var generator = play.Get<Generator>(Planted_generator.Substring(1));
+        Assert.InRange(generator.fuel, 0.49f, 0.5f);
+        play.Do("send \"Main Camera\" Button_ShowBigMap", "wait 0.1");
+        Assert.Equal(0f, Time.timeScale);
+        float fuel = generator.fuel;
+        play.Do("wait 2");
+        Assert.Equal(fuel, generator.fuel);
+        play.Do("send \"Main Camera\" Button_ShowBigMap", "wait 0.1");
         play.Do("wait 3.1");
         Assert.Equal("1/2", play.Text(Site + "/Mixer/UI/Panel/Buckets"));
         Assert.Equal("0/1", play.Text(Site + "/Mixer/UI/Panel/Water"));
@@ -103,7 +112,7 @@ public class BuilderTests
     public void J20_set_sections_are_cleared_the_next_day_stages_outlast_a_restart_and_a_finished_house_says_so()
     {
         using var play = Saved(8);
-        PlayerPrefs.SetInt("build_element00", 3);
+        PlayerPrefs.SetInt("build_element0_0", 3);
         PlayerPrefs.SetInt("Build_mission", 1);
         AtSite(play);
         StartMission(play);
@@ -130,7 +139,7 @@ public class BuilderTests
         Assert.Equal(new[] { 5, 4, 1 }, new[] { Stage(0), Stage(1), Stage(2) });
 
         // after a restart, each section as saved; with the last one done, the house is finished
-        PlayerPrefs.SetInt("build_element20", 5);
+        PlayerPrefs.SetInt("build_element2_0", 5);
         AtSite(play.Start());
         Assert.Equal(new[] { 5, 4, 5 }, new[] { 0, 1, 2 }.Select(i => play.Get<Build_Element>(Site + "/House/Section_" + i).state));
         UI_element.Set_World_Time(8, 0);

@@ -79,6 +79,11 @@ public class ContestTests
         Assert.True(play.Cam<PlayerCamera>().enabled);
         Assert.False(play.Cam<GameUI>().isHide_Controls);
         Assert.Null(GameHost.Find(Panel));
+
+        // played once, the contest is over for the day: no second briefing
+        play.Do("send " + Room + " Take_Message EnterCompetition", "wait 0.2");
+        Assert.Equal("The eating contest is held from 19:00 to 21:00. Come back in the evening!", play.Text("Canvas/HUD/Message/Text"));
+        Assert.False(play.Obj("Canvas/HUD/Talking").activeSelf);
     }
 
     [Fact]

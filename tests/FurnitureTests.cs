@@ -145,6 +145,27 @@ public class FurnitureTests
     }
 
     [Fact]
+    public void J29_closing_the_editor_with_a_piece_selected_cancels_it_and_it_can_be_sold_after()
+    {
+        using var play = Editor();
+        var table = Buy(play, "Table");
+        Apply(play);
+        var at = table.position;
+        Tap(play, table);
+        play.Do(Ed + "EditMode", "wait 0.1");
+        Assert.True(table != null);
+        Assert.Equal(at, table.position);
+        Assert.Equal(1, PlayerPrefs.GetInt("furniture_count_large"));
+
+        Open(play);
+        Tap(play, table);
+        play.Do(Ed + "Buton_events 5");
+        Assert.Equal(850 + 30, PlayerPrefs.GetInt("player_money"));
+        Assert.Equal(0, PlayerPrefs.GetInt("furniture_count_large"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void J29_a_piece_the_player_cannot_pay_gives_the_red_message_and_nothing_is_added()
     {
         using var play = Editor(100);

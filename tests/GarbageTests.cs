@@ -137,6 +137,21 @@ public class GarbageTests
     }
 
     [Fact]
+    public void J19_a_skip_as_the_intro_has_started_the_shift_changes_nothing()
+    {
+        using var play = new Play().Start();
+        PlayerPrefs.SetInt("Pizza_deliverylvl", 1);
+        // the intro starts the shift after 6 s, the talk shows a moment longer
+        play.City().Do("enter Depot/Gate Player", "wait 6.04");
+        Assert.Equal(4, LitBins(play).Length);
+        int seconds = Seconds(play);
+        play.Do("send Canvas/HUD/Talking/Button_skip Press", "wait 0.1");
+        Assert.Equal(4, LitBins(play).Length);
+        Assert.InRange(Seconds(play), seconds - 1, seconds);
+        Assert.False(play.Obj("Canvas/HUD/Talking").activeSelf);
+    }
+
+    [Fact]
     public void J19_a_shift_out_of_time_with_nothing_loaded_fails_and_is_tried_again_with_one_truck()
     {
         using var play = StartShift(40);

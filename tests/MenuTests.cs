@@ -124,5 +124,11 @@ public class MenuTests
         PlayerPrefs.SetInt("acceptedGDPR", 0);
         play.Do("wait 0.1");
         Assert.False(play.Obj("Canvas/GDPR/PanelPrivacyPolicy/FormGDPR/ButtonBack").activeSelf);
+
+        // the ads form reopened and left unanswered comes back on the next launch
+        play.Do("send Canvas/GDPR GDPRAds 1", "send Canvas/GDPR ButtonGDPR 1", "send Canvas/GDPR EnablePanel");
+        play.Start();
+        Assert.Equal(0, PlayerPrefs.GetInt("acceptedAds"));
+        Assert.True(play.Obj("Canvas/GDPR/PanelPrivacyPolicy/FormAds").activeSelf);
     }
 }

@@ -65,6 +65,27 @@ public class NeedsTests
     }
 
     [Fact]
+    public void J16_an_aim_completed_while_the_mood_still_rises_waits_its_turn_and_both_slots_are_hidden()
+    {
+        using var play = City(0.9f, 0.9f, 0.3f);
+        var o = play.Get<Objectives_manager>(Objectives);
+        play.Do("wait 90");
+        string first = o.id_aim[2], second = o.id_aim[0];
+        PlayerPrefs.SetString("id_complete_aim", first);
+        play.Do("wait 0.5");
+        PlayerPrefs.SetString("id_complete_aim", second);
+        play.Do("wait 0.5");
+        Assert.Equal(second, o.id_aim[0]);
+        play.Do("wait 5");
+        Assert.False(play.Obj(Objectives + "/Aims/Aim_2").activeSelf);
+        Assert.Equal("-2", o.id_aim[0]);
+        play.Do("wait 5.5");
+        Assert.False(play.Obj(Objectives + "/Aims/Aim_0").activeSelf);
+        play.Do("wait 8");
+        Assert.NotEqual("-2", o.id_aim[2]);
+    }
+
+    [Fact]
     public void An_aim_shown_while_another_completes_resets_its_own_animation()
     {
         using var play = City(0.9f, 0.9f, 0.3f);

@@ -73,7 +73,7 @@ public class PizzaTests
 
         int left = Seconds(play);
         play.Do("send " + Job + " Take_Messages Player_end", "wait 2.6");
-        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - 40, (left - 3) / 2, (left - 1) / 2);
+        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - 40, (left - 1) / 2, (left + 1) / 2);
         Assert.Equal(15f, PlayerPrefs.GetFloat("Pizza_deliveryexp"));
         Assert.Equal("0101", PlayerPrefs.GetString("id_complete_aim"));
         Assert.True(play.Obj("Canvas/Congratulation").activeSelf);
@@ -120,7 +120,7 @@ public class PizzaTests
         float time = 60 - 8 * level + 0.08f * distance;
         Assert.InRange(Seconds(play), time - 1.5f, time);
         play.Do("enter Player Pizza(Clone)", "send " + Button + " Press", "send " + Job + " Take_Messages Player_end", "wait 2.6");
-        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - reward, (int)((time - 3.2f) / 2), (int)((time - 2.5f) / 2));
+        Assert.InRange(PlayerPrefs.GetInt("player_money") - 200 - reward, (int)((time - 0.7f) / 2), (int)(time / 2));
     }
 
     [Fact]

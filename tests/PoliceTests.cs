@@ -106,7 +106,8 @@ public class PoliceTests
     {
         using var play = new Play();
         string door = Burglary(play, 120);
-        string officer = door + "/Officer_0";
+        // the officer of the second post faces the car's side
+        string officer = door + "/Officer_1";
         var car = play.Obj("Hatchback(Clone)");
         var at = play.Obj(door).transform.position + new Vector3(10, 0, -10);
         play.Do("send \"Main Camera\" GetInVehicle @Hatchback(Clone)", Move("Hatchback(Clone)", at), Move(officer, at + new Vector3(-2.5f, 0, 0)));
@@ -127,6 +128,22 @@ public class PoliceTests
         Release(play, officer.Replace(door, "Hatchback(Clone)"));
         Released(play, 0);
         Assert.Equal(Scenes.Station + new Vector3(6, 0, -4), car.transform.position);
+    }
+
+    [Fact]
+    public void J34_an_officer_set_to_patrol_walks_his_points_in_turn_and_leaves_the_player_on_foot_alone()
+    {
+        using var play = new Play();
+        string door = Burglary(play, 350);
+        var police = play.Get<Police_Movement_AI>(door + "/Officer_0");
+        var points = play.Get<Warp_Room_stealing>(door).cop_points;
+        police.patrol_point = points;
+        police.isPatrol = true;
+        police.target_move = points[0];
+        play.Do(Move("Player", police.transform.position + new Vector3(0, 0, -4)), Move(door + "/Officer_0", points[0].position), "wait 0.1");
+        Assert.Same(points[1], police.target_move);
+        Assert.True(police.isPatrol);
+        Assert.Equal(0.5f, police.GetComponent<Animator>().GetFloat("Forward"));
     }
 
     [Fact]

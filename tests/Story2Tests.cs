@@ -166,6 +166,7 @@ public class Story2Tests
         Assert.True(o.isRemoving_needs);
         Assert.True(Loaded("Tut_sms_buy_home"));
         Assert.False(Loaded("Tut_Aims"));
+        Assert.Null(Host.GameHost.Find("Canvas/MiniMap/Circle"));
         play.Do(MapButton, "wait 1");
         Assert.True(Needs.amount_hungry < hungry, "the needs drain");
     }

@@ -95,7 +95,8 @@ public class WorldTests
         Assert.False(support.enabled);
         Assert.True(wheel.enabled);
 
-        play.Do("key T");
+        // the connector leaves the trigger and comes back: T still unhitches
+        play.Do("exit Trailer/Hitch Truck/Trailer_connector", "enter Trailer/Hitch Truck/Trailer_connector", "key T");
         Assert.False(trailer.isConnect);
         Assert.Null(play.Get<HingeJoint>("Trailer"));
         Assert.True(support.enabled);
@@ -146,7 +147,9 @@ public class WorldTests
         play.Do("send Pedestrian ApplyDamage 99");
         Assert.Equal("drop_dead", anim.CurrentState);
         var died = man.transform.position;
-        play.Do("wait 10");
+        play.Do("wait 3.6");
+        Assert.True(body.isKinematic, "the body lies still past the drop's end");
+        play.Do("wait 6.4");
         Assert.Equal(died, play.Obj("Loot(Clone)").transform.position);
         Assert.Equal(play.Obj("RESPAWN").transform.position, man.transform.position);
         Assert.Equal(100f, walker.HP_enemy);

@@ -91,7 +91,7 @@ public class App_SMS : MonoBehaviour {
 		// The unread indicators stay lit while another message is still new.
 		bool isNew = false;
 		for (int i = 0; i < s_sms.Length; i++) {
-			if (PlayerPrefs.GetInt (s_sms [i].pprefs_key) == 1) isNew = true;
+			if (Check_sms_status (i) == 1) isNew = true;
 		}
 		for (int i = 0; i < s_go_new_sms_ident.Length; i++) {
 			s_go_new_sms_ident [i].SetActive (isNew);

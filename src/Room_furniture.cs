@@ -42,12 +42,13 @@ public class Room_furniture : MonoBehaviour {
 
 			}
 
-			box_collider.enabled = false;
-
 			// Saves the current material before the preview replaces it, so a later call with null
 			// can restore it; during a preview (box collider off) the saved one is kept.
 			if (box_collider.enabled)
 				my_material = meshRenderer.material;
+
+			box_collider.enabled = false;
+
 			meshRenderer.material = temp_mat;
 
 		} else {

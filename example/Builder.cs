@@ -1,4 +1,4 @@
-// The builder's job (J20) and the buildings panel (J30). The building site's door stands east of
+// The builder's job and the buildings panel. The building site's door stands east of
 // the places; its room (Prefabs/Rooms/Building_site, Build_info on its root) holds the house
 // (Build_Home) with its sections, each with two workforms and their places, the stocks (cement,
 // sand, stone, water, wood, canisters, the garbage container and the construction box), the

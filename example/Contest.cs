@@ -1,4 +1,4 @@
-// The eating contest (J24): a door out of the way of the other places, and the contest's room
+// The eating contest: a door out of the way of the other places, and the contest's room
 // Prefabs/Rooms/Eating_contest (Competition_Eating on its root): the table with the food, the
 // seats, the two rivals with their hands, the camera point, the podium and its camera, and the
 // panel that goes into the HUD while the contest runs, with the bites to eat, the arrow buttons

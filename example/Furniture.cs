@@ -1,4 +1,4 @@
-// The home's furniture editor (J29): the editor on the home room, its two rooms (floor, camera
+// The home's furniture editor: the editor on the home room, its two rooms (floor, camera
 // point, the place new pieces turn to), the walls that bound them while editing, the grid, the
 // edit camera, the edit panel with the rooms' buttons, the furniture lists and the piece's
 // buttons, and the furniture prefabs under Prefabs/Room_customization/. The buttons' clicks are

@@ -1,4 +1,4 @@
-// The garbage truck job (J19): the depot west of the places (its ground and the gate whose
+// The garbage truck job: the depot west of the places (its ground and the gate whose
 // trigger starts a shift), the job prefab Prefabs/Missions/Garbage_job (six bins, each with the
 // place the truck parks on and a container the player drags, the dump, the timer, parking and
 // failed panels) and the truck Prefabs/Vehicles/Player_cars/Garbage_car with the load zone behind

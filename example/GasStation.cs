@@ -1,4 +1,4 @@
-// The gas station (J25), east of the places: its pointer, where a vehicle drives in, the marked
+// The gas station, east of the places: its pointer, where a vehicle drives in, the marked
 // place a car parks on (a collider on the parking layer, shown while a car parks), the parking
 // panel (Parking_manager) and the fuel panel that goes into the HUD once the car is parked. The
 // same panel's phone version is the calls app's gas station service, whose call asks the station

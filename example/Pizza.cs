@@ -1,4 +1,4 @@
-// The pizza delivery (J18): the player's hands and the pick-up button, the scooter's box (the
+// The pizza delivery: the player's hands and the pick-up button, the scooter's box (the
 // stock the pizza rides in), the pooled pizza, client and arrow, and the job prefab
 // Prefabs/Missions/Pizza_delivery with its timer panel and client points. The pizzeria room
 // (Story.cs) holds the pizza point and the job pointer. Walking up to things (the player's trigger)

@@ -1,4 +1,4 @@
-// The police (J34): at each house of the burglary (Steal_mission), two officers posted at random
+// The police: at each house of the burglary (Steal_mission), two officers posted at random
 // on the door's cop points, with their voices, shadows and tickets on the player; the player's
 // ticket; the cars' bodies, which an officer's look meets, and the camera's place by their driver's
 // door; the Wasted screen with its texts; the police station, where the arrested player and his

@@ -1,4 +1,4 @@
-// The doors' scene data (J26): the beds of the hotel and of the home, the home room, the points
+// The doors' scene data: the beds of the hotel and of the home, the home room, the points
 // outside the doors that the sleeping camera flies along, and the clothes shop's door.
 using UnityEngine;
 

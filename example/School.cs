@@ -1,4 +1,4 @@
-// The driving school (J23): its room Prefabs/Rooms/Driving_school behind the city's door (the
+// The driving school: its room Prefabs/Rooms/Driving_school behind the city's door (the
 // licence panel with a row a licence, the instructor, the staff and the visitors, the entry
 // pointer "pointer_exam_on" and the door to the exam), and the exam place
 // Prefabs/Rooms/Driving_school_exam_place with its three courses (0 the scooter, 1 the car, 2 the

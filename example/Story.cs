@@ -33,7 +33,7 @@ namespace Host
             Taxi();
             StoryMission0();
             StoryMission1();
-            Story2(ui);
+            Tutorials(ui);
         }
 
         /// <summary>A door: walking in takes the player to the room of that name (empty: back through Point2).</summary>

@@ -1,4 +1,4 @@
-// The thief's job (J21): the dealer's room (Prefabs/Rooms/Dealer) with the dealer, the job's
+// The thief's job: the dealer's room (Prefabs/Rooms/Dealer) with the dealer, the job's
 // pointer, the practice door's lock, the alarm room of the code tutorial and the loader's panel;
 // the tutorial burglary (Tuttorial_steal) and the burglary (Steal_mission) with the houses' doors;
 // the houses (Prefabs/Rooms_Stealing/House_N) with their way out, a locked inner door and the

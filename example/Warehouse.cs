@@ -1,4 +1,4 @@
-// The warehouse (J22): the floor, two lifts that bring the pallets up, two stocks of two sections
+// The warehouse: the floor, two lifts that bring the pallets up, two stocks of two sections
 // with three places each (the place markers, off until a pallet is meant for them), the pallet
 // prefab and the forklift. The place's trigger (Take_message "Place") is scene data.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The world around the city's places (J31-J33, J35): the streamed grid and its pooled props, a
+// The world around the city's places: the streamed grid and its pooled props, a
 // traffic car on its route, a pedestrian, a truck with a trailer, and the showroom's turning
 // platform. The streamed props stand in cells beyond x, z = 150; the car, the pedestrian and the
 // trailer south of the places, beyond z = -60.

@@ -1,4 +1,4 @@
-// J5: the cross-promotion banner, against the ad server stand-in.
+// The cross-promotion banner, against the ad server stand-in.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +9,7 @@ public class AdsTests
     const string Panel = "Canvas/Banner/PanelBaner";
 
     [Fact]
-    public void J5_first_start_stores_ad_number_1_and_asks_the_server_nothing()
+    public void First_start_stores_ad_number_1_and_asks_the_server_nothing()
     {
         using var play = new Play().Start();
         play.Do("wait 0.5");
@@ -19,7 +19,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J5_a_new_server_ad_shows_the_banner_once_and_a_click_opens_its_link()
+    public void A_new_server_ad_shows_the_banner_once_and_a_click_opens_its_link()
     {
         using var play = new Play().Start();
         play.Ads.Number = 7;
@@ -39,7 +39,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J5_closing_the_banner_skips_the_server_for_the_next_starts()
+    public void Closing_the_banner_skips_the_server_for_the_next_starts()
     {
         using var play = new Play().Start();
         play.Ads.Number = 7;
@@ -54,7 +54,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J5_an_unreachable_server_logs_an_error_and_shows_no_banner()
+    public void An_unreachable_server_logs_an_error_and_shows_no_banner()
     {
         using var play = new Play().Start();
         play.Ads.Stop();
@@ -65,7 +65,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J6_play_shows_an_interstitial_and_the_watched_video_pays_250()
+    public void Play_shows_an_interstitial_and_the_watched_video_pays_250()
     {
         using var play = new Play().Start();
         play.Do("wait 1.1").City();
@@ -85,7 +85,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void J6_the_fifth_big_map_opening_requests_an_interstitial_and_the_sixth_shows_it()
+    public void The_fifth_big_map_opening_requests_an_interstitial_and_the_sixth_shows_it()
     {
         using var play = new Play().Start().City();
         play.Do("wait 1.1");

@@ -1,6 +1,6 @@
-// J20: the builder's job at the building site (Build_info, Build_mission): the generator set on
+// The builder's job at the building site (Build_info, Build_mission): the generator set on
 // its place and fuelled powers the mixer, wood lays a section's workforms, the mixer's bucket
-// pours its concrete; the next mission clears the set sections. J30: the phone's buildings panel.
+// pours its concrete; the next mission clears the set sections. Then the phone's buildings panel.
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -60,7 +60,7 @@ public class BuilderTests
     static string Message(Play play) { return play.Text("Canvas/HUD/Message/Text"); }
 
     [Fact]
-    public void J20_a_mission_lays_and_pours_its_section_and_pays()
+    public void A_mission_lays_and_pours_its_section_and_pays()
     {
         using var play = AtSite(Saved(8));
         StartMission(play);
@@ -109,7 +109,7 @@ public class BuilderTests
     }
 
     [Fact]
-    public void J20_set_sections_are_cleared_the_next_day_stages_outlast_a_restart_and_a_finished_house_says_so()
+    public void Set_sections_are_cleared_the_next_day_stages_outlast_a_restart_and_a_finished_house_says_so()
     {
         using var play = Saved(8);
         PlayerPrefs.SetInt("build_element0_0", 3);
@@ -149,7 +149,7 @@ public class BuilderTests
     }
 
     [Fact]
-    public void J20_the_site_takes_on_from_7_to_10_who_meets_the_demands_and_is_not_tired()
+    public void The_site_takes_on_from_7_to_10_who_meets_the_demands_and_is_not_tired()
     {
         using var play = AtSite(Saved(5, 0));
         StartMission(play);
@@ -173,7 +173,7 @@ public class BuilderTests
     }
 
     [Fact]
-    public void J20_hands_only_let_go_of_a_dragged_object_even_by_a_stock()
+    public void Hands_only_let_go_of_a_dragged_object_even_by_a_stock()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Pizza_deliverylvl", 1);
@@ -190,7 +190,7 @@ public class BuilderTests
     }
 
     [Fact]
-    public void J30_the_buildings_panel_shows_what_is_owned_and_places_it_on_the_map()
+    public void The_buildings_panel_shows_what_is_owned_and_places_it_on_the_map()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("b_pizzeria", 1);

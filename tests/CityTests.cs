@@ -1,4 +1,4 @@
-// J7–J11 and the city part of J3: the city scene, entered from the menu.
+// The city scene, entered from the menu, and the options it applies.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +7,7 @@ using Xunit;
 public class CityTests
 {
     [Fact]
-    public void J7_the_clock_turns_night_at_20_and_day_at_7_and_is_saved_on_leaving()
+    public void The_clock_turns_night_at_20_and_day_at_7_and_is_saved_on_leaving()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetFloat("time_world_h", 18);
@@ -29,7 +29,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J7_money_raised_in_prefs_shows_on_the_counter_after_the_add_animation()
+    public void Money_raised_in_prefs_shows_on_the_counter_after_the_add_animation()
     {
         using var play = new Play().Start().City();
         PlayerPrefs.SetInt("player_money", 500);
@@ -41,7 +41,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J8_congratulations_queue_while_one_is_open_and_the_licence_card_turns()
+    public void Congratulations_queue_while_one_is_open_and_the_licence_card_turns()
     {
         using var play = new Play().Start().City();
         var ui = play.Cam<UI_element>();
@@ -66,7 +66,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J9_the_big_map_opens_paused_and_closes_with_the_start_animation()
+    public void The_big_map_opens_paused_and_closes_with_the_start_animation()
     {
         using var play = new Play().Start().City();
         var gameUI = play.Cam<GameUI>();
@@ -89,7 +89,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J9_a_legend_toggle_saves_its_marker_and_shows_it_on_the_map()
+    public void A_legend_toggle_saves_its_marker_and_shows_it_on_the_map()
     {
         using var play = new Play().Start().City();
         var hotel = play.Get<Radar_target>("Places/Hotel");
@@ -105,7 +105,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J9_radar_targets_hide_unhide_and_removing_one_renumbers_the_rest()
+    public void Radar_targets_hide_unhide_and_removing_one_renumbers_the_rest()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("buy_car", 1);
@@ -132,7 +132,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J10_stored_clothes_dress_the_player()
+    public void Stored_clothes_dress_the_player()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("id_body1", 6);
@@ -146,7 +146,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J11_controls_follow_the_camera_and_the_pool_hands_out_objects_by_name()
+    public void Controls_follow_the_camera_and_the_pool_hands_out_objects_by_name()
     {
         using var play = new Play().Start().City();
         var panels = play.Cam<GameUI>().panels;
@@ -170,7 +170,7 @@ public class CityTests
     }
 
     [Fact]
-    public void J3_the_city_applies_the_stored_sound_and_traffic_options()
+    public void The_city_applies_the_stored_sound_and_traffic_options()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("option_sound", 0);

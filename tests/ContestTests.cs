@@ -1,4 +1,4 @@
-// J24: the eating contest in its room behind Contest/Door (Competition_Eating), and the player's
+// The eating contest in its room behind Contest/Door (Competition_Eating), and the player's
 // stats it raises (Characteristic).
 using System;
 using System.Linq;
@@ -43,7 +43,7 @@ public class ContestTests
     static string Score(Play play) { return play.Text(Panel + "/Gameplay/Score"); }
 
     [Fact]
-    public void J24_a_first_contest_after_the_briefing_sets_a_record_that_pays_150()
+    public void A_first_contest_after_the_briefing_sets_a_record_that_pays_150()
     {
         using var play = Enter(19, 0);
         var contest = play.Get<Competition_Eating>(Room);
@@ -87,7 +87,7 @@ public class ContestTests
     }
 
     [Fact]
-    public void J24_a_later_contest_has_no_briefing_right_arrows_feed_wrong_ones_cost_15_and_below_the_record_nothing_is_paid()
+    public void A_later_contest_has_no_briefing_right_arrows_feed_wrong_ones_cost_15_and_below_the_record_nothing_is_paid()
     {
         using var play = Enter(20, 735);
         var contest = play.Get<Competition_Eating>(Room);
@@ -120,7 +120,7 @@ public class ContestTests
     }
 
     [Fact]
-    public void J24_once_played_the_contest_is_held_only_at_19_and_20()
+    public void Once_played_the_contest_is_held_only_at_19_and_20()
     {
         using (var first = Enter(15, 0))
         {

@@ -1,4 +1,4 @@
-// J29: the home's furniture editor: buying a piece, turning, moving and applying it, selling it,
+// The home's furniture editor: buying a piece, turning, moving and applying it, selling it,
 // and every piece coming back at its place and turn.
 using System.Linq;
 using UnityEngine;
@@ -75,7 +75,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_piece_bought_appears_facing_the_camera_and_is_paid_and_stored_when_applied()
+    public void A_piece_bought_appears_facing_the_camera_and_is_paid_and_stored_when_applied()
     {
         using var play = Editor();
         var piece = Buy(play, "Wardrobe_white");
@@ -97,7 +97,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_piece_moved_and_turned_comes_back_at_its_place_and_turn_with_what_hangs_on_it()
+    public void A_piece_moved_and_turned_comes_back_at_its_place_and_turn_with_what_hangs_on_it()
     {
         using var play = Editor();
         var table = TableWithLamp(play);
@@ -125,7 +125,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_piece_sold_returns_a_fifth_of_its_cost_and_of_what_hangs_on_it_and_is_gone_after_reload()
+    public void A_piece_sold_returns_a_fifth_of_its_cost_and_of_what_hangs_on_it_and_is_gone_after_reload()
     {
         using var play = Editor();
         var table = TableWithLamp(play);
@@ -145,7 +145,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_closing_the_editor_with_a_piece_selected_cancels_it_and_it_can_be_sold_after()
+    public void Closing_the_editor_with_a_piece_selected_cancels_it_and_it_can_be_sold_after()
     {
         using var play = Editor();
         var table = Buy(play, "Table");
@@ -166,7 +166,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_piece_the_player_cannot_pay_gives_the_red_message_and_nothing_is_added()
+    public void A_piece_the_player_cannot_pay_gives_the_red_message_and_nothing_is_added()
     {
         using var play = Editor(100);
         play.Do("send " + List + "Wardrobe Event_click", "wait 0.3");
@@ -177,7 +177,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_piece_over_another_or_across_the_floor_edge_cannot_be_applied()
+    public void A_piece_over_another_or_across_the_floor_edge_cannot_be_applied()
     {
         using var play = Editor();
         Buy(play, "Table");
@@ -206,7 +206,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_a_hung_piece_cancelled_hangs_on_its_holder_again_and_goes_with_it()
+    public void A_hung_piece_cancelled_hangs_on_its_holder_again_and_goes_with_it()
     {
         using var play = Editor();
         TableWithLamp(play);
@@ -226,7 +226,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_selling_a_small_piece_keeps_the_hung_ones_where_they_hang()
+    public void Selling_a_small_piece_keeps_the_hung_ones_where_they_hang()
     {
         using var play = Editor();
         TableWithLamp(play);
@@ -243,7 +243,7 @@ public class FurnitureTests
     }
 
     [Fact]
-    public void J29_the_editor_takes_the_camera_to_the_room_picked_and_gives_everything_back_when_closed()
+    public void The_editor_takes_the_camera_to_the_room_picked_and_gives_everything_back_when_closed()
     {
         using var play = Editor();
         Assert.False(play.Cam<PlayerCamera>().enabled);

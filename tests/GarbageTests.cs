@@ -1,4 +1,4 @@
-// J19: the garbage truck, a shift started at the depot's gate: the truck parks at the lit bins
+// The garbage truck, a shift started at the depot's gate: the truck parks at the lit bins
 // (Parking's rays on the parking places), the player drags each container (Pull_up_object through
 // IK_Manager) onto the load zone behind it, full loads go to the dump.
 using System.Globalization;
@@ -61,7 +61,7 @@ public class GarbageTests
     }
 
     [Fact]
-    public void J19_four_bins_fill_the_truck_the_dump_pays_for_the_load_and_the_shift_pays_at_its_end()
+    public void Four_bins_fill_the_truck_the_dump_pays_for_the_load_and_the_shift_pays_at_its_end()
     {
         using var play = StartShift(20);
         Assert.Equal(109, Seconds(play));
@@ -137,7 +137,7 @@ public class GarbageTests
     }
 
     [Fact]
-    public void J19_a_skip_as_the_intro_has_started_the_shift_changes_nothing()
+    public void A_skip_as_the_intro_has_started_the_shift_changes_nothing()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Pizza_deliverylvl", 1);
@@ -152,7 +152,7 @@ public class GarbageTests
     }
 
     [Fact]
-    public void J19_a_shift_out_of_time_with_nothing_loaded_fails_and_is_tried_again_with_one_truck()
+    public void A_shift_out_of_time_with_nothing_loaded_fails_and_is_tried_again_with_one_truck()
     {
         using var play = StartShift(40);
         Assert.Equal(29, Seconds(play));
@@ -183,7 +183,7 @@ public class GarbageTests
     }
 
     [Fact]
-    public void J19_the_depot_takes_a_new_driver_only_once_the_demands_are_met_and_with_energy_and_food()
+    public void The_depot_takes_a_new_driver_only_once_the_demands_are_met_and_with_energy_and_food()
     {
         using var play = new Play().Start().City();
         play.Do("enter Depot/Gate Player", "wait 0.1");

@@ -1,4 +1,4 @@
-// J25: the gas station: a car driven in parks on the marked place (Parking_manager: its four
+// The gas station: a car driven in parks on the marked place (Parking_manager: its four
 // wheels' rays on the place for 3 s), stops, and buys a full tank, half a tank or the slider's
 // amount (Gas_Station), stored under the car's fuel key; the same panel on the phone costs 10 more.
 using System.Globalization;
@@ -46,7 +46,7 @@ public class GasStationTests
     static int Share(Play play) { return int.Parse(play.Text(Parking + "/Text").Split(' ')[0]); }
 
     [Fact]
-    public void J25_a_car_parked_on_the_place_for_3_s_stops_and_a_full_tank_is_paid_and_stored()
+    public void A_car_parked_on_the_place_for_3_s_stops_and_a_full_tank_is_paid_and_stored()
     {
         using var play = Drive(200);
         DriveIn(play, Car);
@@ -85,7 +85,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_a_bought_car_driven_400_m_burns_a_tenth_of_its_tank_and_the_station_offers_what_it_misses()
+    public void A_bought_car_driven_400_m_burns_a_tenth_of_its_tank_and_the_station_offers_what_it_misses()
     {
         using var play = Drive(200, 1f, -408);
         DriveIn(play, Car);
@@ -97,7 +97,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_half_a_tank_then_on_the_next_visit_the_sliders_amount_are_priced_from_the_fuel_missing()
+    public void Half_a_tank_then_on_the_next_visit_the_sliders_amount_are_priced_from_the_fuel_missing()
     {
         using var play = Drive(200);
         DriveIn(play, Car);
@@ -120,7 +120,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_with_too_little_money_nothing_is_paid_and_the_back_button_gives_the_car_back()
+    public void With_too_little_money_nothing_is_paid_and_the_back_button_gives_the_car_back()
     {
         using var play = Drive(20);
         DriveIn(play, Car);
@@ -138,7 +138,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_driving_more_than_25_m_from_the_pointer_cancels_the_parking()
+    public void Driving_more_than_25_m_from_the_pointer_cancels_the_parking()
     {
         using var play = Drive(200);
         DriveIn(play, Car);
@@ -154,7 +154,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_a_bike_gets_no_parking_place_and_no_sale()
+    public void A_bike_gets_no_parking_place_and_no_sale()
     {
         using var play = new Play().Start().City();
         play.Do("send \"Main Camera\" GetInVehicle @Scooter(Clone)");
@@ -167,7 +167,7 @@ public class GasStationTests
     }
 
     [Fact]
-    public void J25_from_the_phone_in_the_car_the_costs_are_10_higher_and_a_purchase_closes_the_map()
+    public void From_the_phone_in_the_car_the_costs_are_10_higher_and_a_purchase_closes_the_map()
     {
         using var play = Drive(200);
         play.Do("send \"Main Camera\" Button_ShowBigMap", "wait 0.1", "send Canvas/BigMap/Phone/Icons/Calls Press",

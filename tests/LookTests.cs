@@ -1,11 +1,11 @@
-// J35: the look helpers: the objective marker at the screen's edge, and the player's head turning.
+// The look helpers: the objective marker at the screen's edge, and the player's head turning.
 using UnityEngine;
 using Xunit;
 
 public class LookTests
 {
     [Fact]
-    public void J35_the_objective_marker_follows_its_target_on_screen_and_holds_the_edge_off_it()
+    public void The_objective_marker_follows_its_target_on_screen_and_holds_the_edge_off_it()
     {
         using var play = new Play().Start().City();
         play.Do("wait 2");
@@ -31,7 +31,7 @@ public class LookTests
     }
 
     [Fact]
-    public void J35_a_head_turns_to_a_target_in_view_and_away_from_one_behind()
+    public void A_head_turns_to_a_target_in_view_and_away_from_one_behind()
     {
         using var play = new Play().Start().City();
         var player = play.Obj("Player").transform;

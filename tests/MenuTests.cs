@@ -1,4 +1,4 @@
-// J1–J4: the menu scene, from the start.
+// The menu scene, from the start.
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +7,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void J1_first_launch_writes_the_defaults_in_english_and_a_second_start_keeps_changes()
+    public void First_launch_writes_the_defaults_in_english_and_a_second_start_keeps_changes()
     {
         using var play = new Play().Start();
         Assert.Equal(1, PlayerPrefs.GetInt("First_start"));
@@ -26,7 +26,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_a_russian_first_launch_shows_russian_texts()
+    public void A_russian_first_launch_shows_russian_texts()
     {
         var culture = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
@@ -40,7 +40,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_menu_panels_switch_only_while_the_start_animation_is_off_and_play_loads_the_city()
+    public void Menu_panels_switch_only_while_the_start_animation_is_off_and_play_loads_the_city()
     {
         using var play = new Play().Start();
         var icons = play.Obj("Canvas/Panel_icons");
@@ -62,7 +62,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_options_switch_sound_language_and_traffic_density()
+    public void Options_switch_sound_language_and_traffic_density()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("option_traf_dencity", 40);
@@ -86,7 +86,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_a_stored_language_outside_0_and_1_is_left_as_it_is()
+    public void A_stored_language_outside_0_and_1_is_left_as_it_is()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("language", 2);
@@ -97,7 +97,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_privacy_forms_open_close_and_store_consent()
+    public void Privacy_forms_open_close_and_store_consent()
     {
         using var play = new Play().Start();
         var panel = play.Obj("Canvas/GDPR/PanelPrivacyPolicy");

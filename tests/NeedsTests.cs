@@ -1,4 +1,4 @@
-// J16: needs, aims and dreams (Objectives_manager) and the mission messages they speak through.
+// Needs, aims and dreams (Objectives_manager) and the mission messages they speak through.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,7 +18,7 @@ public class NeedsTests
     }
 
     [Fact]
-    public void J16_the_bars_show_the_stored_needs_drain_with_time_and_are_saved_on_leaving()
+    public void The_bars_show_the_stored_needs_drain_with_time_and_are_saved_on_leaving()
     {
         using var play = City(0.8f, 0.6f, 0.5f);
         float hungry = play.Get<Image>(Objectives + "/Needs/Hungry").fillAmount;
@@ -37,7 +37,7 @@ public class NeedsTests
     }
 
     [Fact]
-    public void J16_aims_fill_the_three_slots_and_the_id_a_job_writes_completes_one_for_mood_and_a_new_one()
+    public void Aims_fill_the_three_slots_and_the_id_a_job_writes_completes_one_for_mood_and_a_new_one()
     {
         using var play = City(0.9f, 0.9f, 0.3f);
         var o = play.Get<Objectives_manager>(Objectives);
@@ -65,7 +65,7 @@ public class NeedsTests
     }
 
     [Fact]
-    public void J16_an_aim_completed_while_the_mood_still_rises_waits_its_turn_and_both_slots_are_hidden()
+    public void An_aim_completed_while_the_mood_still_rises_waits_its_turn_and_both_slots_are_hidden()
     {
         using var play = City(0.9f, 0.9f, 0.3f);
         var o = play.Get<Objectives_manager>(Objectives);

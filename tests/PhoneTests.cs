@@ -1,4 +1,4 @@
-// J12–J15: the phone on the big map in the city: jobs, stats and licences, SMS and the rating
+// The phone on the big map in the city: jobs, stats and licences, SMS and the rating
 // prompt, calls.
 using System.Linq;
 using UnityEngine;
@@ -17,7 +17,7 @@ public class PhoneTests
     static void Open(Play play, string icon) { play.Do(Map, "wait 0.1", "send " + Phone + "/Icons/" + icon + " Press"); }
 
     [Fact]
-    public void J12_the_jobs_tab_shows_each_jobs_level_and_progress_and_missions_add_experience()
+    public void The_jobs_tab_shows_each_jobs_level_and_progress_and_missions_add_experience()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Garbagerlvl", 1);
@@ -37,7 +37,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J12_promotion_needs_the_demands_met_else_the_experience_stops_one_below()
+    public void Promotion_needs_the_demands_met_else_the_experience_stops_one_below()
     {
         using var play = new Play().Start().City();
         PlayerPrefs.SetFloat("Garbagerexp", 90);
@@ -55,7 +55,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J12_unmet_demands_are_flagged_at_the_saved_level_and_listed_for_the_job()
+    public void Unmet_demands_are_flagged_at_the_saved_level_and_listed_for_the_job()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Pizza_deliverylvl", 1);
@@ -76,7 +76,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J13_stats_show_their_prefs_and_the_licence_card_only_the_licences_owned()
+    public void Stats_show_their_prefs_and_the_licence_card_only_the_licences_owned()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetFloat("Muscles", 0.45f);
@@ -96,7 +96,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J14_a_new_sms_is_shown_once_as_new_then_read_and_a_deleted_one_stays_hidden()
+    public void A_new_sms_is_shown_once_as_new_then_read_and_a_deleted_one_stays_hidden()
     {
         using var play = new Play().Start().City();
         var sms = play.Obj(Phone + "/SMS/SMS_1");
@@ -121,7 +121,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J14_the_rating_sms_comes_on_the_3rd_map_opening_then_every_15th_until_rated()
+    public void The_rating_sms_comes_on_the_3rd_map_opening_then_every_15th_until_rated()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 5);
@@ -145,7 +145,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J14_a_rating_is_stored_and_hides_the_prompt_and_four_stars_or_more_open_the_store()
+    public void A_rating_is_stored_and_hides_the_prompt_and_four_stars_or_more_open_the_store()
     {
         using var play = new Play().Start().City();
         const string rating = Phone + "/SMS/SMS_4";
@@ -169,7 +169,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J15_a_call_rings_greets_times_the_call_and_opens_the_service_and_hanging_up_ends_it()
+    public void A_call_rings_greets_times_the_call_and_opens_the_service_and_hanging_up_ends_it()
     {
         using var play = new Play().Start().City();
         Open(play, "Calls");
@@ -196,7 +196,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J15_hanging_up_during_the_ring_stops_it_and_the_service_never_opens()
+    public void Hanging_up_during_the_ring_stops_it_and_the_service_never_opens()
     {
         using var play = new Play().Start().City();
         Open(play, "Calls");
@@ -209,7 +209,7 @@ public class PhoneTests
     }
 
     [Fact]
-    public void J15_a_service_for_the_car_is_refused_on_foot_with_the_advice_and_taken_in_the_car()
+    public void A_service_for_the_car_is_refused_on_foot_with_the_advice_and_taken_in_the_car()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("buy_car_0", 1);

@@ -1,4 +1,4 @@
-// J18: the pizza delivery, taken at the pizzeria's job pointer, and the player's carrying
+// The pizza delivery, taken at the pizzeria's job pointer, and the player's carrying
 // (IK_Manager) it rests on.
 using System.Globalization;
 using System.Linq;
@@ -46,7 +46,7 @@ public class PizzaTests
     }
 
     [Fact]
-    public void J18_the_pizza_goes_by_scooter_to_the_client_who_pays_for_it_and_the_time_left()
+    public void The_pizza_goes_by_scooter_to_the_client_who_pays_for_it_and_the_time_left()
     {
         using var play = TakeJob();
         float distance = Vector3.Distance(Stop(play), play.Obj(Stock).transform.position);
@@ -84,7 +84,7 @@ public class PizzaTests
     }
 
     [Fact]
-    public void J18_when_the_time_runs_out_the_rider_is_set_down_the_box_emptied_and_nothing_paid()
+    public void When_the_time_runs_out_the_rider_is_set_down_the_box_emptied_and_nothing_paid()
     {
         using var play = TakeJob();
         RideToTheClient(play);
@@ -113,7 +113,7 @@ public class PizzaTests
     [InlineData(2, 45)]
     [InlineData(3, 50)]
     [InlineData(5, 80)]
-    public void J18_the_timer_and_the_reward_follow_the_job_level(int level, int reward)
+    public void The_timer_and_the_reward_follow_the_job_level(int level, int reward)
     {
         using var play = TakeJob(level);
         float distance = Vector3.Distance(Stop(play), play.Obj(Stock).transform.position);
@@ -124,7 +124,7 @@ public class PizzaTests
     }
 
     [Fact]
-    public void J18_the_job_is_given_at_level_0_only_once_its_demands_are_met_and_with_energy_and_food()
+    public void The_job_is_given_at_level_0_only_once_its_demands_are_met_and_with_energy_and_food()
     {
         using var play = new Play().Start().City();
         var demand = play.Cam<GameUI>().phone_work_info_elements[0].lvl_demands[0];
@@ -150,7 +150,7 @@ public class PizzaTests
     }
 
     [Fact]
-    public void J18_the_hands_take_only_what_is_within_reach_and_let_go_where_the_player_stands()
+    public void The_hands_take_only_what_is_within_reach_and_let_go_where_the_player_stands()
     {
         using var play = TakeJob();
         var hands = play.Get<IK_Manager>("Player");
@@ -176,7 +176,7 @@ public class PizzaTests
     }
 
     [Fact]
-    public void J18_a_scooter_already_loaded_sends_the_player_straight_to_it()
+    public void A_scooter_already_loaded_sends_the_player_straight_to_it()
     {
         using var play = new Play().Start().City();
         play.Get<Obj_stock>(Stock).Count = 1;

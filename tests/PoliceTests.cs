@@ -1,4 +1,4 @@
-// J34: the police at the burglary's house: the chase and the arrest on foot, the arrest at the
+// The police at the burglary's house: the chase and the arrest on foot, the arrest at the
 // car's door, one ticket for two officers; the Wasted screen and the release at the station.
 using System.Globalization;
 using Host;
@@ -71,7 +71,7 @@ public class PoliceTests
     }
 
     [Fact]
-    public void J34_an_officer_chases_the_player_on_foot_arrests_him_and_the_police_let_him_go_at_the_station_fined()
+    public void An_officer_chases_the_player_on_foot_arrests_him_and_the_police_let_him_go_at_the_station_fined()
     {
         using var play = new Play();
         string door = Burglary(play, 350);
@@ -102,7 +102,7 @@ public class PoliceTests
     }
 
     [Fact]
-    public void J34_an_officer_walks_to_the_driver_door_stops_the_car_and_the_same_release_follows_with_the_fine_down_to_zero()
+    public void An_officer_walks_to_the_driver_door_stops_the_car_and_the_same_release_follows_with_the_fine_down_to_zero()
     {
         using var play = new Play();
         string door = Burglary(play, 120);
@@ -131,7 +131,7 @@ public class PoliceTests
     }
 
     [Fact]
-    public void J34_an_officer_set_to_patrol_walks_his_points_in_turn_and_leaves_the_player_on_foot_alone()
+    public void An_officer_set_to_patrol_walks_his_points_in_turn_and_leaves_the_player_on_foot_alone()
     {
         using var play = new Play();
         string door = Burglary(play, 350);
@@ -147,7 +147,7 @@ public class PoliceTests
     }
 
     [Fact]
-    public void J34_of_two_officers_only_the_one_holding_the_ticket_arrests_and_the_other_takes_it_once_it_is_given_up()
+    public void Of_two_officers_only_the_one_holding_the_ticket_arrests_and_the_other_takes_it_once_it_is_given_up()
     {
         using var play = new Play();
         string door = Burglary(play, 350);

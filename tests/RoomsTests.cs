@@ -1,4 +1,4 @@
-// J26: the city's doors and their rooms, the hotel's lobby, and a night in the hotel's bed or at home.
+// The city's doors and their rooms, the hotel's lobby, and a night in the hotel's bed or at home.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,7 +21,7 @@ public class RoomsTests
     static Vector3 At(Play play, string path) { return play.Obj(path).transform.position; }
 
     [Fact]
-    public void J26_a_door_loads_its_room_above_it_and_the_room_door_brings_the_player_back()
+    public void A_door_loads_its_room_above_it_and_the_room_door_brings_the_player_back()
     {
         using var play = new Play().Start().City();
         var ui = play.Cam<UI_element>();
@@ -50,7 +50,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_the_clothes_shop_door_and_the_shop_door_lead_to_each_other()
+    public void The_clothes_shop_door_and_the_shop_door_lead_to_each_other()
     {
         using var play = new Play().Start().City();
         var player = play.Obj("Player").transform;
@@ -62,7 +62,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_the_hotel_lobby_has_sitting_guests_by_day_and_none_at_night()
+    public void The_hotel_lobby_has_sitting_guests_by_day_and_none_at_night()
     {
         using var play = new Play().Start().City();
         UI_element.Set_World_Time(12, 0);
@@ -80,7 +80,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_a_hotel_night_is_paid_by_the_hour_and_the_clock_runs_fast_to_seven()
+    public void A_hotel_night_is_paid_by_the_hour_and_the_clock_runs_fast_to_seven()
     {
         using var play = Night();
         var ui = play.Cam<UI_element>();
@@ -115,7 +115,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_a_hotel_night_the_player_cannot_pay_gives_the_red_message_and_no_sleep()
+    public void A_hotel_night_the_player_cannot_pay_gives_the_red_message_and_no_sleep()
     {
         using var play = Night(8);
         play.Do("enter Warps/Hotel Player", "wait 0.5", "enter Hotel(Clone)/Bed Player", "send Hotel(Clone)/Bed sleep_time 0");
@@ -134,7 +134,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_a_night_in_the_home_bed_is_free_and_the_camera_follows_the_player_after()
+    public void A_night_in_the_home_bed_is_free_and_the_camera_follows_the_player_after()
     {
         using var play = Night();
         play.Do("enter Warps/Home Player", "wait 0.5", "enter Home(Clone)/Bed Player");
@@ -153,7 +153,7 @@ public class RoomsTests
     }
 
     [Fact]
-    public void J26_the_home_sleep_button_naps_seven_hours_and_gives_back_the_edit_button_and_the_camera()
+    public void The_home_sleep_button_naps_seven_hours_and_gives_back_the_edit_button_and_the_camera()
     {
         using var play = Night();
         var aims = play.Get<Objectives_manager>("Canvas/MiniMap/Objectives");

@@ -1,4 +1,4 @@
-// J23: the driving school. Its room sells admittance to a licence's exam (DrLicence<i>: 0 none,
+// The driving school. Its room sells admittance to a licence's exam (DrLicence<i>: 0 none,
 // 1 paid, 2 passed, 3 owned) and sends the player through the exam door; the exam place times the
 // course through its waypoints, counts the cones knocked down, has the car exams park for 3 s, and
 // gives the licence, or fails with its reason and can be tried again.
@@ -52,7 +52,7 @@ public class SchoolTests
     static Vector3 Start(Play play, int exam) { return play.Obj(Exam + "/Point_vehicle").transform.position + play.Get<Driving_School_exam>(Exam).requirements[exam].spawn_offset; }
 
     [Fact]
-    public void J23_admittance_bought_and_the_car_exam_passed_give_the_licence_owned_on_the_next_start()
+    public void Admittance_bought_and_the_car_exam_passed_give_the_licence_owned_on_the_next_start()
     {
         using var play = InSchool(900);
         Assert.True(play.Obj("Canvas/HUD/Money/Panel_licences").activeSelf);
@@ -106,7 +106,7 @@ public class SchoolTests
     }
 
     [Fact]
-    public void J23_rows_show_the_licence_state_too_little_money_buys_nothing_and_paid_admittance_is_not_paid_again()
+    public void Rows_show_the_licence_state_too_little_money_buys_nothing_and_paid_admittance_is_not_paid_again()
     {
         using var play = InSchool(100, 3, 0, 1);
         const string panel = "Canvas/HUD/Money/Panel_licences/Licence_";
@@ -134,7 +134,7 @@ public class SchoolTests
     }
 
     [Fact]
-    public void J23_the_scooter_exam_fails_on_the_third_cone_and_is_tried_again_with_more_time_from_the_start()
+    public void The_scooter_exam_fails_on_the_third_cone_and_is_tried_again_with_more_time_from_the_start()
     {
         using var play = InSchool(200);
         TakeExam(play, 0);
@@ -167,7 +167,7 @@ public class SchoolTests
     }
 
     [Fact]
-    public void J23_an_exam_out_of_time_fails_with_its_reason_and_leaving_takes_the_player_out()
+    public void An_exam_out_of_time_fails_with_its_reason_and_leaving_takes_the_player_out()
     {
         using var play = InSchool(200);
         TakeExam(play, 0);

@@ -1,4 +1,4 @@
-// J27 the clothes shop, J28 the car dealer and the garage: through the city scene.
+// The clothes shop, the car dealer and the garage: through the city scene.
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,7 +11,7 @@ public class ShopsTests
     static Vector3 At(Play play, string path) { return play.Obj(path).transform.position; }
 
     [Fact]
-    public void J27_a_shirt_tried_on_and_bought_is_paid_stored_and_worn()
+    public void A_shirt_tried_on_and_bought_is_paid_stored_and_worn()
     {
         using var play = new Play().Start().City();
         var player = play.Obj("Player");
@@ -52,7 +52,7 @@ public class ShopsTests
     }
 
     [Fact]
-    public void J27_a_hat_too_dear_gives_the_red_message_back_takes_the_try_on_off_and_a_shirt_then_shows_its_price()
+    public void A_hat_too_dear_gives_the_red_message_back_takes_the_try_on_off_and_a_shirt_then_shows_its_price()
     {
         using var play = new Play().Start().City();
         var body = play.Get<Player_body>("Player");
@@ -79,7 +79,7 @@ public class ShopsTests
     }
 
     [Fact]
-    public void J28_a_car_bought_at_the_dealer_waits_outside_as_the_players_car()
+    public void A_car_bought_at_the_dealer_waits_outside_as_the_players_car()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("player_money", 2000);
@@ -120,7 +120,7 @@ public class ShopsTests
     }
 
     [Fact]
-    public void J28_on_a_first_start_the_garage_gives_the_scooter_and_swaps_bikes_with_no_car()
+    public void On_a_first_start_the_garage_gives_the_scooter_and_swaps_bikes_with_no_car()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("player_money", 1000);
@@ -158,7 +158,7 @@ public class ShopsTests
     }
 
     [Fact]
-    public void J28_after_buying_a_car_the_garage_gives_both_and_swaps_the_car_behind_the_closed_door()
+    public void After_buying_a_car_the_garage_gives_both_and_swaps_the_car_behind_the_closed_door()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("buy_car_0", 1);

@@ -1,4 +1,4 @@
-// J17, part 1: the intro (Mission_0) and the first mission (Mission_1), loaded by the story manager.
+// The intro (Mission_0) and the first mission (Mission_1), loaded by the story manager.
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +7,7 @@ public class StoryTests
     static GameObject Room() { return Camera.main.GetComponent<UI_element>().temp_room; }
 
     [Fact]
-    public void J17_mission_0_runs_from_the_briefing_to_the_next_mission()
+    public void Mission_0_runs_from_the_briefing_to_the_next_mission()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 0);
@@ -46,7 +46,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void J17_mission_0_talk_is_cut_short_only_during_the_briefing()
+    public void Mission_0_talk_is_cut_short_only_during_the_briefing()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 0);
@@ -62,7 +62,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void J17_mission_1_waits_for_the_sms_then_hands_the_pizza_to_the_friend()
+    public void Mission_1_waits_for_the_sms_then_hands_the_pizza_to_the_friend()
     {
         using var play = new Play().Start();
         PlayerPrefs.SetInt("Story_mission", 1);

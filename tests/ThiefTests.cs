@@ -1,5 +1,5 @@
-// J21: the thief's job, taken in the dealer's room: the practice lock and the tutorial burglary,
-// the burglary, the lock mini-game and the alarm-code tutorial; and (J32) a passenger getting into
+// The thief's job, taken in the dealer's room: the practice lock and the tutorial burglary,
+// the burglary, the lock mini-game and the alarm-code tutorial; and a passenger getting into
 // and out of a car.
 using System;
 using System.Collections.Generic;
@@ -76,7 +76,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_the_dealer_tries_the_hands_on_a_lock_then_takes_the_player_on_the_tutorial_burglary_and_pays()
+    public void The_dealer_tries_the_hands_on_a_lock_then_takes_the_player_on_the_tutorial_burglary_and_pays()
     {
         using var play = Dealer(23);
         play.Do("send " + Room + " Take_message Start_mission", "wait 1");
@@ -161,7 +161,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_a_burglary_takes_the_loot_from_a_house_to_the_dealer_who_pays_for_it()
+    public void A_burglary_takes_the_loot_from_a_house_to_the_dealer_who_pays_for_it()
     {
         using var play = Dealer(2, 60);
         play.Do("send " + Room + " Take_message Start_mission", "wait 0.1");
@@ -202,7 +202,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_a_burglary_ends_without_pay_on_an_arrest_or_when_the_noise_line_fills()
+    public void A_burglary_ends_without_pay_on_an_arrest_or_when_the_noise_line_fills()
     {
         foreach (bool arrest in new[] { true, false })
         {
@@ -229,7 +229,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_by_day_the_dealer_sends_the_player_away_until_night()
+    public void By_day_the_dealer_sends_the_player_away_until_night()
     {
         using var play = Dealer(12, 60);
         play.Do("send " + Room + " Take_message Start_mission", "wait 0.1");
@@ -241,7 +241,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_without_a_car_the_dealer_gives_the_demands_message_and_no_mission()
+    public void Without_a_car_the_dealer_gives_the_demands_message_and_no_mission()
     {
         using var play = Dealer(23, 60, 0, 0);
         play.Do("send " + Room + " Take_message Start_mission", "wait 0.1");
@@ -252,7 +252,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_a_lock_has_a_pin_a_level_steps_back_on_a_bad_release_and_opens_at_the_last_pin()
+    public void A_lock_has_a_pin_a_level_steps_back_on_a_bad_release_and_opens_at_the_last_pin()
     {
         using var play = Dealer(2, 60, 1);
         play.Obj(Room + "/Tutorial_door").SetActive(true);
@@ -282,7 +282,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J21_at_level_two_the_alarm_code_comes_first_and_a_wrong_attempt_is_tried_again()
+    public void At_level_two_the_alarm_code_comes_first_and_a_wrong_attempt_is_tried_again()
     {
         using var play = Dealer(2, 10, 2);
         const string alarm = Room + "/Alarm_room";
@@ -310,7 +310,7 @@ public class ThiefTests
     }
 
     [Fact]
-    public void J32_a_passenger_gets_into_a_car_through_the_statuses_and_out_in_reverse()
+    public void A_passenger_gets_into_a_car_through_the_statuses_and_out_in_reverse()
     {
         using var play = Dealer(12);
         var car = play.Obj("Hatchback(Clone)").GetComponent<CarComponents>();

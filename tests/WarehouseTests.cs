@@ -1,4 +1,4 @@
-// J22: the warehouse in the city: a pallet out of a lift, the forklift's forks, the places.
+// The warehouse in the city: a pallet out of a lift, the forklift's forks, the places.
 using System.Globalization;
 using System.Linq;
 using Host;
@@ -32,7 +32,7 @@ public class WarehouseTests
     }
 
     [Fact]
-    public void J22_a_pallet_comes_out_of_a_lift_is_gripped_from_under_and_counted_on_its_place()
+    public void A_pallet_comes_out_of_a_lift_is_gripped_from_under_and_counted_on_its_place()
     {
         using var play = new Play().Start().City();
         var mission = play.Get<Storage_mission>("Warehouse");
@@ -59,7 +59,7 @@ public class WarehouseTests
     }
 
     [Fact]
-    public void J22_the_forks_go_down_to_the_floor_and_up_to_maxLift()
+    public void The_forks_go_down_to_the_floor_and_up_to_maxLift()
     {
         using var play = new Play().Start().City();
         var forklift = play.Get<ForkLift>("Warehouse/Forklift");
@@ -73,7 +73,7 @@ public class WarehouseTests
     }
 
     [Fact]
-    public void J22_a_raised_pallet_is_gripped_within_a_unit_above_the_forks_and_let_go_by_lowering()
+    public void A_raised_pallet_is_gripped_within_a_unit_above_the_forks_and_let_go_by_lowering()
     {
         using var play = new Play().Start().City();
         var pallet = Pallet(play);
@@ -95,7 +95,7 @@ public class WarehouseTests
     }
 
     [Fact]
-    public void J22_the_free_places_count_down_to_zero_and_no_further()
+    public void The_free_places_count_down_to_zero_and_no_further()
     {
         using var play = new Play().Start().City();
         var mission = play.Get<Storage_mission>("Warehouse");

@@ -1,4 +1,4 @@
-// J31–J33, J35: the world around the player: the streamed cells, the traffic car, the trailer,
+// The world around the player: the streamed cells, the traffic car, the trailer,
 // the pedestrian and the showroom camera.
 using System.Linq;
 using Host;
@@ -23,7 +23,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J31_crossing_into_a_cell_loads_its_neighbourhood_parks_the_cells_left_and_coming_back_reuses_them()
+    public void Crossing_into_a_cell_loads_its_neighbourhood_parks_the_cells_left_and_coming_back_reuses_them()
     {
         using var play = new Play().Start().City();
         // the generator takes the player as its target a second after the start
@@ -49,7 +49,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J31_a_cell_left_and_entered_again_before_its_queue_ran_keeps_exactly_its_neighbourhood()
+    public void A_cell_left_and_entered_again_before_its_queue_ran_keeps_exactly_its_neighbourhood()
     {
         using var play = new Play().Start().City();
         play.Do("move Player 175 0 175", "wait 1.5");
@@ -58,7 +58,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J32_the_traffic_car_takes_throttle_and_steering_from_the_traffic_AI_round_its_route()
+    public void The_traffic_car_takes_throttle_and_steering_from_the_traffic_AI_round_its_route()
     {
         using var play = new Play().Start().City();
         var car = play.Get<CarControl>("Traffic_car");
@@ -79,7 +79,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J32_key_T_hitches_the_trailer_to_the_truck_in_its_trigger_and_again_unhitches_it()
+    public void Key_T_hitches_the_trailer_to_the_truck_in_its_trigger_and_again_unhitches_it()
     {
         using var play = new Play().Start().City();
         var trailer = play.Get<Trailer>("Trailer/Hitch");
@@ -104,7 +104,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J33_the_pedestrian_turns_and_walks_toward_the_AI_route_and_is_animated_only_while_seen()
+    public void The_pedestrian_turns_and_walks_toward_the_AI_route_and_is_animated_only_while_seen()
     {
         using var play = new Play().Start().City();
         var man = play.Obj("Pedestrian");
@@ -123,7 +123,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J33_a_pedestrian_picked_up_drops_hit_runs_and_killed_leaves_loot_and_comes_back_at_the_respawn()
+    public void A_pedestrian_picked_up_drops_hit_runs_and_killed_leaves_loot_and_comes_back_at_the_respawn()
     {
         using var play = new Play().Start().City();
         var man = play.Obj("Pedestrian");
@@ -160,7 +160,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void J35_scrolling_in_the_showroom_brings_its_camera_nearer_or_farther_from_the_turning_platform()
+    public void Scrolling_in_the_showroom_brings_its_camera_nearer_or_farther_from_the_turning_platform()
     {
         using var play = new Play().Start().City();
         play.Do("enter Car_dealer Player", "wait 0.1");

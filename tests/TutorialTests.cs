@@ -1,9 +1,9 @@
-// J17, part 2: the first day (First_day_pizza), the aims tutorial (Tut_Aims) and the home SMS
+// The first day (First_day_pizza), the aims tutorial (Tut_Aims) and the home SMS
 // (Tut_sms_buy_home), loaded by the story manager one after another.
 using UnityEngine;
 using Xunit;
 
-public class Story2Tests
+public class TutorialTests
 {
     const string Phone = "Canvas/BigMap/Phone";
     const string MapButton = "send Canvas/MiniMap/Button_show_map Press";
@@ -28,7 +28,7 @@ public class Story2Tests
     static bool Loaded(string mission) { return GameObject.Find(mission + "(Clone)") != null; }
 
     [Fact]
-    public void J17_first_day_runs_from_the_evening_through_the_hotel_to_the_jobs_tab()
+    public void First_day_runs_from_the_evening_through_the_hotel_to_the_jobs_tab()
     {
         using var play = Story(2);
         Assert.Equal(21f, UI_element.time_world_h); // set to 20:59, and the minute has passed
@@ -84,7 +84,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_first_day_sms_waits_for_ten_off_a_job_or_comes_when_a_reward_closes()
+    public void First_day_sms_waits_for_ten_off_a_job_or_comes_when_a_reward_closes()
     {
         using var play = Story(2);
         var ui = play.Cam<UI_element>();
@@ -101,7 +101,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_first_day_points_back_to_the_map_when_the_player_strays()
+    public void First_day_points_back_to_the_map_when_the_player_strays()
     {
         using var play = Story(2);
         play.Do("wait 60", MapButton, "wait 0.1", "send " + Phone + "/Icons/SMS Press", "wait 2.4");
@@ -118,7 +118,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_first_day_counts_only_money_spent_in_the_hotel()
+    public void First_day_counts_only_money_spent_in_the_hotel()
     {
         using var play = Story(2);
         play.Do("wait 60", MapButton, "wait 0.1", "send " + Phone + "/Icons/SMS Press", "wait 2.4", Back, "wait 0.1");
@@ -133,7 +133,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_aims_tutorial_shows_the_aim_and_the_mood_then_waits_for_the_big_map()
+    public void Aims_tutorial_shows_the_aim_and_the_mood_then_waits_for_the_big_map()
     {
         using var play = Story(3);
         var o = play.Get<Objectives_manager>("Canvas/MiniMap/Objectives");
@@ -172,7 +172,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_home_sms_comes_after_thirty_seconds_and_reading_it_marks_the_beach_and_the_houses()
+    public void Home_sms_comes_after_thirty_seconds_and_reading_it_marks_the_beach_and_the_houses()
     {
         using var play = Story(4);
         play.Do("wait 32.5");
@@ -189,7 +189,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_home_sms_goes_on_by_the_state_stored_at_start()
+    public void Home_sms_goes_on_by_the_state_stored_at_start()
     {
         using (var play = new Play().Start())
         {
@@ -212,7 +212,7 @@ public class Story2Tests
     }
 
     [Fact]
-    public void J17_home_sms_waits_while_on_a_job_and_is_dropped_when_a_home_was_bought_meanwhile()
+    public void Home_sms_waits_while_on_a_job_and_is_dropped_when_a_home_was_bought_meanwhile()
     {
         using var play = Story(4);
         play.Cam<UI_element>().isMission = true;

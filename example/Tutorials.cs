@@ -1,4 +1,4 @@
-// The story's scene data, part 2: the hotel room, the places the tutorial hands point at, and the
+// The story's tutorials: the hotel room, the places the tutorial hands point at, and the
 // story mission prefabs First_day_pizza, Tut_Aims and Tut_sms_buy_home.
 using System.Linq;
 using UnityEngine;
@@ -8,7 +8,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static void Story2(UI_element ui)
+        static void Tutorials(UI_element ui)
         {
             var gameUI = ui.GetComponent<GameUI>();
             const string phone = "Canvas/BigMap/Phone";

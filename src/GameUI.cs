@@ -84,16 +84,16 @@ public class GameUI : MonoBehaviour {
         mapUI.radar_helper.transform.position = player.position;
         mapUI.radar_helper.transform.SetParent(player);
 
-        for (int num = 0; num < this.localization_modules.Length; num++)
+        for (int i = 0; i < this.localization_modules.Length; i++)
         {
-            this.localization_modules[num].Initialization();
+            this.localization_modules[i].Initialization();
         }
-        for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+        for (int i = 0; i < this.phone_work_info_elements.Length; i++)
         {
-            this.phone_work_info_elements[num].name = SmartLocalization.LanguageManager.Instance.GetTextValue(this.phone_work_info_elements[num].name_localize_key);
-            if (this.phone_work_info_elements[num].source.text_not_received)
+            this.phone_work_info_elements[i].name = SmartLocalization.LanguageManager.Instance.GetTextValue(this.phone_work_info_elements[i].name_localize_key);
+            if (this.phone_work_info_elements[i].source.text_not_received)
             {
-                this.phone_work_info_elements[num].source.text_not_received.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Not_received");
+                this.phone_work_info_elements[i].source.text_not_received.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Not_received");
             }
         }
         this.phone_work_info_source_demands.text_promo_needed.text = SmartLocalization.LanguageManager.Instance.GetTextValue(this.phone_work_info_source_demands.localization_modules[3].key_localization);
@@ -364,14 +364,14 @@ public class GameUI : MonoBehaviour {
         }
         if (id_button == 1)
         {
-            for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+            for (int i = 0; i < this.phone_work_info_elements.Length; i++)
             {
-                this.phone_work_info_elements[num].Show();
+                this.phone_work_info_elements[i].Show();
             }
             this.Button_phone_works(-2);
-            for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+            for (int i = 0; i < this.phone_work_info_elements.Length; i++)
             {
-                this.phone_work_info_elements[num].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
+                this.phone_work_info_elements[i].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
             }
             this.panels.phone_icons.gameObject.SetActive(false);
             this.panels.phone_works.SetActive(true);
@@ -386,10 +386,10 @@ public class GameUI : MonoBehaviour {
         {
             this.panels.phone_icons.gameObject.SetActive(false);
             this.panels.phone_stats.SetActive(true);
-            for (int num2 = 0; num2 < this.phone_stats_source.Length; num2++)
+            for (int i = 0; i < this.phone_stats_source.Length; i++)
             {
-                this.phone_stats_source[num2].image_progres.fillAmount = PlayerPrefs.GetFloat(this.phone_stats_source[num2].pprefs_key);
-                this.phone_stats_source[num2].text_value.text = string.Empty + (int)(PlayerPrefs.GetFloat(this.phone_stats_source[num2].pprefs_key) * 100f);
+                this.phone_stats_source[i].image_progres.fillAmount = PlayerPrefs.GetFloat(this.phone_stats_source[i].pprefs_key);
+                this.phone_stats_source[i].text_value.text = string.Empty + (int)(PlayerPrefs.GetFloat(this.phone_stats_source[i].pprefs_key) * 100f);
             }
         }
         if (id_button == 4)
@@ -402,32 +402,31 @@ public class GameUI : MonoBehaviour {
     {
         if (id_work == -2)
         {
-            int num = 0;
-            for (int num2 = 0; num2 < this.phone_work_info_elements.Length; num2++)
+            for (int i = 0; i < this.phone_work_info_elements.Length; i++)
             {
-                this.phone_work_info_elements[num2].source.image_arrow.transform.parent.gameObject.SetActive(this.Check_work_demands(num2));
+                this.phone_work_info_elements[i].source.image_arrow.transform.parent.gameObject.SetActive(this.Check_work_demands(i));
             }
             this.Rename_work_info_elements();
         }
         if (id_work == -1)
         {
-            for (int num2 = 0; num2 < this.phone_work_info_panels_demands.Length; num2++)
+            for (int i = 0; i < this.phone_work_info_panels_demands.Length; i++)
             {
-                this.phone_work_info_panels_demands[num2].gameObject.SetActive(false);
+                this.phone_work_info_panels_demands[i].gameObject.SetActive(false);
             }
-            for (int num2 = 0; num2 < this.phone_work_info_elements.Length; num2++)
+            for (int i = 0; i < this.phone_work_info_elements.Length; i++)
             {
-                this.phone_work_info_elements[num2].source.fon_outline.enabled = true;
+                this.phone_work_info_elements[i].source.fon_outline.enabled = true;
             }
             this.Button_phone_works(-2);
         }
         if (id_work >= 0)
         {
-            int @int = PlayerPrefs.GetInt(this.phone_work_info_elements[id_work].pprefs_key_job + "lvl");
-            if (@int == 0)
+            int lvl = PlayerPrefs.GetInt(this.phone_work_info_elements[id_work].pprefs_key_job + "lvl");
+            if (lvl == 0)
             {
-                float @float = PlayerPrefs.GetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp");
-                if (@float == 0f)
+                float exp = PlayerPrefs.GetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp");
+                if (exp == 0f)
                 {
                     this.phone_work_info_source_demands.image_promo_up.sprite = this.phone_work_info_source_demands.sprites_promo_up[0];
                 }
@@ -440,38 +439,38 @@ public class GameUI : MonoBehaviour {
             {
                 this.phone_work_info_source_demands.image_promo_up.sprite = this.phone_work_info_source_demands.sprites_promo_up[1];
             }
-            for (int num2 = 0; num2 < this.phone_work_info_elements.Length; num2++)
+            for (int i = 0; i < this.phone_work_info_elements.Length; i++)
             {
-                this.phone_work_info_elements[num2].source.fon_outline.enabled = true;
+                this.phone_work_info_elements[i].source.fon_outline.enabled = true;
             }
             this.phone_work_info_elements[id_work].source.fon_outline.enabled = false;
             if (this.phone_work_info_elements[id_work].source.image_arrow.transform.rotation == Quaternion.identity)
             {
                 this.phone_work_info_elements[id_work].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
-                for (int num2 = 0; num2 < this.phone_work_info_panels_demands.Length; num2++)
+                for (int i = 0; i < this.phone_work_info_panels_demands.Length; i++)
                 {
-                    if (this.phone_work_info_panels_demands[num2].gameObject.activeSelf)
+                    if (this.phone_work_info_panels_demands[i].gameObject.activeSelf)
                     {
-                        this.phone_work_info_panels_demands[num2].gameObject.SetActive(false);
+                        this.phone_work_info_panels_demands[i].gameObject.SetActive(false);
                     }
                 }
             }
             else
             {
-                for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+                for (int i = 0; i < this.phone_work_info_elements.Length; i++)
                 {
-                    this.phone_work_info_elements[num].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
+                    this.phone_work_info_elements[i].source.image_arrow.transform.rotation = Quaternion.Euler(this.rot_90);
                 }
                 this.phone_work_info_elements[id_work].source.image_arrow.transform.rotation = Quaternion.identity;
-                int num3 = this.phone_work_info_elements[id_work].source.panels_father.transform.GetSiblingIndex();
+                int sibling_index = this.phone_work_info_elements[id_work].source.panels_father.transform.GetSiblingIndex();
 
-                for (int num4 = 0; num4 < this.phone_work_info_panels_demands.Length; num4++)
+                for (int i = 0; i < this.phone_work_info_panels_demands.Length; i++)
                 {
-                    if (this.phone_work_info_panels_demands[num4].transform.GetSiblingIndex() > num3)
+                    if (this.phone_work_info_panels_demands[i].transform.GetSiblingIndex() > sibling_index)
                     {
-                        num3++;
+                        sibling_index++;
                     }
-                    this.phone_work_info_panels_demands[num4].SetSiblingIndex(num3);
+                    this.phone_work_info_panels_demands[i].SetSiblingIndex(sibling_index);
                 }
                 if (this.phone_work_info_elements[id_work].lvl_demands.Length > this.phone_work_info_elements[id_work].cur_lvl)
                 {
@@ -610,11 +609,11 @@ public class GameUI : MonoBehaviour {
                 }
                 else
                 {
-                    for (int num5 = 0; num5 < this.phone_work_info_panels_demands.Length; num5++)
+                    for (int i = 0; i < this.phone_work_info_panels_demands.Length; i++)
                     {
-                        if (this.phone_work_info_panels_demands[num5].gameObject.activeSelf)
+                        if (this.phone_work_info_panels_demands[i].gameObject.activeSelf)
                         {
-                            this.phone_work_info_panels_demands[num5].gameObject.SetActive(false);
+                            this.phone_work_info_panels_demands[i].gameObject.SetActive(false);
                         }
                     }
                 }
@@ -625,71 +624,71 @@ public class GameUI : MonoBehaviour {
 
     public bool Check_work_demands(int id_work_check)
     {
-        int num = 0;
+        int unmet_demands = 0;
         if (this.phone_work_info_elements[id_work_check].lvl_demands.Length > this.phone_work_info_elements[id_work_check].cur_lvl)
         {
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_char && PlayerPrefs.GetFloat(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_char) * 100f < this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].f_need_char)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_char2 && PlayerPrefs.GetFloat(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_char2) * 100f < this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].f_need_char2)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_licence && PlayerPrefs.GetInt(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_licencies) != 3)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_work_lvl && PlayerPrefs.GetInt(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_work) < this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].need_work_lvl)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_vehicle && PlayerPrefs.GetInt("buy_car") != 1)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_clothes && PlayerPrefs.GetInt(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_clothes) != 1)
             {
-                num++;
+                unmet_demands++;
             }
             if (this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].b_clothes2 && PlayerPrefs.GetInt(this.phone_work_info_elements[id_work_check].lvl_demands[this.phone_work_info_elements[id_work_check].cur_lvl].pPrefs_key_clothes2) != 1)
             {
-                num++;
+                unmet_demands++;
             }
         }
-        return num > 0;
+        return unmet_demands > 0;
     }
 
     public void Take_message_phone_work(string id_name)
     {
-        int num = 0;
-        int num2 = 0;
-        int.TryParse(id_name.Remove(2, id_name.Length - 2), out num);
-        int.TryParse(id_name.Remove(0, id_name.Length - 3), out num2);
-        this.phone_work_info_elements[num].cur_lvl = PlayerPrefs.GetInt(this.phone_work_info_elements[num].pprefs_key_job + "lvl");
-        float num3 = PlayerPrefs.GetFloat(this.phone_work_info_elements[num].pprefs_key_job + "exp") + (float)num2;
-        float num4 = this.phone_work_info_elements[num].experiense_start;
-        for (int i = 0; i < this.phone_work_info_elements[num].cur_lvl; i++)
+        int id_work = 0;
+        int exp_add = 0;
+        int.TryParse(id_name.Remove(2, id_name.Length - 2), out id_work);
+        int.TryParse(id_name.Remove(0, id_name.Length - 3), out exp_add);
+        this.phone_work_info_elements[id_work].cur_lvl = PlayerPrefs.GetInt(this.phone_work_info_elements[id_work].pprefs_key_job + "lvl");
+        float exp = PlayerPrefs.GetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp") + exp_add;
+        float exp_need = this.phone_work_info_elements[id_work].experiense_start;
+        for (int i = 0; i < this.phone_work_info_elements[id_work].cur_lvl; i++)
         {
-            num4 *= this.phone_work_info_elements[num].experiense_multipler;
+            exp_need *= this.phone_work_info_elements[id_work].experiense_multipler;
         }
-        if (num3 >= num4)
+        if (exp >= exp_need)
         {
-            if (!this.Check_work_demands(num))
+            if (!this.Check_work_demands(id_work))
             {
-                this.phone_work_info_elements[num].cur_lvl++;
-                PlayerPrefs.SetInt(this.phone_work_info_elements[num].pprefs_key_job + "lvl", this.phone_work_info_elements[num].cur_lvl);
-                PlayerPrefs.SetFloat(this.phone_work_info_elements[num].pprefs_key_job + "exp", num3 - num4);
-                this.scr_UI_element.Congratulation(4, 0, num);
+                this.phone_work_info_elements[id_work].cur_lvl++;
+                PlayerPrefs.SetInt(this.phone_work_info_elements[id_work].pprefs_key_job + "lvl", this.phone_work_info_elements[id_work].cur_lvl);
+                PlayerPrefs.SetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp", exp - exp_need);
+                this.scr_UI_element.Congratulation(4, 0, id_work);
             }
             else
             {
-                PlayerPrefs.SetFloat(this.phone_work_info_elements[num].pprefs_key_job + "exp", num4 - 1f);
+                PlayerPrefs.SetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp", exp_need - 1f);
             }
         }
         else
         {
-            PlayerPrefs.SetFloat(this.phone_work_info_elements[num].pprefs_key_job + "exp", num3);
+            PlayerPrefs.SetFloat(this.phone_work_info_elements[id_work].pprefs_key_job + "exp", exp);
         }
     }
 
@@ -840,17 +839,17 @@ public class GameUI : MonoBehaviour {
 
     public void Recalculate_length_RectTransform(RectTransform rectTransform)
     {
-        float num = 0f;
-        GridLayoutGroup component = rectTransform.GetComponent<GridLayoutGroup>();
-        for (int num2 = 1; num2 < rectTransform.transform.childCount; num2++)
+        float height = 0f;
+        GridLayoutGroup grid = rectTransform.GetComponent<GridLayoutGroup>();
+        for (int i = 1; i < rectTransform.transform.childCount; i++)
         {
-            if (rectTransform.transform.GetChild(num2).gameObject.activeSelf)
+            if (rectTransform.transform.GetChild(i).gameObject.activeSelf)
             {
-                num += component.cellSize.y + component.spacing.y;
+                height += grid.cellSize.y + grid.spacing.y;
             }
         }
-        num += component.padding.top;
-        rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, num);
+        height += grid.padding.top;
+        rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, height);
         rectTransform.anchoredPosition = Vector2.zero;
     }
 
@@ -913,14 +912,14 @@ public class GameUI : MonoBehaviour {
     [ContextMenu("Ph_w_i_e create find sources")]
     public void Find_elements()
     {
-        for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+        for (int i = 0; i < this.phone_work_info_elements.Length; i++)
         {
-            this.phone_work_info_elements[num].source.image_arrow = this.phone_work_info_elements[num].source.panels_father.transform.Find("Button_Arrow").Find("Image_Arrow").GetComponent<Image>();
-            this.phone_work_info_elements[num].source.image_work_icon = this.phone_work_info_elements[num].source.panels_father.transform.Find("Icon").Find("image_work_icon").GetComponent<Image>();
-            this.phone_work_info_elements[num].source.text_work_name = this.phone_work_info_elements[num].source.panels_father.transform.Find("Icon").Find("Text_works").GetComponent<Text>();
-            this.phone_work_info_elements[num].source.text_work_lvl = this.phone_work_info_elements[num].source.panels_father.transform.Find("Line_fon").Find("Text_lvl").GetComponent<Text>();
-            this.phone_work_info_elements[num].source.text_work_progres = this.phone_work_info_elements[num].source.panels_father.transform.Find("Line_fon").Find("Text_progress").GetComponent<Text>();
-            this.phone_work_info_elements[num].source.image_cur_lvl = this.phone_work_info_elements[num].source.panels_father.transform.Find("Line_fon").Find("Line_promotion").GetComponent<Image>();
+            this.phone_work_info_elements[i].source.image_arrow = this.phone_work_info_elements[i].source.panels_father.transform.Find("Button_Arrow").Find("Image_Arrow").GetComponent<Image>();
+            this.phone_work_info_elements[i].source.image_work_icon = this.phone_work_info_elements[i].source.panels_father.transform.Find("Icon").Find("image_work_icon").GetComponent<Image>();
+            this.phone_work_info_elements[i].source.text_work_name = this.phone_work_info_elements[i].source.panels_father.transform.Find("Icon").Find("Text_works").GetComponent<Text>();
+            this.phone_work_info_elements[i].source.text_work_lvl = this.phone_work_info_elements[i].source.panels_father.transform.Find("Line_fon").Find("Text_lvl").GetComponent<Text>();
+            this.phone_work_info_elements[i].source.text_work_progres = this.phone_work_info_elements[i].source.panels_father.transform.Find("Line_fon").Find("Text_progress").GetComponent<Text>();
+            this.phone_work_info_elements[i].source.image_cur_lvl = this.phone_work_info_elements[i].source.panels_father.transform.Find("Line_fon").Find("Line_promotion").GetComponent<Image>();
         }
         this.phone_work_info_source_demands.text_promo_needed = this.panels.phone_works.GetComponent<ScrollRect>().content.transform.Find("Demands_name").transform.Find("text_promo_needed").GetComponent<Text>();
         this.phone_work_info_source_demands.image_promo_up = this.panels.phone_works.GetComponent<ScrollRect>().content.transform.Find("Demands_name").transform.Find("image_promo_up").GetComponent<Image>();
@@ -947,10 +946,10 @@ public class GameUI : MonoBehaviour {
     [ContextMenu("Rename_work_info_elements")]
     public void Rename_work_info_elements()
     {
-        for (int num = 0; num < this.phone_work_info_elements.Length; num++)
+        for (int i = 0; i < this.phone_work_info_elements.Length; i++)
         {
-			this.phone_work_info_elements[num].source.text_work_name.text = this.phone_work_info_elements[num].name;
-			this.phone_work_info_elements[num].source.image_work_icon.sprite = this.phone_work_info_elements[num].sprite_icon_work;
+			this.phone_work_info_elements[i].source.text_work_name.text = this.phone_work_info_elements[i].name;
+			this.phone_work_info_elements[i].source.image_work_icon.sprite = this.phone_work_info_elements[i].sprite_icon_work;
 		}
     }
 

@@ -10,7 +10,7 @@ public class Breaking_lock : MonoBehaviour
 	public AudioSource[] aSources;
 	public Locks[] locks;
 
-	private int cur_lock, difficult_lvl;
+	private int cur_lock, count_locks;
 
 	private Touch currentTouch;
 	private Vector2 touch_start_pos;
@@ -42,7 +42,7 @@ public class Breaking_lock : MonoBehaviour
 		int difficulty = PlayerPrefs.GetInt ("Thieflvl");
 		// Difficulty 0, 1 and 2 need 3, 4 and 5 pins; any other stored value needs every pin in
 		// locks, so locks must hold at least five entries for these levels.
-		if (difficulty == 0 ) {difficult_lvl = 3;} else if (difficulty == 1) {difficult_lvl = 4;} else if (difficulty == 2) {difficult_lvl = 5;} else {difficult_lvl = locks.Length;}
+		if (difficulty == 0 ) {count_locks = 3;} else if (difficulty == 1) {count_locks = 4;} else if (difficulty == 2) {count_locks = 5;} else {count_locks = locks.Length;}
 
 		isStart = false;
 		isFinish = false;
@@ -51,7 +51,7 @@ public class Breaking_lock : MonoBehaviour
 		cur_lock = 0;
 		for (int i = 0; i < locks.Length; i++) 
 		{
-			if (i < difficult_lvl) 
+			if (i < count_locks) 
 			{
 				// Test mode widens the target band so pins are easy to set.
 				if (isTest) {locks[i].complete_range_value = 15;}
@@ -182,8 +182,8 @@ public class Breaking_lock : MonoBehaviour
 			locks [cur_lock].material.color = Color.green;
 
 			cur_lock++;
-			// difficult_lvl caps cur_lock, so pins beyond it stay hidden and are never indexed.
-			if (cur_lock < difficult_lvl)
+			// count_locks caps cur_lock, so pins beyond it stay hidden and are never indexed.
+			if (cur_lock < count_locks)
 			{
 				locks [cur_lock].pos_lock_y = locks [cur_lock].pos_min;
 				locks [cur_lock].skin_lock.transform.localPosition = new Vector3(locks [cur_lock].skin_lock.transform.localPosition.x, locks [cur_lock].pos_lock_y, locks [cur_lock].skin_lock.transform.localPosition.z);

@@ -24,7 +24,7 @@ public class Build_info : MonoBehaviour
     public bool isTest;
     public int miss_numb;
 
-    Coroutine temp_Coroutine;
+    Coroutine coroutine_disable_message;
 
     /// <summary>
     /// Test mode overwrites the saved mission number and sets the clock to 7:00 before anything
@@ -182,8 +182,8 @@ public class Build_info : MonoBehaviour
                 message_manager.SendMessage_text(false, this);
                 // The earlier hide timer is stopped so an old coroutine cannot hide the new
                 // message early.
-                if (temp_Coroutine != null) StopCoroutine(temp_Coroutine);
-                temp_Coroutine = StartCoroutine(disable_message()); // (сообщение есть, но сработает ещё проверку рук) выключит текст через n секунд
+                if (coroutine_disable_message != null) StopCoroutine(coroutine_disable_message);
+                coroutine_disable_message = StartCoroutine(disable_message()); // (сообщение есть, но сработает ещё проверку рук) выключит текст через n секунд
                 return;
             }
             else if (UI_element.time_world_h >= 7 & UI_element.time_world_h <= 10)
@@ -203,8 +203,8 @@ public class Build_info : MonoBehaviour
                     {
                         message_manager.cur_id_text = 1;
                         message_manager.SendMessage_text(false, this);
-                        if (temp_Coroutine != null) StopCoroutine(temp_Coroutine);
-                        temp_Coroutine = StartCoroutine(disable_message()); // выключит текст через n секунд (could_hands)
+                        if (coroutine_disable_message != null) StopCoroutine(coroutine_disable_message);
+                        coroutine_disable_message = StartCoroutine(disable_message()); // выключит текст через n секунд (could_hands)
                     }
                 else
                 {
@@ -218,17 +218,17 @@ public class Build_info : MonoBehaviour
             // Reached only outside the time window, and shows text -1.
             message_manager.cur_id_text = -1;
             message_manager.SendMessage_text(false, this);
-            if (temp_Coroutine != null) StopCoroutine(temp_Coroutine);
-            temp_Coroutine = StartCoroutine(disable_message()); // выключит текст через n секунд
+            if (coroutine_disable_message != null) StopCoroutine(coroutine_disable_message);
+            coroutine_disable_message = StartCoroutine(disable_message()); // выключит текст через n секунд
         }
     }
 
 
     void OnDisable()
     {
-        if (temp_Coroutine != null)
+        if (coroutine_disable_message != null)
         {
-            StopCoroutine(temp_Coroutine);
+            StopCoroutine(coroutine_disable_message);
             // Hides the message right away if the object is disabled while the timer is still
             // running.
             scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
@@ -238,7 +238,7 @@ public class Build_info : MonoBehaviour
     {
         yield return new WaitForSeconds(8);
         scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
-        temp_Coroutine = null;
+        coroutine_disable_message = null;
     }
 
 

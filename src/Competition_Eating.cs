@@ -71,7 +71,7 @@ public class Competition_Eating : MonoBehaviour
 	public GameObject food;
 
 	bool isFirst_play;
-	Coroutine coroutine_briefing, temp_Coroutine;
+	Coroutine coroutine_briefing, coroutine_disable_message;
 	int id_briefing;
 
 
@@ -449,23 +449,23 @@ public class Competition_Eating : MonoBehaviour
 				message_manager.SendMessage_text(false, this, 0, false);
 				// A previous hide routine is stopped so an older timer cannot hide the new message
 				// early.
-				if (temp_Coroutine != null) StopCoroutine(temp_Coroutine);
-				temp_Coroutine = StartCoroutine(disable_message());
+				if (coroutine_disable_message != null) StopCoroutine(coroutine_disable_message);
+				coroutine_disable_message = StartCoroutine(disable_message());
 			}
 		}
 	}
 
 	private void OnDisable()
 	{
-		if (temp_Coroutine != null)
+		if (coroutine_disable_message != null)
 		{
-			StopCoroutine(temp_Coroutine);
+			StopCoroutine(coroutine_disable_message);
 			// The message is hidden only if it still shows this contest's text, so another message
 			// on screen is left alone.
 			if (camera_manager.scr_UI_element && camera_manager.scr_UI_element.text_message && camera_manager.scr_UI_element.text_message.text == message_manager.message_sources[0].test_message_text)
 			{
 				camera_manager.scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
-				temp_Coroutine = null;
+				coroutine_disable_message = null;
 			}
 		}
 	}
@@ -476,7 +476,7 @@ public class Competition_Eating : MonoBehaviour
 		if (camera_manager.scr_UI_element.text_message.text == message_manager.message_sources[0].test_message_text)
 		{
 			camera_manager.scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
-			temp_Coroutine = null;
+			coroutine_disable_message = null;
 		}
 	}
 

@@ -87,9 +87,9 @@ public class Garbage_car : MonoBehaviour
 	{
         // Localization modules are initialised first because step -2 and Disable_garbage read
         // localization_module[0].name for the money label.
-        for (int q = 0; q < localization_module.Length; q++)
+        for (int i = 0; i < localization_module.Length; i++)
         {
-            localization_module[q].Initialization();
+            localization_module[i].Initialization();
         }
 
         scr_VehicleCamera       = Camera.main.GetComponent<VehicleCamera>();
@@ -480,13 +480,13 @@ public class Garbage_car : MonoBehaviour
 
             // Once the truck is full, every remaining bin point is closed and untagged, so none
             // can be loaded until step -1 opens a new set.
-            for (int f = 0; f < garbage_work_point.Length; f++)
+            for (int i = 0; i < garbage_work_point.Length; i++)
             {
-                if (garbage_work_point[f].parking_place.activeSelf == true)
+                if (garbage_work_point[i].parking_place.activeSelf == true)
                 {
-                    garbage_work_point[f].parking_place.SetActive(false);
-                    garbage_work_point[f].radar_target.Add_Remove_Target(false);
-                    garbage_work_point[f].container.gameObject.tag          = "Untagged";
+                    garbage_work_point[i].parking_place.SetActive(false);
+                    garbage_work_point[i].radar_target.Add_Remove_Target(false);
+                    garbage_work_point[i].container.gameObject.tag          = "Untagged";
                 }
             }
         }
@@ -504,16 +504,16 @@ public class Garbage_car : MonoBehaviour
             GetRay(0);
 
             parking_place_container.gameObject.SetActive(false);
-            for (int f = 0; f < garbage_work_point.Length; f++)
+            for (int i = 0; i < garbage_work_point.Length; i++)
             {
-                if (garbage_work_point[f].parking_place.activeSelf == true)
+                if (garbage_work_point[i].parking_place.activeSelf == true)
                 {
-                    if (garbage_work_point[f].parking_place.activeSelf == true)
-                        garbage_work_point[f].parking_place.SetActive(false);
+                    if (garbage_work_point[i].parking_place.activeSelf == true)
+                        garbage_work_point[i].parking_place.SetActive(false);
                 }
-                if (garbage_work_point[f].radar_target.isAdded_to_radar)
-                    garbage_work_point[f].radar_target.Add_Remove_Target(false);
-                garbage_work_point[f].container.gameObject.tag = "Untagged";
+                if (garbage_work_point[i].radar_target.isAdded_to_radar)
+                    garbage_work_point[i].radar_target.Add_Remove_Target(false);
+                garbage_work_point[i].container.gameObject.tag = "Untagged";
             }
 
 

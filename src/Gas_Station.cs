@@ -91,28 +91,28 @@ public class Gas_Station : MonoBehaviour
     public void Take_Message(GameObject other)
     {
         Debug.Log("name = " + other.name);
-        CarComponents frw = other.GetComponent<CarComponents>();
-        BikeComponents brw = other.GetComponent<BikeComponents>();
+        CarComponents car_components = other.GetComponent<CarComponents>();
+        BikeComponents bike_components = other.GetComponent<BikeComponents>();
 
-        if (frw)
+        if (car_components)
         {
-            vehicle = frw.transform;
+            vehicle = car_components.transform;
             // Geting car's wheels. FL,FR, RL, RR. When these wheels entered trigger, parking scripts enables.
-            Transform[] _t = new Transform[4];
-            car_controller = frw.GetComponent<RCCCarControllerV2>();
-            for(int i=0; i < _t.Length; i++)
+            Transform[] wheels = new Transform[4];
+            car_controller = car_components.GetComponent<RCCCarControllerV2>();
+            for(int i=0; i < wheels.Length; i++)
             {
                 // The first four wheel colliders are assumed to be the front-left, front-right,
                 // rear-left and rear-right wheels.
-                _t[i] = car_controller.allWheelColliders[i].transform;
+                wheels[i] = car_controller.allWheelColliders[i].transform;
             }
-            scr_parking_manager.SetRayPoints(_t);
+            scr_parking_manager.SetRayPoints(wheels);
             // at the end, of which, start parking monitorong!
             isParking = true;
         }
-        else if (brw)
+        else if (bike_components)
         {
-            vehicle = brw.transform;
+            vehicle = bike_components.transform;
         }
     }
 

@@ -20,7 +20,7 @@ public class Mission_0 : MonoBehaviour
     public Mission_Cameras camera_manager; // ссылка на скрипт для слежки за камерами
     public Mission_Message message_manager; // ссылка на скрипт для вывода сообщений в течение выполнения миссий
 
-    private GameObject temp_GO;
+    private GameObject pointer_exam_on;
 
     private Coroutine coroutine_briefing; // корутина брифинга  
     private int id_briefing; // этап миссии
@@ -46,9 +46,9 @@ public class Mission_0 : MonoBehaviour
 
         scr_taxi.GetComponent<CarComponents>().fuel_data.isInfinityFuel = true; // бензин в такси бесконечный
 
-        Radar_target temp_radar_room_target = scr_taxi.GetComponent<Radar_target>();
-        temp_radar_room_target.Add_Remove_Target(false);
-        temp_radar_room_target.enabled = false;
+        Radar_target taxi_radar_target = scr_taxi.GetComponent<Radar_target>();
+        taxi_radar_target.Add_Remove_Target(false);
+        taxi_radar_target.enabled = false;
 
         Steps(0);
     }
@@ -74,13 +74,13 @@ public class Mission_0 : MonoBehaviour
         {
             Steps(6);            
         }
-        // temp_GO is set in step 6 to the room's pointer_exam_on child. In step 7 the check relies
+        // pointer_exam_on is set in step 6 to the room's child of that name. In step 7 the check relies
         // on Unity's destroyed-object comparison, which treats a destroyed object as false.
-        if (cur_step == 6 && temp_GO.activeSelf)
+        if (cur_step == 6 && pointer_exam_on.activeSelf)
         {
             Steps(7);
         }
-        if (cur_step == 7 && !temp_GO)
+        if (cur_step == 7 && !pointer_exam_on)
         {
             Steps(8);
         }
@@ -148,7 +148,7 @@ public class Mission_0 : MonoBehaviour
         {
             camera_manager.scr_UI_element.warps[3].GetComponent<Radar_target>().Disable();
             message_manager.SendMessage_text(false, this, 0, false);
-            temp_GO = camera_manager.scr_UI_element.temp_room.transform.Find("pointer_exam_on").gameObject;
+            pointer_exam_on = camera_manager.scr_UI_element.temp_room.transform.Find("pointer_exam_on").gameObject;
             camera_manager.scr_UI_element.temp_room.transform.Find("WarpPoint").gameObject.SetActive(false);
         }
         if (id_step == 7)

@@ -79,12 +79,12 @@ public class Mission_1 : MonoBehaviour
         scr_taxi.GetComponent<CarComponents>().fuel_data.isInfinityFuel = true;
         
         // UI Minimap for Taxi
-        Radar_target taxi_
+        Radar_target taxi_radar
             = scr_taxi.GetComponent<Radar_target>();
         // Hide UI
-        taxi_.Add_Remove_Target(false);
+        taxi_radar.Add_Remove_Target(false);
         // Disable UI (optimization)
-        taxi_.enabled = false;
+        taxi_radar.enabled = false;
 
         // DeActive Luda (SMS idex:0)
         App_SMS.Deactive_SMS(0);

@@ -138,7 +138,7 @@ public class Obj_stock : MonoBehaviour {
 	}
 
 	public void Remove_Obj(){
-		int take_type = 0;
+		int count_taken = 0;
 
 		// Mixed stocks remove one item from the first pickable, non-empty collection, hiding its
 		// last active object.
@@ -151,8 +151,8 @@ public class Obj_stock : MonoBehaviour {
 				}
 
 				for (int i = 0; i < collection.Length; i++) {
-					// take_type caps the removal at one item per call.
-					if (take_type == 1) {
+					// count_taken caps the removal at one item per call.
+					if (count_taken == 1) {
 						break;
 					}
 					if (collection [i].count_obj > 0 & collection [i].isPickable) {
@@ -160,7 +160,7 @@ public class Obj_stock : MonoBehaviour {
 							if (collection [i].obj [j].gameObject.activeSelf) {
 								collection [i].obj [j].gameObject.SetActive (false);
 								collection [i].count_obj -= 1;
-								take_type += 1;
+								count_taken += 1;
 								break;
 							}
 						}

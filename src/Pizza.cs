@@ -314,8 +314,8 @@ public class Pizza : MonoBehaviour
     public void Change_Taker()
     {
         id_taker = Random.Range(0, pizza_points.Length);
-        float t_time = 60 - (PlayerPrefs.GetInt("Pizza_deliverylvl") * 8);
-        timer_manager.StartTimer(true, Vector3.Distance(pizza_points[id_taker].point_scooter.transform.position, scooter_stock.transform.position) * 0.08f + t_time);
+        float base_time = 60 - (PlayerPrefs.GetInt("Pizza_deliverylvl") * 8);
+        timer_manager.StartTimer(true, Vector3.Distance(pizza_points[id_taker].point_scooter.transform.position, scooter_stock.transform.position) * 0.08f + base_time);
         Add_client(true);
     }
     /// <summary>
@@ -337,16 +337,16 @@ public class Pizza : MonoBehaviour
     /// Receives trigger messages. Scooter_end brakes only a loaded scooter; Player_end completes
     /// only while the pizza is held.
     /// </summary>
-    public void Take_Messages(string temp_name)
+    public void Take_Messages(string id_name)
     {
-        if (temp_name == ("Scooter_end"))
+        if (id_name == ("Scooter_end"))
         {
             if (scooter_stock.Count > 0)
             {
                 scooter_stop = true;
             }
         }
-        if(temp_name == "Player_end" && scr_IK_Manager.is_Pick_Up && scr_IK_Manager.type_pick_up == Type_pick_Obj.Pizza)
+        if(id_name == "Player_end" && scr_IK_Manager.is_Pick_Up && scr_IK_Manager.type_pick_up == Type_pick_Obj.Pizza)
         {
             Steps(8);
         }
@@ -375,30 +375,30 @@ public class Pizza : MonoBehaviour
         scr_GameUI.enabled = true;
         scr_UI_element.Enable_Warps(true);
         PlayerPrefs.SetString("id_complete_aim", "0101");
-        int t_pz = PlayerPrefs.GetInt("Pizza_deliverylvl");
+        int delivery_lvl = PlayerPrefs.GetInt("Pizza_deliverylvl");
         int t_reward = 0;
 
         // Level 0 and 1 pay 40, 2 pays 45, 3 pays 50, and above 3 pays 50 plus 6 per level.
         // Example: level 5 gives 80.
-        if (t_pz == 0)
+        if (delivery_lvl == 0)
         {
             t_reward = add_money;
         }
-        if (t_pz == 1)
+        if (delivery_lvl == 1)
         {
             t_reward = add_money;
         }
-        if (t_pz == 2)
+        if (delivery_lvl == 2)
         {
             t_reward = add_money + 5;
         }
-        if (t_pz == 3)
+        if (delivery_lvl == 3)
         {
             t_reward = add_money + 10;
         }
-        if (t_pz > 3)
+        if (delivery_lvl > 3)
         {
-            t_reward = add_money + 10 + (t_pz * 6);
+            t_reward = add_money + 10 + (delivery_lvl * 6);
         }
 
         // Half of the time left at the hand-over is added, truncated. Example: 23 seconds left

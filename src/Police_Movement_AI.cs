@@ -85,10 +85,10 @@ public class Police_Movement_AI : MonoBehaviour
             if (!isRefresh_vehicle && scr_VehicleCamera.enabled && Physics.Raycast(transform.position + Vector3.up * 1, transform.forward, out RaycastHit hit, 3f) && (hit.collider.tag == "Vehicle" | hit.collider.tag == "Stock"))
             {
                 isRefresh_vehicle = true;
-                var temp = scr_VehicleCamera.target.GetComponent<CarComponents>();
-                if (temp)
+                var car_comp = scr_VehicleCamera.target.GetComponent<CarComponents>();
+                if (car_comp)
                 {
-                    Path_find_at_car.GetIn_Left_door(temp.path_points, temp.transform, transform, TakePath);
+                    Path_find_at_car.GetIn_Left_door(car_comp.path_points, car_comp.transform, transform, TakePath);
 
                 }
             }
@@ -253,8 +253,8 @@ public class Police_Movement_AI : MonoBehaviour
             if (scr_VehicleCamera.target)
             {
                 my_transform.parent = scr_VehicleCamera.target;
-                var temp_rgb = scr_VehicleCamera.target.root.GetComponent<Rigidbody>();
-                temp_rgb.isKinematic = true;
+                var vehicle_Rigidbody = scr_VehicleCamera.target.root.GetComponent<Rigidbody>();
+                vehicle_Rigidbody.isKinematic = true;
             }
 
             LookAt_Rotation.Rotation(this.my_transform, target_move_temp, 0f);
@@ -419,14 +419,14 @@ public class Police_Movement_AI : MonoBehaviour
 						transform.parent = scr_VehicleCamera.target;
 						LookAt_Rotation.Rotation(this.my_transform, target_move_temp, 0f);
 						Camera.main.GetComponent<PlayerCamera>().enabled = false;
-						var temp_scr = scr_VehicleCamera.target.GetComponent<CarComponents>();
+						var car_comp = scr_VehicleCamera.target.GetComponent<CarComponents>();
 						target_move_temp.GetComponent<DriveVehicle>().enabled = false;
 						scr_VehicleCamera.enabled = false;
-						if (temp_scr)
+						if (car_comp)
 						{
-							temp_scr.GetComponent<Rigidbody>().isKinematic = true;
-                             Camera.main.transform.position = temp_scr.camera_get_in_left.position;
-                             Camera.main.transform.rotation = temp_scr.camera_get_in_left.rotation;
+							car_comp.GetComponent<Rigidbody>().isKinematic = true;
+                             Camera.main.transform.position = car_comp.camera_get_in_left.position;
+                             Camera.main.transform.rotation = car_comp.camera_get_in_left.rotation;
                         }
                         Camera.main.GetComponent<UI_element>().panel_wasted.gameObject.SetActive(true);
 

@@ -102,12 +102,12 @@ public class Room_customizer : MonoBehaviour
                     
                     ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     position = ray.origin;
-                    Vector3 vector = new Vector3();
+                    Vector3 drag_pos = new Vector3();
                     // Dragging maps the change in the cursor ray's origin onto the item at a fixed
                     // gain of 133. A 0.01 unit shift of the origin moves the item 1.33 units. The
                     // height stays at the drag start unless the raycast below replaces it.
-                    vector.x = target_pos_old.x + (position.x - mouse_pos_old.x) * 133;
-                    vector.y = target_pos_old.y;
+                    drag_pos.x = target_pos_old.x + (position.x - mouse_pos_old.x) * 133;
+                    drag_pos.y = target_pos_old.y;
 
                     RaycastHit hit_ray_other;
                     // Only hanging items (Set_obj) take this path. A ray cast 8 units above the
@@ -126,7 +126,7 @@ public class Room_customizer : MonoBehaviour
                                 if (scr_big)
                                     if (scr_big.type == Room_furniture.Type_apartment.apartment_set)
                                     {
-                                        vector.y = hit_ray_other.point.y;
+                                        drag_pos.y = hit_ray_other.point.y;
                                         image_apply.color = new Color(image_apply.color.r, image_apply.color.g, image_apply.color.b, 0.509f);
                                         isCanPlace = true;
                                     }
@@ -138,7 +138,7 @@ public class Room_customizer : MonoBehaviour
                             }
                             else
                             {
-                                vector.y = hit_ray_other.point.y;
+                                drag_pos.y = hit_ray_other.point.y;
                                 image_apply.color = new Color(image_apply.color.r, image_apply.color.g, image_apply.color.b, 0.509f);
                                 isCanPlace = true;
                             }
@@ -147,8 +147,8 @@ public class Room_customizer : MonoBehaviour
 
                     // Depth uses the same 133 gain as x, so both horizontal axes follow the cursor
                     // at the same rate.
-                    vector.z = target_pos_old.z + (position.z - mouse_pos_old.z) * 133;
-                    target.position = vector;
+                    drag_pos.z = target_pos_old.z + (position.z - mouse_pos_old.z) * 133;
+                    target.position = drag_pos;
                 }
                 // Snaps to the grid in the parent's local space. The z axis uses cell_size.y. With
                 // cell_size.x = 2, a local x of 3.4 gives RoundToInt(1.7) = 2, so x = 4.
@@ -753,30 +753,30 @@ public class Room_customizer : MonoBehaviour
     }
 
     /// <summary>
-    /// Spreads the visible buttons evenly around a circle of radius 200. 360 / num is integer
+    /// Spreads the visible buttons evenly around a circle of radius 200. 360 / count_active is integer
     /// division. With 5 buttons the step is 72, and the first button sits at 52 degrees from the
     /// top, clockwise.
     /// </summary>
     void Alignment_circle()
     {
-        int num = 0;
+        int count_active = 0;
 
         for (int i = 0; i < buttons_action.Length; i++)
         {
             if (buttons_action[i].gameObject.activeSelf)
-                num++;
+                count_active++;
         }
-        float angle_y = 360 / num;
+        float angle_y = 360 / count_active;
 
-        Transform[] buttons_action_temp = new Transform[num];
-        int temp = 0;
+        Transform[] buttons_action_temp = new Transform[count_active];
+        int next_slot = 0;
 
         for (int i = 0; i < buttons_action.Length; i++)
         {
             if (buttons_action[i].gameObject.activeSelf)
             {
-                buttons_action_temp[temp] = buttons_action[i];
-                temp++;
+                buttons_action_temp[next_slot] = buttons_action[i];
+                next_slot++;
             }
         }
 
@@ -785,8 +785,8 @@ public class Room_customizer : MonoBehaviour
         {
             float f = angle_y * ((i + 1)) - 20;
             float ff = angle_y * ((i + 1)) - 20;
-            Vector3 vec3 = new Vector3(Mathf.Sin(f * Mathf.Deg2Rad), Mathf.Cos(ff * Mathf.Deg2Rad), 0);
-            buttons_action_temp[i].transform.localPosition = vec3 * 200;
+            Vector3 dir = new Vector3(Mathf.Sin(f * Mathf.Deg2Rad), Mathf.Cos(ff * Mathf.Deg2Rad), 0);
+            buttons_action_temp[i].transform.localPosition = dir * 200;
         }
 
     }
@@ -939,19 +939,19 @@ public class Room_customizer : MonoBehaviour
     /// </summary>
     void LoadAll()
     {
-        int ggg = PlayerPrefs.GetInt("furniture_count_large");
-        int sss = PlayerPrefs.GetInt("furniture_count_little");
+        int count_large = PlayerPrefs.GetInt("furniture_count_large");
+        int count_little = PlayerPrefs.GetInt("furniture_count_little");
 
-        if (ggg > 0 | sss > 0)
+        if (count_large > 0 | count_little > 0)
         {
-            Room_furniture temp;
+            Room_furniture furniture;
             int rot = 0;
             Vector3 pos = new Vector3();
             pos.x = 0;
             pos.y = 0;
             pos.z = 0;
 
-            for (int i = 0; i < ggg; i++)
+            for (int i = 0; i < count_large; i++)
             {
                 pos.y = 0;
                 string[] pos_temp = Memory.Load("furn_lar" + i);
@@ -960,49 +960,49 @@ public class Room_customizer : MonoBehaviour
                 pos.x = int.Parse(pos_temp[0]);
                 pos.z = int.Parse(pos_temp[1]);
                 rot = int.Parse(pos_temp[2]) * 90;
-                temp = (Instantiate(Resources.Load("Prefabs/Room_customization/" + pos_temp[3])) as GameObject).GetComponent<Room_furniture>();
-                temp.cost = int.Parse(pos_temp[4]);
-                temp.Set_new_material(Resources.Load("Prefabs/Room_customization/Materials/" + pos_temp[5], typeof(Material)) as Material);
-                l_room_furniture_large.Add(temp);
-                temp.transform.parent = rooms[temp.type_room.GetHashCode() - 1].transform;
-                temp.transform.localPosition = pos;
-                temp.transform.localRotation = Quaternion.Euler(new Vector3(0, rot, 0));
-                temp.isBuyed = true;
+                furniture = (Instantiate(Resources.Load("Prefabs/Room_customization/" + pos_temp[3])) as GameObject).GetComponent<Room_furniture>();
+                furniture.cost = int.Parse(pos_temp[4]);
+                furniture.Set_new_material(Resources.Load("Prefabs/Room_customization/Materials/" + pos_temp[5], typeof(Material)) as Material);
+                l_room_furniture_large.Add(furniture);
+                furniture.transform.parent = rooms[furniture.type_room.GetHashCode() - 1].transform;
+                furniture.transform.localPosition = pos;
+                furniture.transform.localRotation = Quaternion.Euler(new Vector3(0, rot, 0));
+                furniture.isBuyed = true;
             }
 
-            for (int i = 0; i < sss; i++)
+            for (int i = 0; i < count_little; i++)
             {
                 pos.y = 0;
                 string[] pos_temp = Memory.Load("furn_lit" + i);
                 pos.x = int.Parse(pos_temp[0]);
                 pos.z = int.Parse(pos_temp[1]);
                 rot = int.Parse(pos_temp[2]) * 90;
-                temp = (Instantiate(Resources.Load("Prefabs/Room_customization/" + pos_temp[3])) as GameObject).GetComponent<Room_furniture>();
-                temp.cost = int.Parse(pos_temp[4]);
-                temp.Set_new_material(Resources.Load("Prefabs/Room_customization/Materials/" + pos_temp[5], typeof(Material)) as Material);
-                l_room_furniture_little.Add(temp);
-                if (temp.type_room == Type_apartment_room.bedroom)
-                    temp.transform.parent = rooms[0].transform;
+                furniture = (Instantiate(Resources.Load("Prefabs/Room_customization/" + pos_temp[3])) as GameObject).GetComponent<Room_furniture>();
+                furniture.cost = int.Parse(pos_temp[4]);
+                furniture.Set_new_material(Resources.Load("Prefabs/Room_customization/Materials/" + pos_temp[5], typeof(Material)) as Material);
+                l_room_furniture_little.Add(furniture);
+                if (furniture.type_room == Type_apartment_room.bedroom)
+                    furniture.transform.parent = rooms[0].transform;
 
                 // This assignment decides the parent for every hanging item.
-                temp.transform.parent = rooms[temp.type_room.GetHashCode() - 1].transform;
-                temp.transform.localPosition = pos;
-                temp.transform.localRotation = Quaternion.Euler(new Vector3(0, rot, 0));
-                temp.isBuyed = true;
+                furniture.transform.parent = rooms[furniture.type_room.GetHashCode() - 1].transform;
+                furniture.transform.localPosition = pos;
+                furniture.transform.localRotation = Quaternion.Euler(new Vector3(0, rot, 0));
+                furniture.isBuyed = true;
                 RaycastHit hit_ray_other;
 
                 // Re-attaches each saved hanging item to the layer 13 holder beneath it and lifts
                 // it onto that surface. Holders load first for this reason.
-                if (Physics.Raycast(temp.box_collider.transform.position + Vector3.up * 8, Vector3.down, out hit_ray_other))
+                if (Physics.Raycast(furniture.box_collider.transform.position + Vector3.up * 8, Vector3.down, out hit_ray_other))
                     if (hit_ray_other.collider.gameObject.layer == 13)//Set_otj
                     {
                         Room_furniture scr_big = hit_ray_other.collider.transform.parent.GetComponent<Room_furniture>();
 
                         if (scr_big)
                         {
-                            pos.y = temp.transform.parent.InverseTransformPoint(hit_ray_other.point).y;
-                            temp.transform.localPosition = pos;
-                            scr_big.Add_set_obj(temp);
+                            pos.y = furniture.transform.parent.InverseTransformPoint(hit_ray_other.point).y;
+                            furniture.transform.localPosition = pos;
+                            scr_big.Add_set_obj(furniture);
                         }
                     }
             }
@@ -1017,11 +1017,11 @@ public class Room_customizer : MonoBehaviour
     /// </summary>
     string Convert_pos_to_string(Vector3 t_conv_pos)
     {
-        Vector3 vector = new Vector3(Mathf.Round(t_conv_pos.x), 0, Mathf.Round( t_conv_pos.z));
+        Vector3 rounded_pos = new Vector3(Mathf.Round(t_conv_pos.x), 0, Mathf.Round( t_conv_pos.z));
         int rot = Mathf.RoundToInt(target.localRotation.eulerAngles.y / 90);
         Room_furniture furniture = target.GetComponent<Room_furniture>();
 
-        string result = vector.x.ToString() + "/" + vector.z.ToString() + "/" + rot.ToString() + "/" + target.name.Remove(target.name.Length - 7) + "/" +
+        string result = rounded_pos.x.ToString() + "/" + rounded_pos.z.ToString() + "/" + rot.ToString() + "/" + target.name.Remove(target.name.Length - 7) + "/" +
             furniture.cost.ToString() +"/" + furniture.my_material.name.Replace(" (Instance)", string.Empty) ;
 
         return result;
@@ -1082,10 +1082,10 @@ public class Room_customizer : MonoBehaviour
                 if (Input.GetMouseButton(0))
                 {
 
-                    Vector3 temp = camera_point_tr.position;
+                    Vector3 point_pos = camera_point_tr.position;
 
                     camera_point_tr.Translate(new Vector2(-(Input.GetAxis("Mouse X")), -(Input.GetAxis("Mouse Y"))));
-                    Vector3 temp2 = camera_main_tr.position;
+                    Vector3 cam_pos = camera_main_tr.position;
                     camera_main_tr.Translate(new Vector2(-(Input.GetAxis("Mouse X")), -(Input.GetAxis("Mouse Y"))));
 
 
@@ -1095,20 +1095,20 @@ public class Room_customizer : MonoBehaviour
                     if (cam_min.position.x <= camera_point_tr.position.x & cam_max.position.x >= camera_point_tr.position.x)
                     {
 
-                        temp2.x = camera_main_tr.position.x;
-                        temp.x = camera_point_tr.position.x;
+                        cam_pos.x = camera_main_tr.position.x;
+                        point_pos.x = camera_point_tr.position.x;
                     }
                     if (cam_min.position.z <= camera_point_tr.position.z & cam_max.position.z >= camera_point_tr.position.z)
                     {
 
-                        temp2.z = camera_main_tr.position.z;
-                        temp.z = camera_point_tr.position.z;
+                        cam_pos.z = camera_main_tr.position.z;
+                        point_pos.z = camera_point_tr.position.z;
                     }
 
 
 
-                    camera_point_tr.position = temp;
-                    camera_main_tr.position = temp2;
+                    camera_point_tr.position = point_pos;
+                    camera_main_tr.position = cam_pos;
 
                 }
             }
@@ -1122,29 +1122,29 @@ public class Room_customizer : MonoBehaviour
                 {
 
 
-                    Vector3 temp = camera_point_tr.position;
+                    Vector3 point_pos = camera_point_tr.position;
                     // Touch drag is scaled by 0.1, so a 10 pixel swipe moves 1 unit, opposite to
                     // the finger.
                     camera_point_tr.Translate(-touches[0].deltaPosition * 0.1f);
 
-                    Vector3 temp2 = camera_main_tr.position;
+                    Vector3 cam_pos = camera_main_tr.position;
                     camera_main_tr.Translate(-touches[0].deltaPosition * 0.1f);
                 
                         if(cam_min.position.x <= camera_point_tr.position.x & cam_max.position.x >= camera_point_tr.position.x)
                         {
 
-                            temp2.x = camera_main_tr.position.x;
-                            temp.x = camera_point_tr.position.x;
+                            cam_pos.x = camera_main_tr.position.x;
+                            point_pos.x = camera_point_tr.position.x;
                         }
                         if (cam_min.position.z <= camera_point_tr.position.z & cam_max.position.z >= camera_point_tr.position.z)
                         {
 
-                            temp2.z = camera_main_tr.position.z;
-                            temp.z = camera_point_tr.position.z;
+                            cam_pos.z = camera_main_tr.position.z;
+                            point_pos.z = camera_point_tr.position.z;
                         }
 
-                    camera_point_tr.position = temp;
-                    camera_main_tr.position = temp2;
+                    camera_point_tr.position = point_pos;
+                    camera_main_tr.position = cam_pos;
                 }
 
             }

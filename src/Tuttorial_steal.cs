@@ -909,8 +909,8 @@ public class Tuttorial_steal : MonoBehaviour
 
         // Counts from the first collection slot before removing, because Remove_Obj changes the
         // stock while looping.
-        int obj_s = car_stock.collection[0].obj.Length;
-        for (int i = 0; i < obj_s; i++)
+        int obj_count = car_stock.collection[0].obj.Length;
+        for (int i = 0; i < obj_count; i++)
         {
             car_stock.Remove_Obj();
         }

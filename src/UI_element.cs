@@ -142,8 +142,7 @@ public class UI_element : MonoBehaviour {
 		// layerCullDistances hands back an array that has to be assigned back, otherwise the
 		// camera ignores the edits. Layers 15 to 17 get shorter culling distances; the rest keep
 		// their values.
-		float[] distances = new float[32];
-		distances = Camera.main.layerCullDistances;
+		float[] distances = Camera.main.layerCullDistances;
 		distances[15] = 130;
 		distances[16] = 80;
 		distances[17] = 45;

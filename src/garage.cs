@@ -72,9 +72,9 @@ public class garage : MonoBehaviour
 
         id_select_car = PlayerPrefs.GetInt("select_car");
         if (PlayerPrefs.GetInt("buy_car") == 1) {
-            GameObject ob = Instantiate(Resources.Load("Prefabs/Vehicles/Player_cars/" + name_all_cars[id_select_car]), point_spawn_cars.transform.position, point_spawn_cars.transform.rotation) as GameObject;
-            scr_UI_element.player_vehicles[1] = ob;
-            scr_UI_element.materials_day_time[0] = ob.GetComponent<CarComponents>().material_car;
+            GameObject car = Instantiate(Resources.Load("Prefabs/Vehicles/Player_cars/" + name_all_cars[id_select_car]), point_spawn_cars.transform.position, point_spawn_cars.transform.rotation) as GameObject;
+            scr_UI_element.player_vehicles[1] = car;
+            scr_UI_element.materials_day_time[0] = car.GetComponent<CarComponents>().material_car;
             // id_start -1 means no start point has been chosen. The same index then places both
             // car and bike, so start_points_car and start_points_scooter must be at least as long
             // as start_points.
@@ -82,8 +82,8 @@ public class garage : MonoBehaviour
                 if (scr_gta_start.id_start == -1) {
                     scr_gta_start.id_start = Random.Range(0, scr_gta_start.start_points.Length);
                 }
-                ob.transform.position = scr_gta_start.start_points_car[scr_gta_start.id_start].position;
-                ob.transform.rotation = scr_gta_start.start_points_car[scr_gta_start.id_start].rotation;
+                car.transform.position = scr_gta_start.start_points_car[scr_gta_start.id_start].position;
+                car.transform.rotation = scr_gta_start.start_points_car[scr_gta_start.id_start].rotation;
             }
         }
 

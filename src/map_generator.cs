@@ -18,7 +18,7 @@ public class map_generator : MonoBehaviour
     int[] old_id_cells = new int[9];
     int temp_id_rotation;
     float temp_rotation;
-    float t_time = 1;
+    float next_time = 1;
     public float intermediate_time=0.03f;
     public List<Temp_map_cell_obj> map_cell_obj;
     public List<Temp_map_sell_source> map_source;
@@ -46,10 +46,10 @@ public class map_generator : MonoBehaviour
     {
         if (target)
         {
-            Vector3 temp = target.position;
+            Vector3 target_position = target.position;
             // Cells are only recomputed while the target stays between min_gen_heigh and
             // max_gen_heigh; outside that band nothing is loaded or unloaded.
-            if (temp.y>=min_gen_heigh&target.position.y<=max_gen_heigh)
+            if (target_position.y>=min_gen_heigh&target.position.y<=max_gen_heigh)
             {
                 // Row-major cell index: row from z, column from x. Example: cell_size 10x10,
                 // cell_count.x 5, position x=23, z=41 gives 4*5+2 = 22. Negative coordinates
@@ -142,7 +142,7 @@ public class map_generator : MonoBehaviour
                 id_cell_old = id_cell;
                 // Throttles streaming to at most one load and one unload per intermediate_time
                 // seconds to spread the cost over frames.
-                if (t_time<Time.time)
+                if (next_time<Time.time)
                 {
                     if (load_go.Count>0)
                     {
@@ -180,7 +180,7 @@ public class map_generator : MonoBehaviour
                         }
                         unload_go.RemoveAt(0);
                     }
-                    t_time = Time.time + intermediate_time;
+                    next_time = Time.time + intermediate_time;
                 }
             }
         }
@@ -188,10 +188,10 @@ public class map_generator : MonoBehaviour
         {
             // With no target yet, pre_target is taken after the first intermediate_time delay
             // rather than in Awake.
-            if (t_time < Time.time)
+            if (next_time < Time.time)
             {
                 target = pre_target;
-                t_time = Time.time + intermediate_time;
+                next_time = Time.time + intermediate_time;
             }
         }
     }
@@ -201,28 +201,28 @@ public class map_generator : MonoBehaviour
     /// </summary>
     int calculated_id_cell(Transform _target)
     {
-        Vector3 temp = _target.transform.position;
-        return (int)(temp.z / cell_size.y) * (int)cell_count.x + (int)(_target.transform.position.x / cell_size.x);
+        Vector3 target_position = _target.transform.position;
+        return (int)(target_position.z / cell_size.y) * (int)cell_count.x + (int)(_target.transform.position.x / cell_size.x);
     }
     //Создание и удаление уровеней в зонах
     void Generate_map_sources()
     {
         // First pass: any old cell absent from the new set has its loaded objects queued for
         // unloading and every entry marked isDelete.
-        int temp_num = 0;
+        int match_count = 0;
         for (int i = 0; i < new_id_cells.Length; i++)
         {
-            temp_num = 0;
+            match_count = 0;
             for (int h = 0; h < new_id_cells.Length; h++)
             {
                 if (old_id_cells[i] == new_id_cells[h])
                 {
-                    temp_num++;
+                    match_count++;
                 }
             }
             // The range check skips ids past the map edge; isLoad is cleared so the cell loads
             // again when it re-enters range.
-            if (temp_num ==0 && old_id_cells[i] >= 0 && old_id_cells[i] < map_source.Count)
+            if (match_count ==0 && old_id_cells[i] >= 0 && old_id_cells[i] < map_source.Count)
             {
                 for (int k = 0; k < map_source[old_id_cells[i]].source.Count; k++)
                 {
@@ -449,7 +449,7 @@ public class map_generator : MonoBehaviour
     {
         bool is_detect = false;
         int index = -1;
-        int obj = -1;
+        int id_obj = -1;
         for (int i = 0; i < pool.Count; i++)
         {
             if (pool[i].inspector_name== name_prefab)
@@ -465,7 +465,7 @@ public class map_generator : MonoBehaviour
             if (pool[index].count_in_pool == 0)
             {
                 is_detect = true;
-                obj = 0;
+                id_obj = 0;
             }
             else
             {
@@ -483,7 +483,7 @@ public class map_generator : MonoBehaviour
                         // parked again.
                         pool[index].objects[i].transform.position = Vector3.zero;
                         is_detect = true;
-                        obj = i;
+                        id_obj = i;
                         break;
                     }
                 }
@@ -500,7 +500,7 @@ public class map_generator : MonoBehaviour
                 {
                     pool[index].objects.Add(Instantiate(Resources.Load("Prefabs/Map_generator/" + name_prefab), unused_position, Quaternion.identity) as GameObject);
                 }
-                obj = pool[index].objects.Count - 1;
+                id_obj = pool[index].objects.Count - 1;
             }
         }
         if (index==-1)
@@ -508,7 +508,7 @@ public class map_generator : MonoBehaviour
             Debug.LogError("Please enter pool for this object '" + name_prefab + "' in "+gameObject.name+ "/Pool scr/pool");
             return null;
         }
-        return pool[index].objects[obj];
+        return pool[index].objects[id_obj];
     }
     [System.Serializable]
     public class Temp_map_sell_source

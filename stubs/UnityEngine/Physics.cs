@@ -107,8 +107,7 @@ namespace UnityEngine
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2, height, radius * 2)); } }
         internal override float Hit(Ray r, float max, out Vector3 normal)
         {
-            var b = new GameObjectBox(bounds);
-            return b.Hit(r, max, out normal);
+            return new AxisAlignedBox(bounds).Hit(r, max, out normal);
         }
     }
 
@@ -118,10 +117,10 @@ namespace UnityEngine
         public float radius = 0.5f, motorTorque, brakeTorque, steerAngle, rpm;
     }
 
-    struct GameObjectBox
+    struct AxisAlignedBox
     {
         readonly Bounds b;
-        public GameObjectBox(Bounds b) { this.b = b; }
+        public AxisAlignedBox(Bounds b) { this.b = b; }
         public float Hit(Ray r, float max, out Vector3 normal)
         {
             normal = Vector3.up;

@@ -49,13 +49,11 @@ public class AngarCamera : MonoBehaviour
         if (!moved) {
             if (touchDeltaPosition.x > 0)
             {
-                float value_speed = Mathf.Abs(touchDeltaPosition.x);
 
                 touchDeltaPosition.x = Mathf.Max(touchDeltaPosition.x - Time.deltaTime * 5.0f, 0);
             }
             if (touchDeltaPosition.x < 0)
             {
-                float value_speed = Mathf.Abs(touchDeltaPosition.x);
 
                 touchDeltaPosition.x = Mathf.Min(touchDeltaPosition.x + Time.deltaTime * 5.0f, 0);
             }

@@ -33,12 +33,12 @@ public class ForkLift : MonoBehaviour {
 	public void Lift_process(int id_direction) {
 		if (id_direction == 0) {
 
-			Vector3 temp = lift.localPosition;
-			if (temp.y > minLift) {
+			Vector3 lift_pos = lift.localPosition;
+			if (lift_pos.y > minLift) {
 				// Lowering halts if anything lies within 0.065 units below the forks, so the
 				// carriage cannot press cargo into the floor.
-				bool temp_bool = Physics.BoxCast(boxCast_point_down.position, boxcast_half_Extents, -boxCast_point_down.up, boxCast_point_down.rotation, 0.065f);
-				if (!temp_bool) {
+				bool isBlocked = Physics.BoxCast(boxCast_point_down.position, boxcast_half_Extents, -boxCast_point_down.up, boxCast_point_down.rotation, 0.065f);
+				if (!isBlocked) {
 					lift.Translate(-Vector3.up * Time.deltaTime);
 				}
 			}
@@ -51,13 +51,13 @@ public class ForkLift : MonoBehaviour {
 				// While cargo is gripped, the clearance check is cast from the cargo's own top
 				// box, so the load rather than the bare forks is kept from hitting the ceiling.
 				if (check_box_up) {
-					bool temp = Physics.BoxCast(check_box_up.position, check_box_up_halfSize, Vector3.up, check_box_up.rotation, 0.12f);
-					if (!temp) {
+					bool isBlocked = Physics.BoxCast(check_box_up.position, check_box_up_halfSize, Vector3.up, check_box_up.rotation, 0.12f);
+					if (!isBlocked) {
 						lift.Translate(Vector3.up * Time.deltaTime);
 					}
 				} else {
-					bool temp = Physics.BoxCast(boxCast_point_down.position, boxcast_half_Extents, boxCast_point_down.up, boxCast_point_down.rotation, 0.12f);
-					if (!temp) {
+					bool isBlocked = Physics.BoxCast(boxCast_point_down.position, boxcast_half_Extents, boxCast_point_down.up, boxCast_point_down.rotation, 0.12f);
+					if (!isBlocked) {
 						lift.Translate(Vector3.up * Time.deltaTime);
 					}
 				}

@@ -16,7 +16,7 @@ public class Load_Garbage_mission : MonoBehaviour
     public GameObject[] take_gameObject;
     GameObject temp_mission;
     public Mission_Message message_manager;
-    Coroutine temp_Coroutine;
+    Coroutine coroutine_disable_message;
 
     void OnTriggerEnter(Collider other)
     {
@@ -70,11 +70,11 @@ public class Load_Garbage_mission : MonoBehaviour
 
                     // Restarting the timer keeps a repeated entry from hiding the new message
                     // early through the old coroutine.
-                    if (temp_Coroutine != null)
+                    if (coroutine_disable_message != null)
                     {
-                        StopCoroutine(temp_Coroutine);
+                        StopCoroutine(coroutine_disable_message);
                     }
-                    temp_Coroutine = StartCoroutine(disable_message());
+                    coroutine_disable_message = StartCoroutine(disable_message());
                 }
             }
             else if (temp_Objectives_manager.Remove_energy(0) & temp_Objectives_manager.Remove_hungry(0))
@@ -90,7 +90,7 @@ public class Load_Garbage_mission : MonoBehaviour
     {
         yield return new WaitForSeconds(8);
         Camera.main.GetComponent<UI_element>().text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
-        temp_Coroutine = null;
+        coroutine_disable_message = null;
     }
 
     public void Load_mission(int id_mission)

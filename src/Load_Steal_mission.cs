@@ -25,7 +25,7 @@ public class Load_Steal_mission : MonoBehaviour
     public GameObject head_ray_trigger_door, tutorial_dor,tuttorial_signalling;
     public bool isMission_tutorial;
     GameObject temp_mission;
-    Coroutine temp_Coroutine;
+    Coroutine coroutine_disable_message;
     [HideInInspector]
     public GameObject player;
     UI_element scr_UI_element;
@@ -70,7 +70,7 @@ public class Load_Steal_mission : MonoBehaviour
 
         // The pointer reappears only when no mission or message is active and the player is more
         // than 2 units away, since sqrMagnitude > 4 compares against 2 squared.
-        if (!isMission_tutorial && !temp_mission && !pointer_mission.activeSelf && temp_Coroutine == null)
+        if (!isMission_tutorial && !temp_mission && !pointer_mission.activeSelf && coroutine_disable_message == null)
         {
             if ((pointer_mission.transform.position - player.transform.position).sqrMagnitude > 4)
             {
@@ -89,9 +89,9 @@ public class Load_Steal_mission : MonoBehaviour
             Destroy(panel_UI.gameObject);
         }
 
-        // A non-null temp_Coroutine means a message is still showing, so it is hidden here before
+        // A non-null coroutine_disable_message means a message is still showing, so it is hidden here before
         // its timer can run.
-        if (temp_Coroutine != null && scr_UI_element.text_message.transform.parent)
+        if (coroutine_disable_message != null && scr_UI_element.text_message.transform.parent)
         {
             scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
         }
@@ -136,7 +136,7 @@ public class Load_Steal_mission : MonoBehaviour
     {
         yield return new WaitForSeconds(8);
         scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");
-        temp_Coroutine = null;
+        coroutine_disable_message = null;
     }
 
     /// <summary>
@@ -221,11 +221,11 @@ public class Load_Steal_mission : MonoBehaviour
             message_manager.cur_id_text = 5;
             message_manager.SendMessage_text(false, this);
 
-            if (temp_Coroutine != null)
+            if (coroutine_disable_message != null)
             {
-                StopCoroutine(temp_Coroutine);
+                StopCoroutine(coroutine_disable_message);
             }
-            temp_Coroutine = StartCoroutine(disable_message());
+            coroutine_disable_message = StartCoroutine(disable_message());
         }
     }
 
@@ -250,11 +250,11 @@ public class Load_Steal_mission : MonoBehaviour
 					message_manager.cur_id_text = -1;
 					message_manager.SendMessage_text(false, this);
 
-					if (temp_Coroutine != null)
+					if (coroutine_disable_message != null)
 					{
-						StopCoroutine(temp_Coroutine);
+						StopCoroutine(coroutine_disable_message);
 					}
-					temp_Coroutine = StartCoroutine(disable_message());
+					coroutine_disable_message = StartCoroutine(disable_message());
 				}
 			}
 			else if(lvl == 2)

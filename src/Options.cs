@@ -66,14 +66,14 @@ public class Options : MonoBehaviour {
 
 	public void Button_Sounds()
 	{
-		int i = PlayerPrefs.GetInt("option_sound");
-		if (i == 0)
-			i = 1;
+		int option_sound = PlayerPrefs.GetInt("option_sound");
+		if (option_sound == 0)
+			option_sound = 1;
 		else
-			i = 0;
-		PlayerPrefs.SetInt("option_sound", i);
+			option_sound = 0;
+		PlayerPrefs.SetInt("option_sound", option_sound);
 
-		if (i == 0)
+		if (option_sound == 0)
 		{
 			image_sound.color = new Color(0, 0 ,0 ,0.3f);
 			panel_image_sound.SetActive(true);

@@ -171,7 +171,7 @@ public class PedestrianController : MonoBehaviour
 
         yield return new WaitForSeconds(10);
 
-        GameObject ddd = Instantiate(loot, my_transform.position, my_transform.rotation);
+        Instantiate(loot, my_transform.position, my_transform.rotation);
 
         my_transform.GetComponent<CapsuleCollider>().enabled = true;
         my_transform.position = resp.position;

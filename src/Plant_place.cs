@@ -60,10 +60,10 @@ public class Plant_place : MonoBehaviour {
 	/// kinematic and untagged, and the spot hides itself.
 	/// </summary>
 	public void Plant(GameObject obj){
-        Type_pick_Obj tur = obj.GetComponent<Pick_up_object>().type;
-		if (type == tur) {
+        Type_pick_Obj obj_type = obj.GetComponent<Pick_up_object>().type;
+		if (type == obj_type) {
             obj.tag = "Untagged";
-            if (tur == Type_pick_Obj.Generator) {
+            if (obj_type == Type_pick_Obj.Generator) {
                 obj.SendMessage("Plant_generator");                
             }
 
@@ -76,7 +76,7 @@ public class Plant_place : MonoBehaviour {
 
         // Wood on a WorkForm spot is handed to the grandparent as the parent form, and the wood
         // itself is hidden.
-        if (type == Type_pick_Obj.WorkForm && tur == Type_pick_Obj.Wood) {            
+        if (type == Type_pick_Obj.WorkForm && obj_type == Type_pick_Obj.Wood) {            
             transform.parent.parent.SendMessage("Plant", transform.parent.gameObject);
             obj.SetActive(false);
         }

@@ -23,11 +23,11 @@ public class Pool : MonoBehaviour {
                 // A count of 0 still creates one object; Instantiate_obj then always returns
                 // that single shared object.
                 if (pool[i].count_in_pool == 0) {//создадим один обьект
-                    pool[i].objects.Add((GameObject)Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
+                    pool[i].objects.Add(Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
                     pool[i].objects[0].SetActive(false);
                 } else {//создим по количеству что указано
                     for (int y = 0; y < pool[i].count_in_pool; y++) {
-                        pool[i].objects.Add((GameObject)Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
+                        pool[i].objects.Add(Instantiate(pool[i].prefab, Vector3.zero, Quaternion.identity));
                         pool[i].objects[y].SetActive(false);
                     }
                 }
@@ -41,37 +41,37 @@ public class Pool : MonoBehaviour {
     //метод для создания определнного обьекта по имени указанному где он укахан в массиве вверху
     public GameObject Instantiate_obj(string name_prefab) {
         bool isCreated = false;
-        int status_number = -1;
-        int bbb = -1;
+        int id_pool = -1;
+        int id_object = -1;
         for (int i = 0; i < pool.Count; i++) {//пройдемся по массиву префабов и найдем нужный обьект по имени
             for (int j = 0; j < pool[i].names.Length; j++) {
                 if (pool[i].names[j] == name_prefab) {
-                    status_number = i;
+                    id_pool = i;
                     break;
-                } else if (status_number >= 0) {
+                } else if (id_pool >= 0) {
                     break;
                 }
             }
         }
 
-        if (status_number >= 0) {//новый элемент найден соответственно какой нам нужен
+        if (id_pool >= 0) {//новый элемент найден соответственно какой нам нужен
             //переберем его
-            if (pool[status_number].count_in_pool == 0) { //если его размер равен 0 соответсвенно(создан только 1 обьект)
+            if (pool[id_pool].count_in_pool == 0) { //если его размер равен 0 соответсвенно(создан только 1 обьект)
                 isCreated = true;
-                bbb = 0;
+                id_object = 0;
             } else { //если обьектов больше пойдем перебирать
-                for (int y = 0; y < pool[status_number].objects.Count; y++) {
+                for (int y = 0; y < pool[id_pool].objects.Count; y++) {
                     // Slots whose objects were destroyed elsewhere are refilled with a new
                     // instance before being checked.
-                    if (pool[status_number].objects[y] == null) {
-                        pool[status_number].objects[y] = (GameObject)Instantiate(pool[status_number].prefab, Vector3.zero, Quaternion.identity);
-                        pool[status_number].objects[y].SetActive(false);
+                    if (pool[id_pool].objects[y] == null) {
+                        pool[id_pool].objects[y] = Instantiate(pool[id_pool].prefab, Vector3.zero, Quaternion.identity);
+                        pool[id_pool].objects[y].SetActive(false);
                     }
-                    if (!pool[status_number].objects[y].activeSelf) {
-                        pool[status_number].objects[y].SetActive(true);
-                        pool[status_number].objects[y].transform.position = Vector3.zero;
+                    if (!pool[id_pool].objects[y].activeSelf) {
+                        pool[id_pool].objects[y].SetActive(true);
+                        pool[id_pool].objects[y].transform.position = Vector3.zero;
                         isCreated = true;
-                        bbb = y;
+                        id_object = y;
                         break;
                     }
                 }
@@ -79,17 +79,17 @@ public class Pool : MonoBehaviour {
             // When every object is active the pool grows by one; the new object keeps its prefab's
             // active state rather than being switched on here.
             if (!isCreated) { //если мы не нашли в массиве не задействованных обьектов 
-                pool[status_number].objects.Add((GameObject)Instantiate(pool[status_number].prefab, Vector3.zero, Quaternion.identity));
-                bbb = pool[status_number].objects.Count - 1;
+                pool[id_pool].objects.Add(Instantiate(pool[id_pool].prefab, Vector3.zero, Quaternion.identity));
+                id_object = pool[id_pool].objects.Count - 1;
             }
         }
 
         // A missing name is logged as a configuration error.
-        if (status_number == -1) {
+        if (id_pool == -1) {
             Debug.LogError("Please enter pool for this object '" + name_prefab + "' in " + gameObject.name + "/Pool scr/pool");
             return null;
         } else {
-            return pool[status_number].objects[bbb];
+            return pool[id_pool].objects[id_object];
         }
 
     }

@@ -21,7 +21,7 @@ public class Ray_trigger_breaking_lock : MonoBehaviour
     {
         if (!load_object && other.gameObject.tag == "Player")
         {
-            temp_breaking_lock = (Instantiate(prefab_breaking_lock, transform.position, transform.rotation) as GameObject).GetComponent<Breaking_lock>();
+            temp_breaking_lock = Instantiate(prefab_breaking_lock, transform.position, transform.rotation).GetComponent<Breaking_lock>();
             load_object = true;
         }
     }

@@ -14,19 +14,19 @@ public class Recalc_length_content : MonoBehaviour {
 	/// </summary>
 	public void Recalculate_length_RectTransform(RectTransform rectTransform)
 	{
-		float X = 0;
+		float width = 0;
 		GridLayoutGroup Grid = rectTransform.GetComponent<GridLayoutGroup>();
 		for (int i = 0; i < rectTransform.transform.childCount; i++)
 		{
 			if (rectTransform.transform.GetChild(i).gameObject.activeSelf)
 			{
-				X += Grid.cellSize.x + Grid.spacing.x;
+				width += Grid.cellSize.x + Grid.spacing.x;
 			}
 		}
 
-		X += Grid.padding.left;
+		width += Grid.padding.left;
 
-		rectTransform.sizeDelta = new Vector2(X, rectTransform.sizeDelta.y);
+		rectTransform.sizeDelta = new Vector2(width, rectTransform.sizeDelta.y);
 		// Resets the scroll to the start after resizing.
 		rectTransform.anchoredPosition = Vector2.zero;
 	}

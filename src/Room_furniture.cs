@@ -95,11 +95,11 @@ public class Room_furniture : MonoBehaviour {
 
 		}
 
-		AudioSource audio_sources = GetComponent <AudioSource> ();
+		AudioSource audio_source = GetComponent <AudioSource> ();
 
-		if (audio_sources) {
+		if (audio_source) {
 
-			audio_sources.Play ();
+			audio_source.Play ();
 
 		}
 

@@ -36,11 +36,11 @@ public class UI_Rating : MonoBehaviour {
         Destroy(gameObject);
     }
 
-    public void Button_Stars(int k)
+    public void Button_Stars(int rating)
     {
         ButtonOK.SetActive(true);
-        fill_Rate = k;
-        // Each star clamps its own fill to 0..1, so k=3 fills the first three and empties the
+        fill_Rate = rating;
+        // Each star clamps its own fill to 0..1, so rating=3 fills the first three and empties the
         // rest.
         Stars[0].fillAmount = fill_Rate;
         Stars[1].fillAmount = fill_Rate - 1;

@@ -21,7 +21,7 @@ public class Warp_Room : MonoBehaviour {
     [HideInInspector]
     public GameObject temp;
     public string WarpName;
-    Animator a;
+    Animator anim_image_warp;
     [HideInInspector]
     public MeshRenderer Enter_Cicrle1;
     [HideInInspector]
@@ -38,7 +38,7 @@ public class Warp_Room : MonoBehaviour {
     void Start()
     {
         Point1 = gameObject.transform;
-        a = Camera.main.GetComponent<UI_element>().anim_image_warp;
+        anim_image_warp = Camera.main.GetComponent<UI_element>().anim_image_warp;
         Enter_Cicrle1 = transform.GetChild(0).GetComponent<MeshRenderer>();
     }
     private void OnEnable() {
@@ -58,7 +58,7 @@ public class Warp_Room : MonoBehaviour {
             // transition covers the jump; a walk-in again meanwhile starts the wait anew.
             StopCoroutine("Warp_in_time");
             StartCoroutine("Warp_in_time", 0.3f);
-            a.Play("Locate");
+            anim_image_warp.Play("Locate");
         }
     }
     void OnTriggerExit(Collider other) {

@@ -20,7 +20,7 @@ public class Warp_Room_stealing : MonoBehaviour {
 	[HideInInspector]
 	public GameObject temp;
 	public string WarpName;
-	Animator a;
+	Animator anim_image_warp;
 	[HideInInspector]
 	public MeshRenderer Enter_Cicrle1;
 	[HideInInspector]
@@ -33,7 +33,7 @@ public class Warp_Room_stealing : MonoBehaviour {
 
 	void Start () {
 		Point1 = gameObject.transform;
-		a = Camera.main.GetComponent<UI_element>().anim_image_warp;
+		anim_image_warp = Camera.main.GetComponent<UI_element>().anim_image_warp;
 		Enter_Cicrle1 = transform.GetChild(0).GetComponent<MeshRenderer>();
 	}
 
@@ -60,7 +60,7 @@ public class Warp_Room_stealing : MonoBehaviour {
 				// position jump; a walk-in again meanwhile starts the wait anew.
 				StopCoroutine("Warp_in_time");
 				StartCoroutine("Warp_in_time", 0.3f);
-				a.Play("Locate");
+				anim_image_warp.Play("Locate");
 			}
 		}
 	}

@@ -39,21 +39,21 @@ public class Wasted : MonoBehaviour {
 		// The audio sources are created once under the camera and reused on later showings.
 		if (!AudioSource_SlowMo)
 		{
-			GameObject temp = new GameObject("Wasted_SlowMo");
-			temp.transform.SetParent(Camera.main.transform);
-			temp.transform.position = Camera.main.transform.position;
-			temp.AddComponent<AudioSource>();
-			AudioSource_SlowMo = temp.GetComponent<AudioSource>();
+			GameObject go_SlowMo = new GameObject("Wasted_SlowMo");
+			go_SlowMo.transform.SetParent(Camera.main.transform);
+			go_SlowMo.transform.position = Camera.main.transform.position;
+			go_SlowMo.AddComponent<AudioSource>();
+			AudioSource_SlowMo = go_SlowMo.GetComponent<AudioSource>();
 			AudioSource_SlowMo.playOnAwake = false;
 		}
 
 		if (!AudioSource_Heart)
 		{
-			GameObject temp = new GameObject("Wasted_Heart");
-			temp.transform.SetParent(Camera.main.transform);
-			temp.transform.position = Camera.main.transform.position;
-			temp.AddComponent<AudioSource>();
-			AudioSource_Heart = temp.GetComponent<AudioSource>();
+			GameObject go_Heart = new GameObject("Wasted_Heart");
+			go_Heart.transform.SetParent(Camera.main.transform);
+			go_Heart.transform.position = Camera.main.transform.position;
+			go_Heart.AddComponent<AudioSource>();
+			AudioSource_Heart = go_Heart.GetComponent<AudioSource>();
 			AudioSource_Heart.playOnAwake = false;
 		}
 
@@ -139,10 +139,10 @@ public class Wasted : MonoBehaviour {
 		{
 			// Puts the player on foot at the release point and resets every driving and police
 			// animator state.
-			Transform temp = scr_UI_element.player.transform;
-			temp.position = posPlayer_after_arrest.position;
-			temp.rotation = posPlayer_after_arrest.rotation;
-			Animator animator = temp.GetComponent<Animator>();
+			Transform player = scr_UI_element.player.transform;
+			player.position = posPlayer_after_arrest.position;
+			player.rotation = posPlayer_after_arrest.rotation;
+			Animator animator = player.GetComponent<Animator>();
 			animator.SetBool("DriveCar", false);
 			animator.SetFloat("CarStatus", 0);
 			animator.SetBool("DriveBike", false);
@@ -151,14 +151,14 @@ public class Wasted : MonoBehaviour {
 			animator.SetInteger("Police_state", 0);
 			animator.Play("Grounded");
 
-			temp.GetComponent<ThirdPersonUserControl>().enabled = true;
-			temp.GetComponent<ThirdPersonCharacter>().enabled = true;
+			player.GetComponent<ThirdPersonUserControl>().enabled = true;
+			player.GetComponent<ThirdPersonCharacter>().enabled = true;
 			Camera.main.GetComponent<PlayerCamera>().enabled = true;
 			Camera.main.GetComponent<VehicleCamera>().enabled = false;
 
-			temp.GetComponent<Rigidbody>().isKinematic = false;
-			temp.GetComponent<ThirdPersonUserControl>().isCanInput = true;
-			temp.GetComponent<ThirdPersonCharacter>().isApplyRootMotion = false;
+			player.GetComponent<Rigidbody>().isKinematic = false;
+			player.GetComponent<ThirdPersonUserControl>().isCanInput = true;
+			player.GetComponent<ThirdPersonCharacter>().isApplyRootMotion = false;
 			Camera.main.GetComponent<GameUI>().isHide_Controls = false;
 
 			// Index 1 of player_vehicles is moved to the arrest car spot.
@@ -174,12 +174,12 @@ public class Wasted : MonoBehaviour {
 			GamePlay.SetActive(true);
 			Camera.main.GetComponent<PlayerCamera>().enabled = true;
 			isArrest = false;
-			int neg = PlayerPrefs.GetInt("player_money");
+			int player_money = PlayerPrefs.GetInt("player_money");
 			// An arrest costs 200 money, never going below 0.
-			neg -= 200;
-			if (neg < 0)
-				neg = 0;
-			PlayerPrefs.SetInt("player_money", neg);
+			player_money -= 200;
+			if (player_money < 0)
+				player_money = 0;
+			PlayerPrefs.SetInt("player_money", player_money);
 			// The world clock is set to 9:59 after release.
 			UI_element.time_world_h = 9;
 			UI_element.time_world_m = 59;

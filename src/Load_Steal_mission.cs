@@ -89,8 +89,8 @@ public class Load_Steal_mission : MonoBehaviour
             Destroy(panel_UI.gameObject);
         }
 
-        // A non-null coroutine_disable_message means a message is still showing, so it is hidden here before
-        // its timer can run.
+        // A non-null coroutine_disable_message means a message is still showing, so it is hidden
+        // here before its timer can run.
         if (coroutine_disable_message != null && scr_UI_element.text_message.transform.parent)
         {
             scr_UI_element.text_message.transform.parent.GetComponent<Animator>().Play("Message_Disable");

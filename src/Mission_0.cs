@@ -74,8 +74,8 @@ public class Mission_0 : MonoBehaviour
         {
             Steps(6);            
         }
-        // pointer_exam_on is set in step 6 to the room's child of that name. In step 7 the check relies
-        // on Unity's destroyed-object comparison, which treats a destroyed object as false.
+        // pointer_exam_on is set in step 6 to the room's child of that name. In step 7 the check
+        // relies on Unity's destroyed-object comparison, which treats a destroyed object as false.
         if (cur_step == 6 && pointer_exam_on.activeSelf)
         {
             Steps(7);

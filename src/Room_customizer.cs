@@ -753,9 +753,9 @@ public class Room_customizer : MonoBehaviour
     }
 
     /// <summary>
-    /// Spreads the visible buttons evenly around a circle of radius 200. 360 / count_active is integer
-    /// division. With 5 buttons the step is 72, and the first button sits at 52 degrees from the
-    /// top, clockwise.
+    /// Spreads the visible buttons evenly around a circle of radius 200. 360 / count_active is
+    /// integer division. With 5 buttons the step is 72, and the first button sits at 52 degrees
+    /// from the top, clockwise.
     /// </summary>
     void Alignment_circle()
     {
